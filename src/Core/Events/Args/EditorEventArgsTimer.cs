@@ -1,0 +1,13 @@
+using System;
+using DF.Data;
+
+namespace JALNERO.Core.Events.Args
+{
+    /// <summary>
+    /// Event payload that carries a mission timer.
+    /// </summary>
+    public class EditorEventArgsTimer : EventArgs
+    {
+        public MissionData.MissionTimerData missionTimerData { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using DF.Data;
+
+namespace JALNERO.Editors.UI.Fleet {
+	/// <summary>
+	/// Callback for the fleet editor, which returns grouped ships with counts.
+	/// </summary>
+	public interface IFleetRequester
+	{
+		void recieveFleetData(ItemGroupData ships);
+	}
+}

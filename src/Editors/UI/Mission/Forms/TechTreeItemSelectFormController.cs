@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using TMPro;
+using UnityEngine;
+using DF.Data;
+using DF.Data.GameState.StateData;
+using JALNERO.Editors.UI.Tech;
+using JALNERO.Editors.UI.TechTree;
+
+namespace JALNERO.Editors.UI.Mission.Forms
+{
+    /// <summary>
+    /// Form widget that picks one tech item from the current tech tree through the tech editor.
+    /// </summary>
+    public class TechTreeItemSelectFormController: BaseFormElement, ITechRequester
+    {
+        public  TextMeshProUGUI             formName;
+        public  TextMeshProUGUI             requestButtonLabel;
+
+        private GameDataTechUnlockReference techData;
+        private TechTreeData                currentTechTree;
+
+        [Header("External")]
+        public TechEditorController              techEditorController;
+
+        public void Awake()
+        {
+        }
+
+        /// <summary>
+        /// Must run before selectTechButtonHandler, which converts this tree for the editor.
+        /// </summary>
+        public void init(TechTreeData currentTechTree)
+        {
+            this.currentTechTree        = currentTechTree;
+        }
+
+        public GameDataTechUnlockReference getValue()
+        {
+            return techData;
+        }
+        
+        public void selectTechButtonHandler()
+        {
+            techEditorController.init
+            (
+                this, 
+                TechTreeEditorManager.convertFactionDataToTechFactionData(currentTechTree),
+                null,
+                "Select tech", 
+                false,
+                true,
+                true
+            );   
+        }
+
+        /// <summary>
+        /// The tech's prefab name must be a key in GameData.globalTechList, or the display name
+        /// lookup fails.
+        /// </summary>
+        public void setValue(GameDataTechUnlockReference techData)
+        {
+            this.techData       = techData;
+            requestButtonLabel.text = GameData.globalTechList[techData.gameDataPrefabName].getDisplayName();
+        }
+
+        /// <summary>
+        /// Only the first level of the first faction is taken; any other returned items are
+        /// ignored.
+        /// </summary>
+        public void recieveTechData(List<TechFactionData> techFactionData)
+        {
+            setValue(new GameDataTechUnlockReference() {gameDataPrefabName = techFactionData[0].levelData[0].techPrefabName});
+            // Raised after setValue, so listeners read the new value.
+            fireValueChangedEvent();
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using DF.Data;
+using DF.Data.DFScript;
+using JALNERO.Editors.Events;
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace JALNERO.Editors.UI.Mission.RewardsList
+{
+    /// <summary>
+    /// Reward row holding a research amount typed into an input field.
+    /// </summary>
+    public class ResearchRewardListItem : BaseRewardListItem
+    {
+        public InputField researchAmount;
+
+        void Start()
+        {
+            researchAmount.onValueChanged.AddListener((string x) => onChange());
+        }
+
+        public override void configure()
+        {
+            researchAmount.text = missionRewardData.value.ToString();
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(rewardsListController.missionData);
+        }
+
+        public void onChange()
+        {
+            // int.Parse throws on empty or non-numeric text and leaves the value unchanged.
+            missionRewardData.value = int.Parse(researchAmount.text);
+            // Writing the text back in configure raises onValueChanged again until the text
+            // matches.
+            configure();
+        }
+
+        public override void init(MissionData.MissionRewardData missionRewardData, RewardsListController rewardsListController)
+        {
+            this.missionRewardData = missionRewardData;
+            this.rewardsListController = rewardsListController;
+
+            initObjectiveSelector(missionRewardData, rewardsListController);
+
+            configure();
+        }
+    }
+}
