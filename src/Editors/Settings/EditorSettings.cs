@@ -2,8 +2,8 @@ using System.IO;
 using UnityEngine;
 using Defective.JSON;
 
-using DF.Sys;
-using DF.Data;
+using JALNERO.Sys;
+using JALNERO.Data;
 
 namespace JALNERO.Editors.Settings
 {
@@ -11,7 +11,7 @@ namespace JALNERO.Editors.Settings
     /// Editor settings that are saved between sessions. Empty strings mean no path has been
     /// recorded yet.
     /// </summary>
-    public class EditorSettings : global::DF.Data.GameData, IJSON
+    public class EditorSettings : global::JALNERO.Data.GameData, IJSON
     {
         public string lastCampaignPath = "";
         public string lastMissionPath = "";

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 using JALNERO.Core.Supervisor;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.Editors.Unity.Mission;
 
 namespace JALNERO.Editors.Unity

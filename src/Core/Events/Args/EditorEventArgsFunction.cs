@@ -1,5 +1,5 @@
 using System;
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Core.Attributes;
 
 namespace JALNERO.Core.Events.Args

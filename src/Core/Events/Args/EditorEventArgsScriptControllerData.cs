@@ -1,5 +1,5 @@
 using System;
-using DF.Data.DFScript;
+using JALNERO.Data.DFScript;
 
 namespace JALNERO.Core.Events.Args
 {

@@ -1,5 +1,5 @@
 using System;
-using DF.Data;
+using JALNERO.Data;
 
 namespace JALNERO.Core.Events.Args
 {

@@ -4,7 +4,7 @@ using System.Reflection;
 using JALNERO.Core.Attributes;
 using JALNERO.Core.DFScript.Exceptions;
 using JALNERO.Core.DFScript.Missions.Commands;
-using JALNERO.Data.DFScript.DFScriptController;
+using static JALNERO.Data.DFScript.DFScriptController;
 using JALNERO.Editors.UI.Common.Validation;
 using UnityEngine;
 using JALNERO.Core.DFScript.Missions;

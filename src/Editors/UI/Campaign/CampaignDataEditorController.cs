@@ -4,12 +4,11 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
-using DF.FileTools;
 using JALNERO.Core;
 using JALNERO.Core.Events.Args;
 using JALNERO.Core.GameState;
 using JALNERO.Core.Starmap;
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.Data;
@@ -22,8 +21,7 @@ using JALNERO.Editors.UI.Common.ItemGroups;
 using JALNERO.Editors.UI.Campaign.Starmap;
 using JALNERO.Editors.UI.Fleet;
 using JALNERO.Editors.UI.Tech;
-using DF.Serializer;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.UI.Common.Starmap;
 using Object = UnityEngine.Object;
 
@@ -444,7 +442,7 @@ namespace JALNERO.Editors.UI.Campaign {
 			campaignEditorManager.setFileDirty(true);
 		}
 
-		public void recieveTechData(List<DF.Data.GameState.StateData.TechFactionData> techFactionData)
+		public void recieveTechData(List<JALNERO.Data.GameState.StateData.TechFactionData> techFactionData)
 		{
 			campaignEditorManager.campaignData.startingTech = techFactionData;
 			campaignEditorManager.setFileDirty(true);

@@ -4,8 +4,7 @@ using UnityEngine;
 using JALNERO.Editors;
 using JALNERO.Editors.UI;
 using JALNERO.Editors.UI.Files;
-using DF.FileTools;
-using DF.Sys;
+using JALNERO.Sys;
 
 
 namespace JALNERO.Editors.UI.Campaign

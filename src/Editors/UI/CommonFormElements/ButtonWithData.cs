@@ -1,5 +1,5 @@
 using JALNERO.UI;
-using DFMapEditor.UI;
+using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,5 @@
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
-using DFMapEditor.UI;
+using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Defective.JSON;
 using Editor = JALNERO.Editors.UI.CommonFormElements.DFScript.BaseEditor;
-using DF.Data.DFScript;
+using JALNERO.Data.DFScript;
 
 namespace JALNERO.Editors.UI.CommonFormElements {
 	/// <summary>

@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 
 namespace JALNERO.Editors.UI.Fleet {
 	/// <summary>

@@ -1,5 +1,5 @@
 using JALNERO.Core;
-using DF.Data;
+using JALNERO.Data;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;

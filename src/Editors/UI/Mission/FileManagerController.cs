@@ -5,13 +5,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.Core;
 using JALNERO.Core.Supervisor;
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.UI.Files;
-using DF.Service;
 using JALNERO.Core.GameState;
 
 namespace JALNERO.Editors.UI.Mission

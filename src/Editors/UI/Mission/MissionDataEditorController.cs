@@ -6,8 +6,8 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-using DF.Sys;
-using DF.Data;
+using JALNERO.Sys;
+using JALNERO.Data;
 using JALNERO.UI.Common.Starmap;
 using JALNERO.UI.Widgets.Tabs;
 using JALNERO.Editors.UI.Files;
@@ -17,7 +17,6 @@ using JALNERO.Editors.UI.CommonFormElements.Replacements;
 using JALNERO.Editors.UI.CommonFormElements;
 using JALNERO.Editors.Mission.Validation;
 using JALNERO.Editors.UI.Mission.Forms;
-using DF.Service;
 using JALNERO.Editors.Events;
 using JALNERO.Core.Events.Args;
 using JALNERO.Core.Starmap;

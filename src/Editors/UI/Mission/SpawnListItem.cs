@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Common.ItemGroups;
 using JALNERO.Editors.UI.Fleet;
@@ -16,7 +16,7 @@ namespace JALNERO.Editors.UI.Mission {
 
         public List<ItemGroupsListItemThumbnail> thumbnails = new List<ItemGroupsListItemThumbnail>();
 
-        public DF.Data.DFScript.DFScriptController.CommandData commandData;
+        public JALNERO.Data.DFScript.DFScriptController.CommandData commandData;
         public ItemGroupsListItemThumbnail thumbnailTemplate;
         public FleetEditorController fleetEditorController;
         ItemGroupsListController itemGroupsListController;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using JALNERO.Core.GameState;
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.CommonFormElements;
 using JALNERO.Editors.UI.CommonFormElements.DFScript;

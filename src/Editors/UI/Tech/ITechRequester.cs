@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using DF.Data;
-using DF.Data.GameState.StateData;
+using JALNERO.Data;
+using JALNERO.Data.GameState.StateData;
 
 namespace JALNERO.Editors.UI.Tech {
 	/// <summary>

@@ -1,7 +1,7 @@
-using DF.Data.GameState.StateData;
+using JALNERO.Data.GameState.StateData;
 using JALNERO.Editors.UI.Campaign;
 using JALNERO.Editors.UI.Files;
-using DF.Sys;
+using JALNERO.Sys;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,7 +37,7 @@ namespace JALNERO.Editors.UI.TechTree
             // folder to browse.
             Directory.CreateDirectory(paths.getCampaignPaths(true)["Custom campaigns"]);
 
-            loadBoxController.init("Load tech tree", techTreeEditorManager.editorLauncherManager.campaignPackage.techTreePath, this, "*." + DF.Data.GameData.extension);
+            loadBoxController.init("Load tech tree", techTreeEditorManager.editorLauncherManager.campaignPackage.techTreePath, this, "*." + JALNERO.Data.GameData.extension);
         }
 
         public void updateDirtyIcon(bool dirtyState)
@@ -58,7 +58,7 @@ namespace JALNERO.Editors.UI.TechTree
 
         public void saveAsHandler()
         {
-            loadBoxController.init("Save tech tree", techTreeEditorManager.editorLauncherManager.campaignPackage.techTreePath, this, "*." + DF.Data.GameData.extension, null, LoadBoxController.FileboxMode.Save);
+            loadBoxController.init("Save tech tree", techTreeEditorManager.editorLauncherManager.campaignPackage.techTreePath, this, "*." + JALNERO.Data.GameData.extension, null, LoadBoxController.FileboxMode.Save);
             
         }
 

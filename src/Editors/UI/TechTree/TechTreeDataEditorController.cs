@@ -1,12 +1,11 @@
 using UnityEngine;
 using UnityEngine.UI;
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Core.Events.Args;
 using JALNERO.Editors;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Files;
-using DF.Serializer;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.Editors.UI.CommonFormElements;
 
 namespace JALNERO.Editors.UI.TechTree {

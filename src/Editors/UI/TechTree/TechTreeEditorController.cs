@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.CommonFormElements.DFScript;
 using JALNERO.UI;
@@ -28,7 +28,7 @@ namespace JALNERO.Editors.UI.TechTree
             this.createFields();
             // Opening the editor fires a change event, which marks the file dirty even without an
             // edit.
-            DF.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(this.techTreeItemData);
+            JALNERO.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(this.techTreeItemData);
         }
 
         public void createFields(List<string> fieldsToHide = null)
@@ -68,7 +68,7 @@ namespace JALNERO.Editors.UI.TechTree
             }
 
 
-            DF.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(this.techTreeItemData);
+            JALNERO.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(this.techTreeItemData);
             Debug.Log("Form update");
         }
     }

@@ -1,11 +1,11 @@
-using DF.Data;
-using DF.Data.GameState.StateData;
+using JALNERO.Data;
+using JALNERO.Data.GameState.StateData;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Campaign;
 using JALNERO.Editors.UI.CommonFormElements.DFScript;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Launcher;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.UI;
 using JALNERO.UI.CampaignManager.TechTree;
 using JALNERO.UI.WindowTools.ModalDialog;

@@ -1,6 +1,6 @@
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.UI;
 using JALNERO.UI.CampaignManager.TechTree;
 using System;
@@ -23,7 +23,7 @@ namespace JALNERO.Editors.UI.TechTree
         public TechTreeEditorController currentTechTreeItemEditor;
 
 
-        DF.Data.TechTreeItemData selectedItem;
+        JALNERO.Data.TechTreeItemData selectedItem;
 
         void Start()
         {
@@ -71,7 +71,7 @@ namespace JALNERO.Editors.UI.TechTree
             if (targetPos != -1)
             {
                 techTreeEditorManager.techTreeData.techTreeItems.Insert(targetPos, this.selectedItem);
-                DF.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(selectedItem);
+                JALNERO.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(selectedItem);
             }
         }
 

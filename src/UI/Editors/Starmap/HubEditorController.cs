@@ -8,8 +8,8 @@ using TMPro;
 using JALNERO.UI.CampaignManager.Starmap;
 using JALNERO.UI.Editors.Shared;
 using JALNERO.UI.Common.Starmap;
-using DF.Data;
-using DF.Data.Pages.Space;
+using JALNERO.Data;
+using JALNERO.Data.Pages.Space;
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
 using JALNERO.Editors.UI.Shared;
 using JALNERO.Editors.UI.Files;
@@ -46,7 +46,7 @@ namespace JALNERO.UI.Editors.Starmap
         /// back into the star system.
         /// </summary>
         bool _formIsBeingManaged = false;
-        DF.Sys.Paths paths;
+        JALNERO.Sys.Paths paths;
 
         [Header("Form elements")]
         public InputField nameField;

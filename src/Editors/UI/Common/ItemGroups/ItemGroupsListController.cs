@@ -1,5 +1,5 @@
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.UI;
 using System;
 using System.Collections.Generic;

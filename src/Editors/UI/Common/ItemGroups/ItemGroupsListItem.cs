@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Fleet;
 using JALNERO.UI;

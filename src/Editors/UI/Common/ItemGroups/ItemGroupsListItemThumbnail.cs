@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using System;
 
 namespace JALNERO.Editors.UI.Common.Validation

@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.UI.Mission.NodeEditor;
 using JALNERO.UI;
 using JALNERO.UI.WindowTools.Window;

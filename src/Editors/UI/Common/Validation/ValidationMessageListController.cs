@@ -1,6 +1,6 @@
 using JALNERO.Core.Events.Args;
 using JALNERO.Editors.Events;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.UI;
 using JALNERO.UI.WindowTools.Window;
 using System;

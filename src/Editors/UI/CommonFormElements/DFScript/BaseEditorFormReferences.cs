@@ -1,4 +1,3 @@
-using JALNERO.Editors.UI.Dropdown;
 using JALNERO.Editors.UI.Mission.Forms;
 using JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors;
 using UnityEngine;

@@ -14,7 +14,7 @@ using JALNERO.Core.DFScript.Common.ProxyTypes;
 using JALNERO.Core.GameState;
 using JALNERO.Editors.UI.Mission.Forms;
 using UnityEngine.UI;
-using JALNERO.Data.DFScript.DFScriptController;
+using static JALNERO.Data.DFScript.DFScriptController;
 using static JALNERO.Data.MissionData;
 using JALNERO.Core.Starmap;
 using JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors;

@@ -7,7 +7,7 @@ using JALNERO.Data.DFScript;
 namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 {
     /// <summary>
-    /// Finds actuator types by reflection. Only assemblies whose name starts with "JALNERO" are
+    /// Finds actuator types by reflection. Only assemblies whose name starts with "DFCore" are
     /// scanned.
     /// </summary>
     public class DFScriptHelper
@@ -21,7 +21,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             List<Type> conditionsList = new List<Type>();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies()
-                .Where(x => x.GetName().Name.StartsWith("JALNERO")).ToList())
+                .Where(x => x.GetName().Name.StartsWith("DFCore")).ToList())
             {
                 foreach (var type in assembly.GetTypes())
                 {
@@ -46,7 +46,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             List<Type> commandsList = new List<Type>();
             foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies()
-                .Where(x => x.GetName().Name.StartsWith("JALNERO")).ToList())
+                .Where(x => x.GetName().Name.StartsWith("DFCore")).ToList())
             {
                 foreach (var type in assembly.GetTypes().Where(t => String.Equals(t.Namespace, commandPool, StringComparison.Ordinal)).ToArray())
                 {

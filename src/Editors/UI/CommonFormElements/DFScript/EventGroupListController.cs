@@ -5,7 +5,7 @@ using JALNERO.Core.Attributes;
 using JALNERO.Core.GameState;
 using JALNERO.Data;
 using JALNERO.Data.DFScript;
-using JALNERO.Data.MissionData;
+using static JALNERO.Data.MissionData;
 using JALNERO.Editors.UI.UITools;
 using JALNERO.UI;
 using UnityEngine;

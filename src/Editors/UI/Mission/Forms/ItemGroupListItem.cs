@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Facepunch.Steamworks;
-using modio.UI;
 
 using JALNERO.UI;
 using JALNERO.Data;

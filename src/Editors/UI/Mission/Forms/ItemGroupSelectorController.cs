@@ -4,8 +4,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using Facepunch.Steamworks;
-using modio.UI;
 
 using JALNERO;
 using JALNERO.UI;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using JALNERO.Core;
 using JALNERO.Core.DFScript.Missions;
-using DF.Sys;
+using JALNERO.Sys;
 using JALNERO.Editors.UI.Files;
 
 namespace JALNERO.Editors.UI.Mission.Forms

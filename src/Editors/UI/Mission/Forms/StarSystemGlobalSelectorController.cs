@@ -3,7 +3,7 @@ using JALNERO.Core;
 using JALNERO.Core.Events.Args;
 using JALNERO.Core.GameState;
 using JALNERO.Core.Starmap;
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
 
 namespace JALNERO.Editors.UI.Mission.Forms

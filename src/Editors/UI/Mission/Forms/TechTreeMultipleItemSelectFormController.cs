@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using DF.Data;
-using DF.Data.GameState.StateData;
+using JALNERO.Data;
+using JALNERO.Data.GameState.StateData;
 using JALNERO.Editors.UI.Tech;
 using JALNERO.Editors.UI.TechTree;
 

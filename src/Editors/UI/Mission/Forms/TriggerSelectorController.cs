@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using JALNERO.Core.Events.Args;
-using DF.Data.DFScript;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.Events;
 
 namespace JALNERO.Editors.UI.Mission.Forms

@@ -1,8 +1,8 @@
-using DF.Data;
-using DF.Data.BackgroundCollections;
-using DF.Data.DFEditor.LaunchOverridesData;
-using DF.Data.DFScript;
-using DF.Data.StarmapData;
+using JALNERO.Data;
+using JALNERO.Data.BackgroundCollections;
+using static JALNERO.Data.DFEditor.LaunchOverridesData;
+using JALNERO.Data.DFScript;
+using static JALNERO.Data.StarmapData;
 using JALNERO.Editors.UI.Fleet;
 using JALNERO.UI.Animation;
 using System.Collections.Generic;

@@ -20,7 +20,7 @@ using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Fleet;
 
 
-using JALNERO.Data.StarmapData;
+using static JALNERO.Data.StarmapData;
 
 
 using JALNERO.Data.GameState.StateData;

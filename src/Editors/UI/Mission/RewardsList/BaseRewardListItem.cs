@@ -1,6 +1,6 @@
 using JALNERO.Core;
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.UI.Mission.Forms;
 using TMPro;
 using UnityEngine;

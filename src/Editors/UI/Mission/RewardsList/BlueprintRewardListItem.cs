@@ -1,5 +1,5 @@
 using JALNERO.Core.Common.DropAwards;
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
 using System.Collections.Generic;

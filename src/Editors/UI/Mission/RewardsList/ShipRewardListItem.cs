@@ -1,6 +1,6 @@
 using JALNERO.Core.Common.DropAwards;
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Fleet;
 using System.Collections.Generic;

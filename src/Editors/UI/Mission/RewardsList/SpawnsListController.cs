@@ -1,4 +1,4 @@
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.UI.Common.ItemGroups;
 using JALNERO.UI;
 using System.Collections.Generic;

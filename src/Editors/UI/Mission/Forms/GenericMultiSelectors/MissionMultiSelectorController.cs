@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using JALNERO.Core.Events.Args;
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.Events;
 
 namespace JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors

@@ -1,6 +1,6 @@
 using TMPro;
 using JALNERO.Core.Events.Args;
-using DF.Data;
+using JALNERO.Data;
 using JALNERO.Editors.Events;
 
 namespace JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors

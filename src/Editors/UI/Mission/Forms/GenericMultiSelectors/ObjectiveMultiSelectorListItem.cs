@@ -1,7 +1,7 @@
 using TMPro;
 using JALNERO.Core.Events.Args;
-using DF.Data;
-using DF.Data.DFScript;
+using JALNERO.Data;
+using JALNERO.Data.DFScript;
 using JALNERO.Editors.Events;
 
 namespace JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors

@@ -1,0 +1,1 @@
+namespace JALNERO { public class Placeholder {} }
