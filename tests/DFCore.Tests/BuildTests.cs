@@ -7,7 +7,7 @@ namespace DFCore.Tests
         [Fact]
         public void assemblyIsNamedForTheCommandResolver()
         {
-            Assert.Equal("DFCore", typeof(JALNERO.Placeholder).Assembly.GetName().Name);
+            Assert.Equal("DFCore", typeof(JALNERO.Editors.UI.CommonFormElements.DFScript.DFScriptHelper).Assembly.GetName().Name);
         }
     }
 }

@@ -18,23 +18,23 @@ namespace JALNERO.Editors.Mission.Validation
             switch (reward.rewardType)
             {
                 // All three blueprint types share one check on the prefab name.
-                case (AwardFactory.AwardType.Blueprint_Capital):
+                case (AwardFactory.AwardType.Turret):
                 errorList.AddRange(blueprintExistCheck(reward));
-                break;
-
-                case (AwardFactory.AwardType.Blueprint_Rare):
-                errorList.AddRange(blueprintExistCheck(reward));
-                break;
-
-                case (AwardFactory.AwardType.Blueprint_Standard):
-                errorList.AddRange(blueprintExistCheck(reward));
-                break;
-
-                case (AwardFactory.AwardType.Resources):
-                errorList.AddRange(resourceExistCheck(reward));
                 break;
 
                 case (AwardFactory.AwardType.Ship):
+                errorList.AddRange(blueprintExistCheck(reward));
+                break;
+
+                case (AwardFactory.AwardType.Module):
+                errorList.AddRange(blueprintExistCheck(reward));
+                break;
+
+                case (AwardFactory.AwardType.Resource):
+                errorList.AddRange(resourceExistCheck(reward));
+                break;
+
+                case (AwardFactory.AwardType.SpecificShip):
                 errorList.AddRange(shipExistCheck(reward));
                 break;
             }

@@ -11,7 +11,6 @@ using JALNERO.Core.Starmap;
 using JALNERO.Data;
 using JALNERO.Editors;
 using JALNERO.Editors.Events;
-using JALNERO.Editors.Data;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Mission.Forms;
 using JALNERO.Editors.UI.CommonFormElements;

@@ -1,4 +1,3 @@
-using JALNERO.OnScreen.Editors.UI;
 using JALNERO.UI;
 using JALNERO.UI.Animation;
 using JALNERO.Data;

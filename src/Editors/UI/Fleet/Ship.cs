@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
-using JALNERO.OnScreen.Editors.UI;
 
 namespace JALNERO.Editors.UI.Fleet
 {

@@ -9,7 +9,6 @@ using JALNERO.Sys;
 using JALNERO.UI;
 using JALNERO.UI.CampaignManager.TechTree;
 using JALNERO.UI.WindowTools.ModalDialog;
-using JALNERO.UI.WindowTools.ModalDialog.Events;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

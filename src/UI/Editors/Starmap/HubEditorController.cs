@@ -11,10 +11,8 @@ using JALNERO.UI.Common.Starmap;
 using JALNERO.Data;
 using JALNERO.Data.Pages.Space;
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
-using JALNERO.Editors.UI.Shared;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Starmap;
-using JALNERO.Core.Triggers;
 using JALNERO.Core.Starmap;
 using JALNERO.Editors.UI.Fleet;
 
@@ -449,12 +447,12 @@ namespace JALNERO.UI.Editors.Starmap
             fleetEditorController.init("Edit starting fleet",
                                        this,
                                        starSystem.populateItems,
-                                       canEditOwner: true,
-                                       canEditName: false,
-                                       canEditOwnerOnly: false,
-                                       typeCargo: true,
-                                       refreshController: false,
-                                       typeMissionSpawn: false);
+                                       true,
+                                       false,
+                                       false,
+                                       true,
+                                       false,
+                                       false);
         }
 
         public void receiveLoadedFile(AssetBundleFileInfo file)

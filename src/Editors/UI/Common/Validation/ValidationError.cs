@@ -17,7 +17,10 @@ namespace JALNERO.Editors.UI.Common.Validation
             Exception,
             Nodes,
             RewardError,
-            FactionDataError
+            FactionDataError,
+            Uncategorised,
+            CRITICAL,
+            SEMANTIC
         }
 
         ErrorCodes errorCode;

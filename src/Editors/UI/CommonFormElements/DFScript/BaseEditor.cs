@@ -6,9 +6,9 @@ using JALNERO.Core;
 using JALNERO.Core.Attributes;
 using JALNERO.Core.DFScript.Common.ProxyTypes;
 using JALNERO.Core.GameState;
+using JALNERO.Data.DFScript;
 using static JALNERO.Data.DFScript.DFScriptController;
 using static JALNERO.Data.MissionData;
-using JALNERO.Data.TechTree;
 using JALNERO.Data;
 using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors;
@@ -964,7 +964,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 ddc.formName.text = memberInfo.Name;
                 if (editorFieldOptions != null)
                 {
-                    if (Array.IndexOf(editorFieldOptions.options, EditorFieldOptions.EditorFieldOption.multiline) != -1)
+                    if (Array.IndexOf(editorFieldOptions.options, EditorFieldOptions.EditorFieldOption.MultiLine) != -1)
                     {
                         ddc.textField.lineType = TMP_InputField.LineType.MultiLineNewline;
                         var rt = (RectTransform) ddc.textField.transform;

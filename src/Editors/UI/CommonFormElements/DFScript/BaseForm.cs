@@ -21,9 +21,7 @@ using JALNERO.Editors.UI.Mission.Forms.GenericMultiSelectors;
 using UnityEngine.EventSystems;
 using System.Linq.Expressions;
 using System.Reflection;
-using JALNERO.Data.Models;
 using UnityEngine.Timeline;
-using JALNERO.Editors.UI.Mission.Forms.Timeline;
 using Input = JALNERO.Data.DFScript.DFScriptController.Input;
 
 namespace JALNERO.Editors.UI.CommonFormElements.DFScript
@@ -656,7 +654,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 
                 go = starSystemDropDown.gameObject;
 
-                starSystemDropDown.init(memberInfo.Name, state);
+                starSystemDropDown.init(memberInfo.Name, state, null);
 
                 starSystemDropDown.onValueChanged.RemoveListener(formUpdateHandler);
 
@@ -674,7 +672,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
                 go = starSystemDropDown.gameObject;
                 
-                starSystemDropDown.init(memberInfo.Name, state);
+                starSystemDropDown.init(memberInfo.Name, state, null);
 
                 starSystemDropDown.onValueChanged.RemoveListener(formUpdateHandler);
 

@@ -4,11 +4,8 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
-using JALNERO.Editors.UI.Data;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Launcher;
-using JALNERO.Editors.UI.SelectBox;
-using JALNERO.Core.DFScript.Actors;
 
 using JALNERO.Sys;
 using JALNERO.Core.DFScript.Missions;

@@ -15,16 +15,6 @@ using JALNERO.Editors.UI.CommonFormElements.Replacements;
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>
-    /// Lets list rows call back to whichever controller owns them.
-    /// </summary>
-    public interface IMissionItemGroupList
-    {
-        void fireValueChangedEvent();
-        void removeMissionItemGroupFromList(ItemGroupListItem missionItemGroupItem);
-        void removeMissionItemGroupFromList(ItemGroupData missionItemGroup);
-    }
-
-    /// <summary>
     /// Multi-selector for a mission's item groups. Groups are stored by refName and shown by
     /// displayName, and the drop-down offers only groups not yet chosen.
     /// </summary>

@@ -1,5 +1,4 @@
 using JALNERO.Data;
-using JALNERO.Data.BackgroundCollections;
 using static JALNERO.Data.DFEditor.LaunchOverridesData;
 using JALNERO.Data.DFScript;
 using static JALNERO.Data.StarmapData;

@@ -15,7 +15,6 @@ using JALNERO.Data;
 using JALNERO.Data.DFScript;
 using JALNERO.Data.DFEditor;
 using JALNERO.Editors;
-using JALNERO.Editors.UI.SelectBox;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Fleet;
 
@@ -24,11 +23,9 @@ using static JALNERO.Data.StarmapData;
 
 
 using JALNERO.Data.GameState.StateData;
-using JALNERO.Data.GameState.StateData.ObjectData;
 
 using JALNERO.UI.CampaignManager.Starmap;
 using JALNERO.UI.Common.Hubs;
-using JALNERO.UI.Common.Fleet;
 
 namespace JALNERO.Editors.UI.Mission.Play {
 	/// <summary>

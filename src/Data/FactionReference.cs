@@ -1,0 +1,10 @@
+namespace JALNERO.Data
+{
+    /// <summary>
+    /// Names a faction by id.
+    /// </summary>
+    public class FactionReference
+    {
+        public int factionId;
+    }
+}

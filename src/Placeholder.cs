@@ -1,1 +1,0 @@
-namespace JALNERO { public class Placeholder {} }
