@@ -47,8 +47,7 @@ namespace JALNERO.Data
             starmapData = loadFirst<StarmapData>(starmapDataPath);
             refreshMissions();
 
-            string assetsPath = Path.Combine(folder, "assets");
-            assetBundle = Directory.Exists(assetsPath) ? AssetBundle.LoadFromFile(assetsPath) : null;
+            assetBundle = AssetBundle.LoadFromFile(Path.Combine(folder, "assets"));
         }
 
         /// <summary>
