@@ -27,6 +27,7 @@ namespace EditorHost
                     case "techtree": launcher.launchTechTreeEditor(); break;
                     case "starmap": launcher.launchStarmapEditor(); break;
                     case "launcher": launcher.launchLauncher(); break;
+                    case "": break;
                     default: Debug.Log("Unknown editor: " + line); break;
                 }
                 EngineHost.step();

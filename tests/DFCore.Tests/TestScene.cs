@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -37,11 +38,9 @@ namespace DFCore.Tests
             return target;
         }
 
-        static string repoRoot()
+        static string repoRoot([CallerFilePath] string thisFile = "")
         {
-            string dir = AppContext.BaseDirectory;
-            while (!File.Exists(Path.Combine(dir, "DFCore.sln"))) dir = Path.GetDirectoryName(dir);
-            return dir;
+            return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(thisFile), "..", ".."));
         }
     }
 }

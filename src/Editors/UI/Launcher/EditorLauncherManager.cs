@@ -41,6 +41,7 @@ namespace JALNERO.Editors.UI.Launcher
                 Debug.Log("No campaign package given, and none was opened before.");
                 return;
             }
+            folder = Path.GetFullPath(folder);
             try
             {
                 this.campaignPackage = new CampaignPackage(folder);
