@@ -36,11 +36,12 @@ namespace UnityEngine
                 if (mb && mb.enabledCalled && mb.started) callLifecycle(mb, "Update");
             }
             LeanTween.step();
-            foreach (Object obj in pendingDestroys.ToList())
+            while (pendingDestroys.Count > 0)
             {
-                Object.DestroyImmediate(obj);
+                List<Object> due = pendingDestroys.ToList();
+                pendingDestroys.Clear();
+                foreach (Object obj in due) Object.DestroyImmediate(obj);
             }
-            pendingDestroys.Clear();
         }
 
         public static void reset()
@@ -209,7 +210,15 @@ namespace UnityEngine
             }
             if (type.IsPrimitive || type.IsEnum || (type.IsValueType && type.Namespace == "UnityEngine")) return value;
             if (type == typeof(string)) return value ?? "";
-            if (typeof(UnityEventBase).IsAssignableFrom(type)) return Activator.CreateInstance(value?.GetType() ?? type, true);
+            if (typeof(UnityEventBase).IsAssignableFrom(type))
+            {
+                UnityEventBase copy = (UnityEventBase)Activator.CreateInstance(value?.GetType() ?? type, true);
+                foreach (KeyValuePair<Object, string> call in ((UnityEventBase)value)?.persistentCalls ?? copy.persistentCalls)
+                {
+                    copy.persistentCalls.Add(new KeyValuePair<Object, string>(map.TryGetValue(call.Key, out Object target) ? target : call.Key, call.Value));
+                }
+                return copy;
+            }
             if (type.IsArray)
             {
                 Array source = (Array)value ?? Array.CreateInstance(type.GetElementType(), 0);

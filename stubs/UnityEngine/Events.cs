@@ -1,4 +1,4 @@
-// Part of the engine stand-in: UnityEngine.Events (runtime listeners only).
+// Part of the engine stand-in: UnityEngine.Events (runtime listeners, and the inspector's persistent ones).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -13,6 +13,7 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         private readonly List<Delegate> listeners = new List<Delegate>();
+        internal readonly List<KeyValuePair<Object, string>> persistentCalls = new List<KeyValuePair<Object, string>>();
 
         protected void add(Delegate call) { listeners.Add(call); }
 
@@ -21,6 +22,25 @@ namespace UnityEngine.Events
         protected IEnumerable<Delegate> calls() { return listeners.ToList(); }
 
         public void RemoveAllListeners() { listeners.Clear(); }
+
+        /// <summary>
+        /// Stand-in only: a listener set in the inspector (the target's public method by name, taking the
+        /// event's argument or none). It is serialized, so Instantiate copies it, retargeted to the clone.
+        /// </summary>
+        public void addPersistentListener(Object target, string methodName)
+        {
+            persistentCalls.Add(new KeyValuePair<Object, string>(target, methodName));
+        }
+
+        protected void invokePersistent(params object[] args)
+        {
+            foreach (KeyValuePair<Object, string> call in persistentCalls.ToList())
+            {
+                if (!call.Key) continue;
+                System.Reflection.MethodInfo method = call.Key.GetType().GetMethods().First(m => m.Name == call.Value && m.GetParameters().Length <= args.Length);
+                method.Invoke(call.Key, args.Take(method.GetParameters().Length).ToArray());
+            }
+        }
     }
 
     [Serializable]
@@ -32,6 +52,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            invokePersistent();
             foreach (UnityAction call in calls()) call();
         }
     }
@@ -45,6 +66,7 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            invokePersistent(arg0);
             foreach (UnityAction<T0> call in calls()) call(arg0);
         }
     }
