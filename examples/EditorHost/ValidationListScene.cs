@@ -4,13 +4,19 @@ using JALNERO.Editors.UI.Common.Validation;
 namespace EditorHost
 {
     /// <summary>
-    /// A validation message list with its row template.
+    /// A validation message list with its row template. The caller wires the template's windows
+    /// (nodeEditorWindow on every row, as each row fetches its helper from it).
     /// </summary>
     public static class ValidationListScene
     {
         public static ValidationMessageListController build(Transform parent)
         {
-            return SceneKit.create<ValidationMessageListController>("ValidationMessageListController", parent, false);
+            ValidationMessageListController list = SceneKit.create<ValidationMessageListController>("ValidationMessageList", parent, false);
+            ValidationMessageController row = SceneKit.template<ValidationMessageController>("ValidationMessage", list.messagesList.transform).GetComponent<ValidationMessageController>();
+            row.listController = list;
+            list.validationMessageControllerTemplate = row;
+            list.gameObject.SetActive(true);
+            return list;
         }
     }
 }

@@ -7,7 +7,6 @@ namespace JALNERO.Core
     {
         Turret,
         Module,
-        FighterHangar,
-        Fighter
+        FighterHangar
     }
 }

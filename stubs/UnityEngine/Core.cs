@@ -1,6 +1,5 @@
 // Part of the engine stand-in: objects, game objects, components, transforms, lifecycle and cloning.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -59,19 +58,12 @@ namespace UnityEngine
             return (T)EngineHost.clone(original, parent, false);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)EngineHost.clone(original, parent, worldPositionStays);
-        }
-
         public static T FindObjectOfType<T>() where T : Object { return FindObjectsOfType<T>().FirstOrDefault(); }
 
-        public static T[] FindObjectsOfType<T>() where T : Object { return FindObjectsOfType(typeof(T)).Cast<T>().ToArray(); }
-
-        public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+        public static T[] FindObjectsOfType<T>() where T : Object { return findAll(typeof(T)).Cast<T>().ToArray(); }
 
         /// <summary>Components of the type on active objects of the scene.</summary>
-        public static Object[] FindObjectsOfType(Type type)
+        private static Object[] findAll(Type type)
         {
             List<Object> found = new List<Object>();
             foreach (GameObject root in EngineHost.roots.ToList())
@@ -133,6 +125,7 @@ namespace UnityEngine
         /// <summary>Runs Awake, then OnEnable, at once when the object is active.</summary>
         public Component AddComponent(Type type)
         {
+            if (typeof(Transform).IsAssignableFrom(type)) return transform;
             Component c = (Component)Activator.CreateInstance(type, true);
             EngineHost.fillSerializedDefaults(c);
             c.attach(this);
@@ -142,15 +135,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c)); }
-
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
         public T GetComponentInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren<T>(includeInactive).FirstOrDefault(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
-            return selfAndDescendants().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
+            // As in Unity, the object itself is searched even when inactive.
+            return selfAndDescendants().Where(g => includeInactive || g == this || g.activeInHierarchy).SelectMany(g => g.components.OfType<T>()).ToArray();
         }
 
         public T GetComponentInParent<T>()
@@ -188,7 +178,6 @@ namespace UnityEngine
                 go.destroyed = true;
             }
             transform.detach();
-            EngineHost.roots.Remove(this);
         }
     }
 
@@ -213,10 +202,6 @@ namespace UnityEngine
         public override string name { get { return owner.name; } set { owner.name = value; } }
 
         public T GetComponent<T>() { return owner.GetComponent<T>(); }
-
-        public Component GetComponent(Type type) { return owner.GetComponent(type); }
-
-        public T[] GetComponents<T>() { return owner.GetComponents<T>(); }
 
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
 
@@ -264,15 +249,13 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return m_Enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour
     {
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         [SerializeField] private Vector3 m_LocalPosition;
         [SerializeField] private Quaternion m_LocalRotation = Quaternion.identity;
@@ -281,8 +264,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-
-        public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
@@ -302,10 +283,6 @@ namespace UnityEngine
 
         public int childCount { get { return children.Count; } }
 
-        public Transform GetChild(int index) { return children[index]; }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
@@ -321,7 +298,7 @@ namespace UnityEngine
 
         public void SetParent(Transform p) { SetParent(p, true); }
 
-        /// <summary>Moves the object under p (null: to the scene root), last among its siblings.</summary>
+        /// <summary>Moves the object under p (null: to the scene root), last among its new siblings; its own parent changes nothing.</summary>
         public void SetParent(Transform p, bool worldPositionStays)
         {
             Vector3 worldPosition = position;
@@ -361,16 +338,7 @@ namespace UnityEngine
             parentTransform.children.Add(this);
         }
 
-        public void SetAsFirstSibling() { SetSiblingIndex(0); }
-
         public int GetSiblingIndex() { return parentTransform == null ? 0 : parentTransform.children.IndexOf(this); }
-
-        public void SetSiblingIndex(int index)
-        {
-            if (parentTransform == null) return;
-            parentTransform.children.Remove(this);
-            parentTransform.children.Insert(Math.Clamp(index, 0, parentTransform.children.Count), this);
-        }
     }
 
     public sealed class RectTransform : Transform
@@ -379,8 +347,6 @@ namespace UnityEngine
         [SerializeField] private Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
 
         public Vector2 sizeDelta { get { return m_SizeDelta; } set { m_SizeDelta = value; } }
-
-        public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }
 
         /// <summary>The size around the pivot, in local space (anchors are not modelled).</summary>
         public Rect rect { get { return new Rect(-m_Pivot.x * m_SizeDelta.x, -m_Pivot.y * m_SizeDelta.y, m_SizeDelta.x, m_SizeDelta.y); } }

@@ -103,9 +103,6 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_Interactable = true;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-
-        /// <summary>Would give the control the keyboard focus; there is no focus here.</summary>
-        public virtual void Select() { }
     }
 
     public class Button : Selectable

@@ -54,10 +54,12 @@ namespace JALNERO.Editors.UI.Campaign
             CampaignPackage campaignPackage = this.editorLauncherManager.campaignPackage;
             this.state = State.fromCampaignPackage(campaignPackage);
             this.campaignStarmap = this.state.starMap;
+            // Unsaved edits of the same campaign stay marked when the editor is opened again.
+            bool unsaved = this.dirty && this.campaignData == campaignPackage.campaignData;
             this.campaignData = campaignPackage.campaignData;
             this.campaignDataEditorController.init(this.campaignData);
-            // Cleared after the init, whose script lists report their items as changes.
-            this.setFileDirty(false);
+            // Set after the init, whose script lists report their items as changes.
+            this.setFileDirty(unsaved);
             this.factionValidationList.init(new FactionCollectionValidator().validate(campaignPackage.factionData));
         }
 

@@ -51,6 +51,7 @@ namespace JALNERO.Editors.UI.Fleet
 			// The dropdown index equals the index in this copy, so both must come from the same
 			// list in the same order.
 			optionNameMapping = new List<ShipData>(shipList);
+			shipSlots = new List<ShipSlot>();
 
 			List<string> dropDownNames = new List<string>();
 
@@ -67,8 +68,6 @@ namespace JALNERO.Editors.UI.Fleet
 			}
 			shipDropDown.options.Clear();
 			shipDropDown.AddOptions(dropDownNames);
-
-			shipSlots = new List<ShipSlot>();
 
 			if (incomingMissionItemData != null)
 			{
@@ -203,7 +202,7 @@ namespace JALNERO.Editors.UI.Fleet
                 slot = UIController.createFromTemplate(slotTemplate, true, true).GetComponent<ShipSlot>();
                 slot.init(new ShipData.Slot()
                 {
-                    subsystemType = JALNERO.Core.SubsystemTypes.Fighter,
+                    subsystemType = JALNERO.Core.SubsystemTypes.FighterHangar,
                     slotId = i
                 }, this);
                 shipSlots.Add(slot);

@@ -98,10 +98,9 @@ namespace JALNERO.Editors.UI.Mission
             {
 				this.missionEditorManager.save(this.loadedFile.FullName);
 
-				// The flag is never cleared here or anywhere in this class. Once set, every later
-				// save also starts a test run.
 				if(this.launchMissionAfterSave)
                 {
+					this.launchMissionAfterSave = false;
 					this.doLaunchMission();
 				}
 			}
@@ -124,18 +123,14 @@ namespace JALNERO.Editors.UI.Mission
 		}
 
 		/// <summary>
-		/// The buttons are enabled directly rather than through updateButtonStates. This assumes
-		/// loadFile has left a mission in place.
+		/// loadFile sets loadedFile only when the file can be read; the buttons follow the mission
+		/// left in place.
 		/// </summary>
 		public void receiveLoadedFile(FileInfo file)
         {
-			this.loadedFile = file;
 			this.missionEditorManager.loadFile(file);
 			// reset button states
-			this.saveButton.interactable = true;
-			this.saveAsButton.interactable = true;
-			this.playSettingsButton.interactable = true;
-			this.playButton.interactable = true;
+			this.updateButtonStates();
 		}
 
 		/// <summary>
@@ -149,6 +144,7 @@ namespace JALNERO.Editors.UI.Mission
 
 			if (this.launchMissionAfterSave)
 			{
+				this.launchMissionAfterSave = false;
 				this.doLaunchMission();
 			}
 		}
@@ -253,11 +249,12 @@ namespace JALNERO.Editors.UI.Mission
 				this.missionEditorManager.editorLauncherManager.campaignPackage.starmapData
 				.findStarSystem(this.missionEditorManager.missionData.testOverrides.startLocationSystem);
 
-			// if its an enemy system, clear out populateItems so nothing else will be there
+			// if its an enemy system (its owner is not fought by the Enemy faction), clear out
+			// populateItems so nothing else will be there
 			if(
 				this.missionEditorManager.editorLauncherManager.campaignPackage.factionData.getActiveFactions()
 				.Where(x=> x.uniqueType == FactionUniqueType.Enemy).First()
-				.hasEnemy(startStarSystemData.populateItemsOwnerId)
+				.hasEnemy(startStarSystemData.populateItemsOwnerId) == false
 			)
             {
 				startStarSystemData.populateItems = new List<ShipPresetData>();

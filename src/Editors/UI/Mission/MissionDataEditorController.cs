@@ -554,6 +554,7 @@ namespace JALNERO.Editors.UI.Mission
 			this.gsFleetField.buttonText.text = "Edit... (" +
 					this.missionEditorManager.missionData.generateShipsFleet.items.Count.ToString() +
 					" ships)";
+			this.registerChange();
 		}
 
 		public void clearMissionStarSystem()
@@ -637,6 +638,7 @@ namespace JALNERO.Editors.UI.Mission
 			this.missionData.startCameraPosition = this.missionEditorManager.mapEditorController.cameraPosition.cameraFocusPoint.transform.position;
 			this.missionData.startCameraDistance = this.missionEditorManager.mapEditorController.cameraPosition.cameraDistance;
 			this.updateCameraStartReadout();
+			this.registerChange();
 		}
 
 		public void recallStartingCameraPositionHandler()

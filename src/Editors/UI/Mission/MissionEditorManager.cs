@@ -9,6 +9,7 @@ using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Launcher;
 using JALNERO.Editors.UI.Mission.Play;
 using JALNERO.Editors.Unity.Mission;
+using JALNERO.UI.CampaignManager.Starmap;
 
 namespace JALNERO.Editors.UI.Mission
 {
@@ -25,6 +26,8 @@ namespace JALNERO.Editors.UI.Mission
         public MissionMapEditorManager mapEditorController;
         public GameObject missionEditorUi;
         public GameObject starmapUIContainer;
+        /// <summary>The starmap in starmapUIContainer, where the mission's star system is picked.</summary>
+        public StarmapUI starmapUI;
         public MissionData missionData;
         public State state;
         bool dirty = false;
@@ -35,6 +38,7 @@ namespace JALNERO.Editors.UI.Mission
         void OnEnable()
         {
             this.state = State.fromCampaignPackage(this.editorLauncherManager.campaignPackage);
+            this.starmapUI.init(this.state, StarmapUI.Mode.Play);
         }
 
         public void setFileDirty(bool newState)
@@ -59,8 +63,8 @@ namespace JALNERO.Editors.UI.Mission
         }
 
         /// <summary>
-        /// Only the first mission in the file is used. A file that cannot be read is reported and
-        /// leaves the current mission as it was.
+        /// Only the first mission in the file is used, and the file becomes the save target. A file
+        /// that cannot be read is reported and leaves the current mission and file as they were.
         /// </summary>
         public void loadFile(FileInfo file)
         {
@@ -84,6 +88,7 @@ namespace JALNERO.Editors.UI.Mission
                 return;
             }
             this.open(md);
+            this.fileManagerController.loadedFile = file;
             // Cleared after the panels' init, which fire change events that mark the file dirty.
             this.setFileDirty(false);
         }

@@ -54,19 +54,18 @@ namespace JALNERO.Editors.UI.Mission
         }
 
         /// <summary>
-        /// The change event fires before the form values are applied, so listeners at that point
-        /// still see the old values; the script controller event fires after.
+        /// The change events fire once the form values are applied, so listeners see the new
+        /// values.
         /// </summary>
         public override void formUpdateHandler()
         {
             base.formUpdateHandler();
 
-            Service<EditorEvents>.GetInstance().FireMissionTimerDataChange(missionTimerData);
-
             var dataType = missionTimerData.GetType();
             var valuesInt = getValuesForType(dataType);
             applyToGameData(valuesInt, missionTimerData);
 
+            Service<EditorEvents>.GetInstance().FireMissionTimerDataChange(missionTimerData);
             Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(this.scriptController);
             timerNameTitle.text = missionTimerData.displayName;
         }

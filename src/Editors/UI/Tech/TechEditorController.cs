@@ -24,8 +24,7 @@ namespace JALNERO.Editors.UI.Tech
         private bool selectSingle;
         private bool showExistingTechAsLocked = false;
         /// <summary>
-        /// Maps dropdown option index to the faction id; only active factions get an option, so
-        /// option indexes and faction list indexes differ once any faction is inactive.
+        /// Maps dropdown option index to the faction id; only active factions get an option.
         /// </summary>
         private Dictionary<int, int> indexToFactionId = new Dictionary<int, int>();
 
@@ -80,11 +79,8 @@ namespace JALNERO.Editors.UI.Tech
                 {
                     if (state.factionStates.factionDataCollection.factions[i].active)
                     {
+                        indexToFactionId.Add(names.Count, state.factionStates.factionDataCollection.factions[i].factionId);
                         names.Add(state.factionStates.factionDataCollection.factions[i].name);
-                        // The key is the position in the full faction list, while the dropdown
-                        // index counts only active factions; with an inactive faction first,
-                        // option 0 maps to no key.
-                        indexToFactionId.Add(i, state.factionStates.factionDataCollection.factions[i].factionId);
                     }
                 }
                 factionSelector.gameObject.SetActive(true);

@@ -70,11 +70,12 @@ namespace JALNERO.Editors.UI.TechTree
         }
 
         /// <summary>
-        /// loadedFile is not changed here, so a later Save asks for a name again.
+        /// The saved file becomes the loaded one, so a later Save writes to it.
         /// </summary>
         public void receiveSaveFilename(string fileName)
         {
             techTreeEditorManager.save(fileName);
+            this.loadedFile = new FileInfo(fileName);
         }
 
         /// <summary>

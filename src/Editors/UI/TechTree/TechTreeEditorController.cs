@@ -25,10 +25,8 @@ namespace JALNERO.Editors.UI.TechTree
 
             // The form fields can read the whole tree through this context entry.
             setContextData("techTreeData", this.formPanelController.techTreeEditorManager.techTreeData);
-            this.createFields();
-            // Opening the editor fires a change event, which marks the file dirty even without an
-            // edit.
-            JALNERO.Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(this.techTreeItemData);
+            // GameData's displayName is not shown for a tree item.
+            this.createFields(new List<string> { "displayName" });
         }
 
         public void createFields(List<string> fieldsToHide = null)

@@ -35,8 +35,7 @@ namespace JALNERO.Editors.UI.TechTree
 
         void Awake()
         {
-            // Any tech tree item change marks the file dirty, including reorder, delete and
-            // opening an item editor.
+            // Any tech tree item change marks the file dirty, including reorder and delete.
             Service<EditorEvents>.GetInstance().EditorTechTreeItemDataChange += techTreeDataChangeHandler;
         }
 

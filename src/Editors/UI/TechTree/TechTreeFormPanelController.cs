@@ -42,6 +42,10 @@ namespace JALNERO.Editors.UI.TechTree
         /// </summary>
         public void reorder(int dir)
         {
+            if (this.selectedItem == null)
+            {
+                return;
+            }
             List<TechTreeItemData> itemsInTree = new List<TechTreeItemData>();
             for (int i = 0; i < techTreeEditorManager.techTreeData.techTreeItems.Count; i++)
             {
@@ -50,7 +54,6 @@ namespace JALNERO.Editors.UI.TechTree
                     itemsInTree.Add(techTreeEditorManager.techTreeData.techTreeItems[i]);
                 }
             }
-            // Assumes an item is selected; selectedItem must not be null.
             int currentPos = itemsInTree.IndexOf(selectedItem);
             int targetPos = -1;
             if (dir == -1 && currentPos > 0)
@@ -104,9 +107,9 @@ namespace JALNERO.Editors.UI.TechTree
         {
             if (this.selectedItem != null)
             {
-                // The item is removed by reference only; other items may still name it as a
-                // parent.
+                // Links to the removed item go with it.
                 techTreeEditorManager.techTreeData.techTreeItems.Remove(selectedItem);
+                techTreeEditorManager.techTreeData.techTreeItems.ForEach(x => x.parentItems.Remove(selectedItem.techReference.gameDataPrefabName));
                 Service<EditorEvents>.GetInstance().FireEditorTechTreeItemDataChange(selectedItem);
                 removeEditor();
             }
@@ -171,8 +174,6 @@ namespace JALNERO.Editors.UI.TechTree
                 if (child.parentItems.Contains(parentTechName))
                 {
                     child.parentItems.Remove(parentTechName);
-                    // The link is removed here without firing a data change event, so the file is
-                    // not marked dirty.
                     ourTechTreeUiItem.createOrRemoveConnections();
                     ourTechTreeUiItem.updateConnections();
 
@@ -184,6 +185,7 @@ namespace JALNERO.Editors.UI.TechTree
                     ourTechTreeUiItem.createOrRemoveConnections();
                     ourTechTreeUiItem.updateConnections();
                 }
+                techTreeEditorManager.setFileDirty(true);
 
 
             }

@@ -102,7 +102,11 @@ namespace JALNERO.Editors.Unity.Mission
 		{
 			// Item groups are reconciled by refName: new ones are added, existing ones get default
 			// presets, and any group the mission holds that missionData no longer lists is deleted
-			// with its ships.
+			// with its ships. With no star system set up there is no map to reconcile.
+			if (this.missionData == null)
+			{
+				return;
+			}
 			MissionData missionData = (MissionData)this.missionData;
 
 			List<string> missionItemGroupsFromFirstSource = new List<string>();
@@ -160,7 +164,7 @@ namespace JALNERO.Editors.Unity.Mission
 
 		private void editorDataChangeHandler(object sender, EditorEventArgsScriptControllerData e)
 		{
-			if (e.checkSpawns)
+			if (e.checkSpawns && this.missionData != null)
 			{
 				commandsToUpdate.Clear();
 				commandsDeleted.Clear();

@@ -70,8 +70,7 @@ namespace JALNERO.UI.Editors.Starmap
         public LocationEffectFormItem locationEffectFormItemTemplate;
 
         /// <summary>
-        /// Maps the dropdown row index to a faction ID. Keys are the row indexes in the full
-        /// faction list, not the row positions among active factions only.
+        /// Maps the dropdown row index to a faction ID.
         /// </summary>
         Dictionary<int, int> indexToFactionId;
 
@@ -120,13 +119,11 @@ namespace JALNERO.UI.Editors.Starmap
             // this. It only adds active factions however, so the values aren't the same as the indexes.
             itemOwnerField.options = new List<TMP_Dropdown.OptionData>();
             indexToFactionId = new Dictionary<int, int>();
-            // Example: factions 0 and 2 are active and 1 is not. The dropdown then has 2 rows, but
-            // the keys are 0 and 2, so row 1 has no key.
             for (int i = 0; i < starmapEditorManager.state.factionStates.factionDataCollection.factions.Count; i++)
             {
                 if (starmapEditorManager.state.factionStates.factionDataCollection.factions[i].active)
                 {
-                    indexToFactionId.Add(i, starmapEditorManager.state.factionStates.factionDataCollection.factions[i].factionId);
+                    indexToFactionId.Add(itemOwnerField.options.Count, starmapEditorManager.state.factionStates.factionDataCollection.factions[i].factionId);
                     itemOwnerField.options.Add(new TMP_Dropdown.OptionData(starmapEditorManager.state.factionStates.factionDataCollection.factions[i].name));
                 }
             }
@@ -173,8 +170,6 @@ namespace JALNERO.UI.Editors.Starmap
                 starSystem.shipsCanSpawnHere = spawnField.isOn;
                 starSystem.canBuildStationHere = buildStationField.isOn;
                 starSystem.spaceData = SpaceData.find<SpaceData>(spaceField.options[spaceField.value].text);
-                // Throws KeyNotFoundException when the selected row index is not a key in
-                // indexToFactionId.
                 starSystem.populateItemsOwnerId = indexToFactionId[itemOwnerField.value];
 
                 // Ticked effects are added once and unticked ones removed. Effects with no
@@ -290,6 +285,7 @@ namespace JALNERO.UI.Editors.Starmap
             {
                 // Hide form
                 formContainer.SetActive(false);
+                starSystem = null;
 
                 starMapUI.highlightStarSystem(null);
             }
@@ -343,6 +339,7 @@ namespace JALNERO.UI.Editors.Starmap
         {
             missionField.text = "[none]";
             starSystem.missionData = null;
+            starmapEditorManager.setFileDirty(true);
         }
 
         public StarSystem getSelectedStarSystem()

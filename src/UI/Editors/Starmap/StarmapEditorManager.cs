@@ -23,13 +23,15 @@ namespace JALNERO.UI.Editors.Starmap
         bool dirty = false;
 
         /// <summary>
-        /// The state is made before the hub editor's OnEnable lists its factions.
+        /// The state is made before the hub editor's OnEnable lists its factions; a selection
+        /// from an earlier opening is dropped.
         /// </summary>
         void OnEnable()
         {
             this.state = State.fromCampaignPackage(this.editorLauncherManager.campaignPackage);
             this.starmapUI.secondaryAction = this.hubEditorController.secondaryAction;
             this.starmapUI.init(this.state, StarmapUI.Mode.Edit);
+            this.hubEditorController.selectStarSystem(null);
             this.setFileDirty(false);
         }
 

@@ -11,7 +11,7 @@ namespace JALNERO.UI.WindowTools.ModalDialog
         /// <summary>
         /// Wired in the scene to the editor's leave method (e.g. backToHomeConfirmed).
         /// </summary>
-        public UnityEvent onConfirm;
+        public UnityEvent onConfirm = new UnityEvent();
 
         public void confirm()
         {

@@ -235,10 +235,15 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
         /// <summary>
         /// May be called again on the same panel: controls are reused per member, but show-if lists
-        /// are only recorded the first time a member is seen.
+        /// are only recorded the first time a member is seen. A null type (an unknown command or
+        /// condition class) adds nothing.
         /// </summary>
         public void createFormForType(Type editorType, DFScriptItemBase dataSource = null, List<string> fieldsToHide = null)
         {
+            if (editorType == null)
+            {
+                return;
+            }
             this.editorType = editorType;
             this.dataSource = dataSource;
             
@@ -927,7 +932,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
                 if (fieldData != null)
                 {
-                    fmc.setValue((List<ShipDataReference>)fieldData);
+                    // Saved as comma-joined prefab names, e.g. "a,b".
+                    fmc.setValue(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries).Select(n => new ShipDataReference { shipDataPrefabName = n }).ToList());
                 }
 
                 fmc.onValueChanged.AddListener(formUpdateHandler);
@@ -945,7 +951,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    setTechTreeItem = (GameDataTechUnlockReference)fieldData;
+                    setTechTreeItem = new GameDataTechUnlockReference { gameDataPrefabName = (string)fieldData };
                 }
 
                 fmc.formName.text = memberInfo.Name;
@@ -1407,6 +1413,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
                 ret = String.Join(",", sList);
             }
+            else if (fieldInfo.FieldType == typeof(GameDataTechUnlockReference))
+            {
+                ret = ((GameDataTechUnlockReference)data).gameDataPrefabName;
+            }
             else if (fieldInfo.FieldType == typeof(List<GameDataTechUnlockReference>))
             {
                 List<GameDataTechUnlockReference> li = (List<GameDataTechUnlockReference>)data;
@@ -1554,7 +1564,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         public void updateDescription(Type editorType, object dataSource = null)
         {
             // we need to gather information on valid values and make an apto description from it.
-            if (dataSource != null)
+            if (dataSource != null && editorType != null)
             {
                 string myDesc = "";
                 MemberInfo[] mms = editorType.GetMembers();

@@ -37,7 +37,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         /// <summary>
         /// Holds references to prefabs needed to create the form
         /// </summary>
-        [NonSerialized]
         public BaseEditorFormReferences formRefs;
 
         /// <summary>
@@ -654,7 +653,9 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 
                 go = starSystemDropDown.gameObject;
 
-                starSystemDropDown.init(memberInfo.Name, state, null);
+                // The local list is relative to the mission's star system, so the "missionData"
+                // context key must be set before a StarSystem field is built.
+                starSystemDropDown.init(memberInfo.Name, state, (MissionData)contextData["missionData"]);
 
                 starSystemDropDown.onValueChanged.RemoveListener(formUpdateHandler);
 

@@ -118,8 +118,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
         /// <summary>
         /// Writes the form back in two passes: first the CommandData fields, then the command
-        /// type's parameters. After that it refreshes the description and delay badge and tells
-        /// other views the command changed.
+        /// type's parameters (kept as they are when the type is unknown). After that it refreshes
+        /// the description and delay badge and tells other views the command changed.
         /// </summary>
         public override void formUpdateHandler()
         {
@@ -128,8 +128,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             Dictionary<string, object> commandDataData = getValuesForType(commandDataType);
             applyToGameData(commandDataData, commandData);
             Type conditionType = Type.GetType(scriptController.getFullyQualifiedCommandName(this.commandName));
-            Dictionary<string, object> conditionData = getValuesForType(conditionType);
-            applyToCommand(conditionType, conditionData);
+            if (conditionType != null)
+            {
+                applyToCommand(conditionType, getValuesForType(conditionType), commandDataData);
+            }
             updateDescription(conditionType, commandData);
             updateDelay(commandData);
 
@@ -142,14 +144,14 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         }
 
         /// <summary>
-        /// The form must provide a "delay" entry holding a string, or the cast and lookup throw.
-        /// Text that does not parse, such as "abc", resets the delay to 0.
+        /// The delay is read from the CommandData form's values. Text that does not parse, such
+        /// as "abc", resets the delay to 0.
         /// </summary>
-        private void applyToCommand(Type conditionType, Dictionary<string, object> data)
+        private void applyToCommand(Type conditionType, Dictionary<string, object> data, Dictionary<string, object> commandDataData)
         {
             this.commandData.parameterData = createParameters(conditionType, data);
             float newWaitTime;
-            if(float.TryParse((string) data["delay"], out newWaitTime))
+            if(float.TryParse((string) commandDataData["delay"], out newWaitTime))
             {
                 commandData.delay = newWaitTime;
             }

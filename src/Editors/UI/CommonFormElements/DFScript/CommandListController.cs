@@ -102,7 +102,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
         /// <summary>
         /// Removes the event's Output that targets this command (the last one, if several match),
-        /// then the command itself from the script, then the editor.
+        /// then the command itself from the script unless another event still targets it, then
+        /// the editor.
         /// </summary>
         public void removeCommand(CommandEditorController cec)
         {
@@ -122,7 +123,12 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 ((List<DFScriptController.Output>) f.GetValue(missionActuator)).Remove(outputToRemove);
             }
             
-            scriptController.commands.Remove(cec.commandData);
+            string refName = cec.commandData.refName;
+            if (!scriptController.objectives.Exists(o => o.hasCommand(refName)) && !scriptController.triggers.Exists(t => t.hasCommand(refName))
+                && !(scriptController is MissionData md && md.missionTimers.Exists(t => t.hasCommand(refName))))
+            {
+                scriptController.commands.Remove(cec.commandData);
+            }
             commandEditors.Remove(cec);
             Destroy(cec.gameObject);
         }

@@ -59,20 +59,23 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 		}
 
 		/// <summary>
-		/// Writes back the objective's fields, then its condition parameters. The objective change
-		/// event fires before the data is applied.
+		/// Writes back the objective's fields, then its condition parameters (kept as they are
+		/// when the condition type is unknown). The objective change event fires once the data is
+		/// applied.
 		/// </summary>
 		public override void formUpdateHandler()
 		{
 			base.formUpdateHandler();
-			EditorEvents.GetInstance().FireEditorObjectiveDataChange(objectiveData);
 			Type conditionDataType = objectiveData.GetType();
 			Dictionary<string, object> conditionDataData = getValuesForType(conditionDataType);
 			applyToGameData(conditionDataData, objectiveData);
 			Type conditionType = Type.GetType(scriptController.getFullyQualifiedConditionName(this.objectiveData.conditionType.ToString()));
-			Dictionary<string, object> conditionData = getValuesForType(conditionType);
-			applyToCondition(conditionType, conditionData);
+			if (conditionType != null)
+			{
+				applyToCondition(conditionType, getValuesForType(conditionType));
+			}
 			updateDescription(conditionType, objectiveData);
+			EditorEvents.GetInstance().FireEditorObjectiveDataChange(objectiveData);
 			EditorEvents.GetInstance().FireScriptControllerDataChange(scriptController, null, true);
 		}
 

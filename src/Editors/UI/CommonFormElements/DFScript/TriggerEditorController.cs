@@ -68,23 +68,26 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         }
 
         /// <summary>
-        /// Reads the trigger fields first, then the condition fields, and only then fires the
-        /// script change with true, so listeners see both halves already applied.
+        /// Reads the trigger fields first, then the condition fields (kept as they are when the
+        /// condition type is unknown), and only then fires the trigger and script changes, so
+        /// listeners see both halves already applied.
         /// </summary>
         public override void formUpdateHandler()
         {
             base.formUpdateHandler();
-            Service<EditorEvents>.GetInstance().FireEditorTriggerDataChange(triggerData);
 
             Type type = triggerData.GetType();
             var data = getValuesForType(type);
             applyToGameData(data, triggerData);
 
             Type type2 = Type.GetType(scriptController.getFullyQualifiedConditionName("" + triggerData.conditionType));
-            var data2 = getValuesForType(type2);
-            applyToCondition(type2, data2);
+            if (type2 != null)
+            {
+                applyToCondition(type2, getValuesForType(type2));
+            }
 
             updateDescription(type2, triggerData);
+            Service<EditorEvents>.GetInstance().FireEditorTriggerDataChange(triggerData);
 
             Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(scriptController, null, true);
 

@@ -54,13 +54,14 @@ namespace JALNERO.Editors.UI.Mission.Forms
         }
 
         /// <summary>
-        /// The tech's prefab name must be a key in GameData.globalTechList, or the display name
-        /// lookup fails.
+        /// The label shows the tech's display name; it is cleared for no reference or a name that
+        /// is not in GameData.globalTechList (an item with no tech yet).
         /// </summary>
         public void setValue(GameDataTechUnlockReference techData)
         {
             this.techData       = techData;
-            requestButtonLabel.text = GameData.globalTechList[techData.gameDataPrefabName].getDisplayName();
+            IGameDataTechUnlock tech;
+            requestButtonLabel.text = techData != null && GameData.globalTechList.TryGetValue(techData.gameDataPrefabName, out tech) ? tech.getDisplayName() : "";
         }
 
         /// <summary>

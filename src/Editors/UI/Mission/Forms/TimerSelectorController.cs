@@ -45,14 +45,17 @@ namespace JALNERO.Editors.UI.Mission.Forms
                 optionText.Add(c.displayName);
                 objectsFromOptions.Add(c);
             }
-            // The selection index is left as it was, so after a rebuild it may point at another
-            // timer.
             dropDownField.AddOptions(optionText);
         }
 
+        /// <summary>
+        /// The selected timer is picked again after the rebuild; if it was removed, "none selected".
+        /// </summary>
         public void changeHandler(object sender, EditorEventArgsTimer e)
         {
+            MissionData.MissionTimerData selected = getValue<MissionData.MissionTimerData>();
             populateOptions();
+            dropDownField.value = System.Math.Max(0, objectsFromOptions.IndexOf(selected));
         }   
         
         public override void setValue(string stringVersion)

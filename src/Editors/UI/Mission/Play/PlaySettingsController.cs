@@ -390,6 +390,9 @@ namespace JALNERO.Editors.UI.Mission.Play {
             // Copies the item list into a new list, so later edits to the incoming list do not
             // change the overrides.
             missionDataEditorController.missionData.testOverrides.playerStartingFleet.items = new List<ItemGroupData.ItemData>(ships.items);
+            // The fleet label and the launch button follow the new fleet.
+            populateFormFields();
+            updateLaunchButton();
             missionDataEditorController.missionEditorManager.setFileDirty(true);
         }
 

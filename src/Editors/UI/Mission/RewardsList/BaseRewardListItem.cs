@@ -1,6 +1,7 @@
 using JALNERO.Core;
 using JALNERO.Data;
 using JALNERO.Data.DFScript;
+using JALNERO.Editors.Events;
 using JALNERO.Editors.UI.Mission.Forms;
 using TMPro;
 using UnityEngine;
@@ -55,11 +56,13 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
                 // With no objective chosen the link is stored as an empty string, not null.
                 missionRewardData.objectiveLink = "";
             }
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(rewardsListController.missionData);
         }
 
         public void showRewardBeforeChangeHandler()
         {
             missionRewardData.showRewardBefore = showRewardBefore.isOn;
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(rewardsListController.missionData);
         }
     }
 }

@@ -1,6 +1,7 @@
 using JALNERO.Core.Common.DropAwards;
 using JALNERO.Data;
 using JALNERO.Data.DFScript;
+using JALNERO.Editors.Events;
 using JALNERO.UI;
 using System;
 using System.Collections.Generic;
@@ -116,6 +117,7 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
             rewardListItems.Remove(itm);
             Destroy(itm.gameObject);
             missionData.rewards.Remove(itm.missionRewardData);
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(missionData);
         }
     }
 }

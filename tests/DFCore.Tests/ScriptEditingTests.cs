@@ -1,0 +1,352 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using EditorHost;
+using JALNERO.Core.GameState;
+using JALNERO.Data;
+using JALNERO.Editors.UI.Common.ItemGroups;
+using JALNERO.Editors.UI.CommonFormElements.DFScript;
+using JALNERO.Editors.UI.Files;
+using JALNERO.Editors.UI.Fleet;
+using JALNERO.Editors.UI.Launcher;
+using JALNERO.Editors.UI.Mission;
+using JALNERO.Editors.UI.Mission.Forms;
+using JALNERO.UI;
+using UnityEngine;
+using Xunit;
+using static JALNERO.Data.DFScript.DFScriptController;
+
+namespace DFCore.Tests
+{
+    /// <summary>
+    /// Issue 4: the script lists, editors and form widgets of ScriptEditorScene, on a mission
+    /// script and on the sample campaign's script.
+    /// </summary>
+    public class ScriptEditingTests
+    {
+        ScriptEditorScene.Parts parts;
+        FleetEditorController fleet;
+        CampaignPackage package;
+        State state;
+
+        void open(string folder = null)
+        {
+            folder = folder ?? TestScene.copySamplePackage();
+            GameObject root = SceneKit.createObject("Scene", null, false);
+            EditorLauncherManager launcher = SceneKit.create<EditorLauncherManager>("EditorLauncherManager", root.transform);
+            fleet = FleetEditorScene.build(root.transform);
+            parts = ScriptEditorScene.build(root.transform, fleet, launcher);
+            root.SetActive(true);
+            launcher.campaignPackage = package = new CampaignPackage(folder);
+            state = State.fromCampaignPackage(package);
+            EngineHost.step();
+        }
+
+        MissionData openMission()
+        {
+            open();
+            MissionData mission = new MissionData();
+            mission.setCampaignPackage(package);
+            parts.objectivesList.init(mission, state);
+            parts.triggersList.init(mission, state);
+            parts.timersList.init(mission, state);
+            parts.itemGroupsList.init(mission);
+            return mission;
+        }
+
+        /// <summary>Opens the objective's events and adds a command of that class to its first event.</summary>
+        CommandEditorController addCommand(ObjectiveEditorController objective, string command)
+        {
+            objective.editEventsButtonClick();
+            EngineHost.step();
+            CommandListController onActivate = parts.eventGroupList.eventGroupList[0];
+            onActivate.addCommandDropDown.value = onActivate.addCommandDropDownOptionValue.IndexOf(command);
+            onActivate.addCommandButtonClick();
+            return onActivate.commandEditors.Last();
+        }
+
+        static T field<T>(Dictionary<MemberInfo, T> fields, string name)
+        {
+            return fields.Single(x => x.Key.Name == name).Value;
+        }
+
+        static string[] options(DropDownController dropDown)
+        {
+            return dropDown.dropDownField.options.Select(x => x.text).ToArray();
+        }
+
+        [Fact]
+        public void objectivesAndTriggersOfMissionAndCampaignAreAddedEditedAndRemoved()
+        {
+            MissionData mission = openMission();
+            CampaignData campaign = package.campaignData;
+            parts.triggersList.init(campaign, state);
+            Assert.Equal(new[] { "Timer" }, parts.objectivesList.addObjectiveDropDown.options.Select(x => x.text));
+            Assert.Equal(new[] { "CampaignStart" }, parts.triggersList.addTriggerDropDown.options.Select(x => x.text));
+
+            parts.objectivesList.addObjectiveButtonClick();
+            ObjectiveEditorController objective = Assert.Single(parts.objectivesList.objectiveEditors);
+            Assert.Same(Assert.Single(mission.objectives), objective.objectiveData);
+            Assert.Equal("Timer", objective.objectiveData.conditionType);
+            Assert.Equal(new[] { "activeAtStart", "displayName", "timer" }, objective.allFieldGameObjects.Keys.Select(x => x.Name).OrderBy(x => x));
+
+            int before = campaign.triggers.Count;
+            parts.triggersList.addTriggerButtonClick();
+            TriggerEditorController trigger = parts.triggersList.triggerEditors.Last();
+            Assert.Same(campaign.triggers.Last(), trigger.triggerData);
+            Assert.Equal("CampaignStart", trigger.triggerTypeName.text);
+            Assert.True(trigger.triggerData.activeAtStart);
+            Assert.False(field(trigger.allFieldGameObjects, "activeAtStart").activeSelf);
+            field(trigger.textInputFields, "displayName").textField.text = "Opening";
+            Assert.Equal("Opening", trigger.triggerData.displayName);
+
+            objective.removeSelf();
+            trigger.removeSelf();
+            EngineHost.step();
+            Assert.Empty(mission.objectives);
+            Assert.Empty(parts.objectivesList.objectiveEditors);
+            Assert.False(objective);
+            Assert.Equal(before, campaign.triggers.Count);
+            Assert.DoesNotContain(trigger, parts.triggersList.triggerEditors);
+        }
+
+        [Fact]
+        public void commandsAreAddedLinkedEditedSummarisedAndRemovedPerEvent()
+        {
+            MissionData mission = openMission();
+            parts.objectivesList.addObjectiveButtonClick();
+            ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
+            CommandEditorController editor = addCommand(objective, "SpawnItemGroupAtPosition");
+
+            Assert.Equal(new[] { "onActivate", "onComplete" }, parts.eventGroupList.eventGroupList.Select(x => x.eventTitle.text));
+            Assert.Equal(new[] { "SpawnItemGroup", "SpawnItemGroupAtPosition" }, parts.eventGroupList.eventGroupList[0].addCommandDropDownOptionValue.OrderBy(x => x));
+            CommandData command = Assert.Single(mission.commands);
+            Assert.Same(command, editor.commandData);
+            Assert.Equal("0,0,0", command.parameterData.getValue("position"));
+            Output link = Assert.Single(objective.objectiveData.onActivate);
+            Assert.Equal((command.refName, "execute"), (link.targetRefName, link.targetInputName));
+
+            field(editor.textInputFields, "delay").textField.text = "2.5";
+            field(editor.vector3Fields, "position").inputX.text = "4";
+            Assert.Equal(2.5f, command.delay);
+            Assert.Equal("4,0,0", command.parameterData.getValue("position"));
+            EngineHost.step();
+            Assert.False(editor.isOpen());
+            Assert.True(editor.delayContainer.activeSelf);
+            Assert.Equal("2.5", editor.delayText.text);
+            Assert.True(editor.descriptionContainer.activeSelf);
+            Assert.Equal("(4,0,0)", editor.description.text);
+
+            editor.removeSelf();
+            Assert.Empty(mission.commands);
+            Assert.Empty(objective.objectiveData.onActivate);
+            Assert.Empty(parts.eventGroupList.eventGroupList[0].commandEditors);
+
+            parts.eventGroupList.closeButton();
+            parts.triggersList.init(package.campaignData, state);
+            parts.triggersList.addTriggerButtonClick();
+            parts.triggersList.triggerEditors[0].editEventsButtonClick();
+            EngineHost.step();
+            Assert.Equal(new[] { "SpawnMission" }, Assert.Single(parts.eventGroupList.eventGroupList).addCommandDropDownOptionValue);
+        }
+
+        [Fact]
+        public void sourceWormholeIsShownOnlyForTheWormholeSpawnMethod()
+        {
+            openMission();
+            parts.objectivesList.addObjectiveButtonClick();
+            CommandEditorController editor = addCommand(parts.objectivesList.objectiveEditors[0], "SpawnItemGroup");
+            GameObject wormhole = field(editor.allFieldGameObjects, "sourceWormhole");
+            DropDownController spawnMethod = field(editor.dropDownFields, "spawnMethod");
+            Assert.False(wormhole.activeSelf);
+
+            spawnMethod.dropDownField.value = 1;
+            Assert.Equal("Wormhole", editor.commandData.parameterData.getValue("spawnMethod"));
+            Assert.True(wormhole.activeSelf);
+            spawnMethod.dropDownField.value = 0;
+            Assert.False(wormhole.activeSelf);
+        }
+
+        [Fact]
+        public void timersAreAddedNamedGivenEventsListedByTimerConditionsAndRemoved()
+        {
+            MissionData mission = openMission();
+            parts.timersList.addTimerButtonClick();
+            parts.timersList.addTimerButtonClick();
+            TimerEditorController first = parts.timersList.timerEditors[0];
+            TimerEditorController second = parts.timersList.timerEditors[1];
+            field(first.textInputFields, "displayName").textField.text = "Alarm";
+            field(second.textInputFields, "displayName").textField.text = "Reinforcements";
+            field(second.textInputFields, "duration").textField.text = "30";
+            Assert.Equal("Alarm", mission.missionTimers[0].displayName);
+            Assert.Equal("Alarm", first.timerNameTitle.text);
+            Assert.Equal(30f, mission.missionTimers[1].duration);
+
+            second.editEventsButtonClick();
+            Assert.Equal("Timer", parts.eventGroupList.typeLabel.text);
+            Assert.Equal("onComplete", Assert.Single(parts.eventGroupList.eventGroupList).eventTitle.text);
+            parts.eventGroupList.closeButton();
+
+            parts.objectivesList.addObjectiveButtonClick();
+            ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
+            DropDownController timer = field(objective.dropDownFields, "timer");
+            Assert.Equal(new[] { "<none selected>", "Alarm", "Reinforcements" }, options(timer));
+            timer.dropDownField.value = 2;
+            Assert.Equal(mission.missionTimers[1].refName, objective.objectiveData.parameterData.getValue("timer"));
+
+            field(second.textInputFields, "displayName").textField.text = "Backup";
+            Assert.Equal(new[] { "<none selected>", "Alarm", "Backup" }, options(timer));
+            first.removeSelf();
+            Assert.Same(second.missionTimerData, Assert.Single(mission.missionTimers));
+            Assert.Equal(new[] { "<none selected>", "Backup" }, options(timer));
+            Assert.Same(second.missionTimerData, timer.getValue<MissionData.MissionTimerData>());
+            Assert.Equal(second.missionTimerData.refName, objective.objectiveData.parameterData.getValue("timer"));
+        }
+
+        [Fact]
+        public void itemGroupsAreAddedThroughTheFleetEditorShownListedAndRemoved()
+        {
+            MissionData mission = openMission();
+            parts.objectivesList.addObjectiveButtonClick();
+            CommandEditorController editor = addCommand(parts.objectivesList.objectiveEditors[0], "SpawnItemGroup");
+            DropDownController groupField = field(editor.dropDownFields, "itemGroup");
+            parts.eventGroupList.closeButton();
+
+            parts.itemGroupsList.addItemGroupButtonClick();
+            ItemGroupData group = Assert.Single(mission.itemGroups);
+            Assert.True(fleet.fleetEditorUI.activeSelf);
+            fleet.displayNameField.text = "Raiders";
+            fleet.addShipButtonClickHandler();
+            EngineHost.step();
+            fleet.ships[0].shipDropDown.value = 1;
+            fleet.ships[0].countChangeHandler("3");
+            fleet.submitFleet();
+
+            ItemGroupsListItem row = Assert.Single(parts.itemGroupsList.itemGroupListItems);
+            Assert.Equal("Raiders", row.displayNameText.text);
+            Assert.Equal("3", Assert.Single(row.thumbnails).count.text);
+            Assert.Equal(new[] { "<none selected>", "Raiders" }, options(groupField));
+            groupField.dropDownField.value = 1;
+            Assert.Equal(group.refName, editor.commandData.parameterData.getValue("itemGroup"));
+
+            row.removeButtonHandler();
+            Assert.Empty(mission.itemGroups);
+            Assert.Empty(parts.itemGroupsList.itemGroupListItems);
+            Assert.Equal(new[] { "<none selected>" }, options(groupField));
+            Assert.Equal("", editor.commandData.parameterData.getValue("itemGroup"));
+        }
+
+        [Fact]
+        public void assetPickersStoreTheBundlePathOfThePickedFile()
+        {
+            string folder = TestScene.copySamplePackage();
+            foreach (string file in new[] { "sounds/alarm.wav", "sounds/notes.txt", "sprites/logo.png", "cutscenes/intro.playable" })
+            {
+                Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(folder, "assets", file)));
+                File.WriteAllText(Path.Combine(folder, "assets", file), "");
+            }
+            open(folder);
+            MissionData mission = new MissionData();
+            parts.objectivesList.init(mission, state);
+            parts.objectivesList.addObjectiveButtonClick();
+            BaseEditorFormReferences refs = parts.objectivesList.objectiveEditors[0].formRefs;
+
+            AudioSelectorController audio = UIController.createFromTemplate<AudioSelectorController>(refs.audioSelectorTemplate.gameObject);
+            Assert.Equal("sounds/alarm.wav", pick(audio, audio.loadHandler, audio.loadBoxController, audio.getValue));
+            Assert.Equal("sounds/alarm.wav", audio.filename.text);
+            SpriteSelectorController sprite = UIController.createFromTemplate<SpriteSelectorController>(refs.spriteSelectorTemplate.gameObject);
+            Assert.Equal("sprites/logo.png", pick(sprite, sprite.loadHandler, sprite.loadBoxController, sprite.getValue));
+            Assert.Equal("logo", sprite.spritePreview.sprite.name);
+            CutsceneSelectorController cutscene = UIController.createFromTemplate<CutsceneSelectorController>(refs.cutsceneSelectorTemplate.gameObject);
+            Assert.Equal("cutscenes/intro.playable", pick(cutscene, cutscene.loadHandler, cutscene.loadBoxController, cutscene.getValue));
+        }
+
+        /// <summary>Opens the picker's file box, which must list one file, picks it and returns the stored value.</summary>
+        static string pick(BaseFormElement picker, System.Action loadHandler, LoadBoxController box, System.Func<string> value)
+        {
+            int changes = 0;
+            picker.onValueChanged.AddListener(() => changes++);
+            loadHandler();
+            Assert.True(box.gameObject.activeSelf);
+            box.selectFile(Assert.Single(box.entries));
+            box.submit();
+            Assert.False(box.gameObject.activeSelf);
+            Assert.Equal(1, changes);
+            return value();
+        }
+
+        [Fact]
+        public void plainFieldsAndParametersAreWrittenBackAndShownAgainOnReopen()
+        {
+            MissionData mission = openMission();
+            parts.timersList.addTimerButtonClick();
+            parts.objectivesList.addObjectiveButtonClick();
+            ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
+            field(objective.textInputFields, "displayName").textField.text = "Hold out";
+            field(objective.checkboxFields, "activeAtStart").toggleField.isOn = true;
+            field(objective.dropDownFields, "timer").dropDownField.value = 1;
+            ObjectiveData data = mission.objectives[0];
+            Assert.Equal(("Hold out", true), (data.displayName, data.activeAtStart));
+            KVPData timer = Assert.Single(data.parameterData.parameters);
+            Assert.Equal(("timer", mission.missionTimers[0].refName), (timer.key, timer.value));
+
+            parts.objectivesList.init(mission, state);
+            objective = Assert.Single(parts.objectivesList.objectiveEditors);
+            Assert.Equal("Hold out", field(objective.textInputFields, "displayName").textField.text);
+            Assert.True(field(objective.checkboxFields, "activeAtStart").toggleField.isOn);
+            Assert.Same(mission.missionTimers[0], field(objective.dropDownFields, "timer").getValue<MissionData.MissionTimerData>());
+        }
+
+        [Fact]
+        public void unknownConditionAndCommandTypesKeepTheirEditorsAndParameters()
+        {
+            MissionData mission = new MissionData();
+            CommandData command = new CommandData { command = "Reinforce" };
+            command.parameterData.setValue("wave", "2");
+            mission.commands.Add(command);
+            ObjectiveData escort = new ObjectiveData { conditionType = "Escort", displayName = "Escort" };
+            escort.parameterData.setValue("ship", "freighter");
+            escort.onActivate.Add(new Output { targetRefName = command.refName, targetInputName = "execute" });
+            mission.objectives.Add(escort);
+            mission.objectives.Add(new ObjectiveData { conditionType = "Timer" });
+            open();
+            parts.objectivesList.init(mission, state);
+
+            Assert.Equal(2, parts.objectivesList.objectiveEditors.Count);
+            ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
+            field(objective.textInputFields, "displayName").textField.text = "Escort the freighter";
+            Assert.Equal("Escort the freighter", escort.displayName);
+            Assert.Equal("freighter", escort.parameterData.getValue("ship"));
+
+            objective.editEventsButtonClick();
+            CommandEditorController editor = Assert.Single(parts.eventGroupList.eventGroupList[0].commandEditors);
+            Assert.Equal("Reinforce", editor.commandTypeName.text);
+            field(editor.textInputFields, "delay").textField.text = "5";
+            Assert.Equal(5f, command.delay);
+            Assert.Equal("2", command.parameterData.getValue("wave"));
+        }
+
+        [Fact]
+        public void aCommandAnotherEventStillTargetsIsKeptUntilItsLastLinkIsRemoved()
+        {
+            MissionData mission = openMission();
+            parts.objectivesList.addObjectiveButtonClick();
+            ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
+            CommandData command = addCommand(objective, "SpawnItemGroup").commandData;
+            objective.objectiveData.onComplete.Add(new Output { targetRefName = command.refName, targetInputName = "execute" });
+            parts.eventGroupList.init(objective.objectiveData, mission, state);
+            CommandListController onActivate = parts.eventGroupList.eventGroupList[0];
+            CommandListController onComplete = parts.eventGroupList.eventGroupList[1];
+
+            Assert.Same(command, Assert.Single(onComplete.commandEditors).commandData);
+            Assert.Single(onActivate.commandEditors).removeSelf();
+            Assert.Empty(objective.objectiveData.onActivate);
+            Assert.Same(command, Assert.Single(mission.commands));
+
+            onComplete.commandEditors[0].removeSelf();
+            Assert.Empty(objective.objectiveData.onComplete);
+            Assert.Empty(mission.commands);
+        }
+    }
+}
