@@ -157,7 +157,9 @@ namespace EditorHost
             list.researchRewardTemplate = rewardRow<ResearchRewardListItem>("ResearchReward", list.transform).gameObject;
             list.protomatterRewardTemplate = rewardRow<ProtomatterRewardListItem>("ProtomatterReward", list.transform).gameObject;
             list.shipRewardTemplate = rewardRow<ShipRewardListItem>("ShipReward", list.transform).gameObject;
-            list.shipRewardTemplate.GetComponent<ShipRewardListItem>().fleetEditorController = fleetEditor;
+            ShipRewardListItem ship = list.shipRewardTemplate.GetComponent<ShipRewardListItem>();
+            ship.fleetEditorController = fleetEditor;
+            SceneKit.create<Button>("EditButton", ship.transform).onClick.addPersistentListener(ship, "fleetEditorButtonClickHandler");
             BlueprintRewardListItem blueprint = rewardRow<BlueprintRewardListItem>("BlueprintReward", list.transform);
             blueprint.blueprintDropDown = SceneKit.create<GBDropdown>("blueprintDropDown", blueprint.transform);
             list.blueprintRewardTemplate = blueprint.gameObject;
@@ -166,10 +168,14 @@ namespace EditorHost
             return list;
         }
 
+        /// <summary>A hidden reward row whose controls call it through inspector listeners, kept by its clones.</summary>
         static T rewardRow<T>(string name, Transform parent) where T : BaseRewardListItem
         {
             T row = SceneKit.template<T>(name, parent).GetComponent<T>();
             row.objectiveSelectorController = selector<ObjectiveSelectorController>("objectiveSelectorController", row.transform);
+            row.objectiveSelectorController.onValueChanged.addPersistentListener(row, "objectiveLinkSetHandler");
+            row.showRewardBefore.onValueChanged.addPersistentListener(row, "showRewardBeforeChangeHandler");
+            SceneKit.create<Button>("RemoveButton", row.transform).onClick.addPersistentListener(row, "removeButtonHandler");
             return row;
         }
 
@@ -208,6 +214,7 @@ namespace EditorHost
             location.fleetEditorController = fleetEditor;
             location.locationNameField = SceneKit.create<TextPrinter>("locationNameField", location.transform);
             location.locationFleetField = SceneKit.create<TextPrinter>("locationFleetField", location.transform);
+            location.locationFleetField.gameObject.AddComponent<Button>().onClick.addPersistentListener(location, "starSystemFleetEditorButtonClickHandler");
             panel.locationSettingsControllerTemplate = location;
             return panel;
         }

@@ -1,6 +1,5 @@
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using JALNERO.Editors.UI.CommonFormElements.DFScript;
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
@@ -49,36 +48,43 @@ namespace EditorHost
             events.slidingPanelController = sliding;
             events.eventGroupTemplate = component<CommandListController>("CommandList", events.transform, false);
             events.eventGroupTemplate.commandEditorTemplate = editor<CommandEditorController>("CommandEditor", events.eventGroupTemplate.transform, forms);
+            events.eventGroupTemplate.addCommandButtonContainer = button("AddCommand", events.eventGroupTemplate, "addCommandButtonClick");
             SceneKit.wire(events.eventGroupTemplate);
+            button("Close", events, "closeButton");
             parts.eventGroupList = SceneKit.wire(events);
 
             ObjectivesListController objectives = component<ObjectivesListController>("Objectives", lists);
             objectives.objectiveEditorTemplate = editor<ObjectiveEditorController>("ObjectiveEditor", objectives.transform, forms);
             objectives.objectiveEditorTemplate.eventGroupListController = events;
             objectives.objectiveEditorTemplate.slidingPanelController = sliding;
-            objectives.addObjectiveButtonContainer = button("AddObjective", objectives.transform, objectives.addObjectiveButtonClick);
+            button("EditEvents", objectives.objectiveEditorTemplate, "editEventsButtonClick");
+            objectives.addObjectiveButtonContainer = button("AddObjective", objectives, "addObjectiveButtonClick");
             parts.objectivesList = SceneKit.wire(objectives);
 
             TriggersListController triggers = component<TriggersListController>("Triggers", lists);
             triggers.triggerEditorTemplate = editor<TriggerEditorController>("TriggerEditor", triggers.transform, forms);
             triggers.triggerEditorTemplate.eventGroupListController = events;
             triggers.triggerEditorTemplate.slidingPanelController = sliding;
-            triggers.addTriggerButtonContainer = button("AddTrigger", triggers.transform, triggers.addTriggerButtonClick);
+            button("EditEvents", triggers.triggerEditorTemplate, "editEventsButtonClick");
+            triggers.addTriggerButtonContainer = button("AddTrigger", triggers, "addTriggerButtonClick");
             parts.triggersList = SceneKit.wire(triggers);
 
             TimersListController timers = component<TimersListController>("Timers", lists);
             timers.timerEditorTemplate = editor<TimerEditorController>("TimerEditor", timers.transform, forms);
             timers.timerEditorTemplate.eventGroupListController = events;
             timers.timerEditorTemplate.slidingPanelController = sliding;
-            timers.addTimerButtonContainer = button("AddTimer", timers.transform, timers.addTimerButtonClick);
+            button("EditEvents", timers.timerEditorTemplate, "editEventsButtonClick");
+            timers.addTimerButtonContainer = button("AddTimer", timers, "addTimerButtonClick");
             parts.timersList = SceneKit.wire(timers);
 
             ItemGroupsListController itemGroups = component<ItemGroupsListController>("ItemGroups", lists);
             ItemGroupsListItem row = component<ItemGroupsListItem>("ItemGroup", itemGroups.transform, false);
             row.thumbnailTemplate = SceneKit.create<ItemGroupsListItemThumbnail>("Thumbnail", row.transform, false);
             row.fleetEditorController = fleetEditor;
+            button("Edit", row, "editButtonClick");
+            button("Remove", row, "removeButtonHandler");
             itemGroups.itemGroupTemplate = SceneKit.wire(row).gameObject;
-            itemGroups.addItemGroupButton = button("AddItemGroup", itemGroups.transform, itemGroups.addItemGroupButtonClick);
+            itemGroups.addItemGroupButton = button("AddItemGroup", itemGroups, "addItemGroupButtonClick");
             parts.itemGroupsList = itemGroups;
             return parts;
         }
@@ -91,13 +97,18 @@ namespace EditorHost
         {
             BaseEditorFormReferences refs = contents.gameObject.AddComponent<BaseEditorFormReferences>();
             refs.editorFunctionTemplate = SceneKit.create<EditorFunctionController>("EditorFunction", contents, false);
+            refs.editorFunctionTemplate.gameObject.AddComponent<Button>().onClick.addPersistentListener(refs.editorFunctionTemplate, "onActivate");
             refs.textFieldTemplate = SceneKit.create<TextFieldFormController>("TextField", contents, false);
             refs.checkboxTemplate = SceneKit.create<CheckboxController>("Checkbox", contents, false);
             refs.vector3FieldTemplate = SceneKit.create<Vector3FormController>("Vector3Field", contents, false);
             refs.colorPickerFieldTemplate = SceneKit.create<ColorPickerFormController>("ColorPickerField", contents, false);
+            button("TogglePicker", refs.colorPickerFieldTemplate, "togglePicker");
+            button("HidePicker", refs.colorPickerFieldTemplate, "hidePicker");
             refs.techTreeItemFieldTemplate = SceneKit.create<TechTreeItemSelectFormController>("TechTreeItemField", contents, false);
+            button("SelectTech", refs.techTreeItemFieldTemplate, "selectTechButtonHandler");
             refs.shipDataMultiSelectorFieldTemplate = SceneKit.create<ShipDataMultiSelectFormController>("ShipDataMultiSelectorField", contents, false);
             refs.shipDataMultiSelectorFieldTemplate.fleetEditorController = fleetEditor;
+            button("SelectShips", refs.shipDataMultiSelectorFieldTemplate, "selectShipsButtonHandler");
 
             // Dropdown widgets are added to a clone of this: its first text is the label.
             refs.dropDownTemplate = SceneKit.createObject("DropDown", contents, false);
@@ -112,11 +123,15 @@ namespace EditorHost
             refs.itemGroupTemplate = component<ItemGroupSelectorController>("ItemGroupSelector", contents, false);
             refs.itemGroupTemplate.itemGroupsDropDown = SceneKit.create<GBDropdown>("DropDown", refs.itemGroupTemplate.transform);
             refs.itemGroupTemplate.itemGroupListItemTemplate = SceneKit.create<ItemGroupListItem>("Row", refs.itemGroupTemplate.transform);
+            refs.itemGroupTemplate.itemGroupsDropDown.onValueChanged.addPersistentListener(refs.itemGroupTemplate, "itemGroupOnSelect");
+            button("Remove", refs.itemGroupTemplate.itemGroupListItemTemplate, "remove");
             SceneKit.wire(refs.itemGroupTemplate);
 
             refs.factionMultiSelectorFieldTemplate = component<FactionMultiSelectorController>("FactionMultiSelectorField", contents, false);
             refs.factionMultiSelectorFieldTemplate.factionsDropDown = SceneKit.create<GBDropdown>("DropDown", refs.factionMultiSelectorFieldTemplate.transform);
             refs.factionMultiSelectorFieldTemplate.factionListItemTemplate = SceneKit.create<FactionMultiSelectorListItem>("Row", refs.factionMultiSelectorFieldTemplate.transform);
+            refs.factionMultiSelectorFieldTemplate.factionsDropDown.onValueChanged.addPersistentListener(refs.factionMultiSelectorFieldTemplate, "factionOnSelect");
+            button("Remove", refs.factionMultiSelectorFieldTemplate.factionListItemTemplate, "remove");
             SceneKit.wire(refs.factionMultiSelectorFieldTemplate);
 
             GameObject audio = SceneKit.createObject("AudioSelector", contents, false);
@@ -126,6 +141,10 @@ namespace EditorHost
             refs.cutsceneSelectorTemplate = SceneKit.create<CutsceneSelectorController>("CutsceneSelector", contents, false);
             refs.audioSelectorTemplate.loadBoxController = refs.spriteSelectorTemplate.loadBoxController = refs.cutsceneSelectorTemplate.loadBoxController = loadBox;
             refs.audioSelectorTemplate.editorLauncherManager = refs.spriteSelectorTemplate.editorLauncherManager = refs.cutsceneSelectorTemplate.editorLauncherManager = launcher;
+            refs.audioSelectorTemplate.loadButton.onClick.addPersistentListener(refs.audioSelectorTemplate, "loadHandler");
+            refs.audioSelectorTemplate.playButton.onClick.addPersistentListener(refs.audioSelectorTemplate, "playSample");
+            refs.spriteSelectorTemplate.loadButton.onClick.addPersistentListener(refs.spriteSelectorTemplate, "loadHandler");
+            refs.cutsceneSelectorTemplate.loadButton.onClick.addPersistentListener(refs.cutsceneSelectorTemplate, "loadHandler");
             return refs;
         }
 
@@ -140,6 +159,7 @@ namespace EditorHost
             contents.AddComponent<VerticalLayoutGroup>();
             editor.contents = editor.collapsibleArea = (RectTransform)contents.transform;
             editor.formRefs = forms(contents.transform);
+            button("Remove", editor, "removeSelf");
             return SceneKit.wire(editor);
         }
 
@@ -149,10 +169,14 @@ namespace EditorHost
             return SceneKit.createObject(name, parent, active).AddComponent<T>();
         }
 
-        static GameObject button(string name, Transform parent, UnityAction onClick)
+        /// <summary>
+        /// A button under target that calls target's method, set as in the inspector, so that
+        /// clones of a template call their own copy.
+        /// </summary>
+        static GameObject button(string name, Component target, string method)
         {
-            Button button = SceneKit.create<Button>(name, parent);
-            button.onClick.AddListener(onClick);
+            Button button = SceneKit.create<Button>(name, target.transform);
+            button.onClick.addPersistentListener(target, method);
             return button.gameObject;
         }
     }

@@ -230,11 +230,10 @@ namespace DFCore.Tests
             ResourceRewardListItem resource = (ResourceRewardListItem)rewards.rewardListItems[3];
             resource.resourceAmount.text = "250";
             resource.objectiveSelectorController.setValue(manager.missionData.objectives[0].refName);
-            resource.objectiveLinkSetHandler();
             ShipRewardListItem specific = (ShipRewardListItem)rewards.rewardListItems[6];
             Assert.Equal("frigate", specific.missionRewardData.shipPresetData.shipPrefabName);
             files.saveHandler();
-            rewards.rewardListItems[0].removeButtonHandler();
+            rewards.rewardListItems[0].GetComponentsInChildren<Button>().Single().onClick.Invoke();
             Assert.True(files.dirtyIcon.activeSelf);
             files.saveHandler();
 

@@ -14,6 +14,7 @@ using JALNERO.Editors.UI.Mission;
 using JALNERO.Editors.UI.Mission.Forms;
 using JALNERO.UI;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static JALNERO.Data.DFScript.DFScriptController;
 
@@ -58,12 +59,18 @@ namespace DFCore.Tests
         /// <summary>Opens the objective's events and adds a command of that class to its first event.</summary>
         CommandEditorController addCommand(ObjectiveEditorController objective, string command)
         {
-            objective.editEventsButtonClick();
+            click(objective, "EditEvents");
             EngineHost.step();
             CommandListController onActivate = parts.eventGroupList.eventGroupList[0];
             onActivate.addCommandDropDown.value = onActivate.addCommandDropDownOptionValue.IndexOf(command);
-            onActivate.addCommandButtonClick();
+            click(onActivate, "AddCommand");
             return onActivate.commandEditors.Last();
+        }
+
+        /// <summary>Clicks the owner's button of that name, as the scene wires it.</summary>
+        static void click(Component owner, string name)
+        {
+            owner.GetComponentsInChildren<Button>().Single(x => x.transform.parent == owner.transform && x.gameObject.name == name).onClick.Invoke();
         }
 
         static T field<T>(Dictionary<MemberInfo, T> fields, string name)
@@ -85,14 +92,14 @@ namespace DFCore.Tests
             Assert.Equal(new[] { "Timer" }, parts.objectivesList.addObjectiveDropDown.options.Select(x => x.text));
             Assert.Equal(new[] { "CampaignStart" }, parts.triggersList.addTriggerDropDown.options.Select(x => x.text));
 
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.objectivesList, "AddObjective");
             ObjectiveEditorController objective = Assert.Single(parts.objectivesList.objectiveEditors);
             Assert.Same(Assert.Single(mission.objectives), objective.objectiveData);
             Assert.Equal("Timer", objective.objectiveData.conditionType);
             Assert.Equal(new[] { "activeAtStart", "displayName", "timer" }, objective.allFieldGameObjects.Keys.Select(x => x.Name).OrderBy(x => x));
 
             int before = campaign.triggers.Count;
-            parts.triggersList.addTriggerButtonClick();
+            click(parts.triggersList, "AddTrigger");
             TriggerEditorController trigger = parts.triggersList.triggerEditors.Last();
             Assert.Same(campaign.triggers.Last(), trigger.triggerData);
             Assert.Equal("CampaignStart", trigger.triggerTypeName.text);
@@ -101,8 +108,8 @@ namespace DFCore.Tests
             field(trigger.textInputFields, "displayName").textField.text = "Opening";
             Assert.Equal("Opening", trigger.triggerData.displayName);
 
-            objective.removeSelf();
-            trigger.removeSelf();
+            click(objective, "Remove");
+            click(trigger, "Remove");
             EngineHost.step();
             Assert.Empty(mission.objectives);
             Assert.Empty(parts.objectivesList.objectiveEditors);
@@ -115,7 +122,7 @@ namespace DFCore.Tests
         public void commandsAreAddedLinkedEditedSummarisedAndRemovedPerEvent()
         {
             MissionData mission = openMission();
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.objectivesList, "AddObjective");
             ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
             CommandEditorController editor = addCommand(objective, "SpawnItemGroupAtPosition");
 
@@ -138,15 +145,15 @@ namespace DFCore.Tests
             Assert.True(editor.descriptionContainer.activeSelf);
             Assert.Equal("(4,0,0)", editor.description.text);
 
-            editor.removeSelf();
+            click(editor, "Remove");
             Assert.Empty(mission.commands);
             Assert.Empty(objective.objectiveData.onActivate);
             Assert.Empty(parts.eventGroupList.eventGroupList[0].commandEditors);
 
-            parts.eventGroupList.closeButton();
+            click(parts.eventGroupList, "Close");
             parts.triggersList.init(package.campaignData, state);
-            parts.triggersList.addTriggerButtonClick();
-            parts.triggersList.triggerEditors[0].editEventsButtonClick();
+            click(parts.triggersList, "AddTrigger");
+            click(parts.triggersList.triggerEditors[0], "EditEvents");
             EngineHost.step();
             Assert.Equal(new[] { "SpawnMission" }, Assert.Single(parts.eventGroupList.eventGroupList).addCommandDropDownOptionValue);
         }
@@ -155,7 +162,7 @@ namespace DFCore.Tests
         public void sourceWormholeIsShownOnlyForTheWormholeSpawnMethod()
         {
             openMission();
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.objectivesList, "AddObjective");
             CommandEditorController editor = addCommand(parts.objectivesList.objectiveEditors[0], "SpawnItemGroup");
             GameObject wormhole = field(editor.allFieldGameObjects, "sourceWormhole");
             DropDownController spawnMethod = field(editor.dropDownFields, "spawnMethod");
@@ -172,8 +179,8 @@ namespace DFCore.Tests
         public void timersAreAddedNamedGivenEventsListedByTimerConditionsAndRemoved()
         {
             MissionData mission = openMission();
-            parts.timersList.addTimerButtonClick();
-            parts.timersList.addTimerButtonClick();
+            click(parts.timersList, "AddTimer");
+            click(parts.timersList, "AddTimer");
             TimerEditorController first = parts.timersList.timerEditors[0];
             TimerEditorController second = parts.timersList.timerEditors[1];
             field(first.textInputFields, "displayName").textField.text = "Alarm";
@@ -183,12 +190,12 @@ namespace DFCore.Tests
             Assert.Equal("Alarm", first.timerNameTitle.text);
             Assert.Equal(30f, mission.missionTimers[1].duration);
 
-            second.editEventsButtonClick();
+            click(second, "EditEvents");
             Assert.Equal("Timer", parts.eventGroupList.typeLabel.text);
             Assert.Equal("onComplete", Assert.Single(parts.eventGroupList.eventGroupList).eventTitle.text);
-            parts.eventGroupList.closeButton();
+            click(parts.eventGroupList, "Close");
 
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.objectivesList, "AddObjective");
             ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
             DropDownController timer = field(objective.dropDownFields, "timer");
             Assert.Equal(new[] { "<none selected>", "Alarm", "Reinforcements" }, options(timer));
@@ -197,7 +204,7 @@ namespace DFCore.Tests
 
             field(second.textInputFields, "displayName").textField.text = "Backup";
             Assert.Equal(new[] { "<none selected>", "Alarm", "Backup" }, options(timer));
-            first.removeSelf();
+            click(first, "Remove");
             Assert.Same(second.missionTimerData, Assert.Single(mission.missionTimers));
             Assert.Equal(new[] { "<none selected>", "Backup" }, options(timer));
             Assert.Same(second.missionTimerData, timer.getValue<MissionData.MissionTimerData>());
@@ -208,12 +215,12 @@ namespace DFCore.Tests
         public void itemGroupsAreAddedThroughTheFleetEditorShownListedAndRemoved()
         {
             MissionData mission = openMission();
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.objectivesList, "AddObjective");
             CommandEditorController editor = addCommand(parts.objectivesList.objectiveEditors[0], "SpawnItemGroup");
             DropDownController groupField = field(editor.dropDownFields, "itemGroup");
-            parts.eventGroupList.closeButton();
+            click(parts.eventGroupList, "Close");
 
-            parts.itemGroupsList.addItemGroupButtonClick();
+            click(parts.itemGroupsList, "AddItemGroup");
             ItemGroupData group = Assert.Single(mission.itemGroups);
             Assert.True(fleet.fleetEditorUI.activeSelf);
             fleet.displayNameField.text = "Raiders";
@@ -230,7 +237,7 @@ namespace DFCore.Tests
             groupField.dropDownField.value = 1;
             Assert.Equal(group.refName, editor.commandData.parameterData.getValue("itemGroup"));
 
-            row.removeButtonHandler();
+            click(row, "Remove");
             Assert.Empty(mission.itemGroups);
             Assert.Empty(parts.itemGroupsList.itemGroupListItems);
             Assert.Equal(new[] { "<none selected>" }, options(groupField));
@@ -249,25 +256,25 @@ namespace DFCore.Tests
             open(folder);
             MissionData mission = new MissionData();
             parts.objectivesList.init(mission, state);
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.objectivesList, "AddObjective");
             BaseEditorFormReferences refs = parts.objectivesList.objectiveEditors[0].formRefs;
 
             AudioSelectorController audio = UIController.createFromTemplate<AudioSelectorController>(refs.audioSelectorTemplate.gameObject);
-            Assert.Equal("sounds/alarm.wav", pick(audio, audio.loadHandler, audio.loadBoxController, audio.getValue));
+            Assert.Equal("sounds/alarm.wav", pick(audio, audio.loadButton, audio.loadBoxController, audio.getValue));
             Assert.Equal("sounds/alarm.wav", audio.filename.text);
             SpriteSelectorController sprite = UIController.createFromTemplate<SpriteSelectorController>(refs.spriteSelectorTemplate.gameObject);
-            Assert.Equal("sprites/logo.png", pick(sprite, sprite.loadHandler, sprite.loadBoxController, sprite.getValue));
+            Assert.Equal("sprites/logo.png", pick(sprite, sprite.loadButton, sprite.loadBoxController, sprite.getValue));
             Assert.Equal("logo", sprite.spritePreview.sprite.name);
             CutsceneSelectorController cutscene = UIController.createFromTemplate<CutsceneSelectorController>(refs.cutsceneSelectorTemplate.gameObject);
-            Assert.Equal("cutscenes/intro.playable", pick(cutscene, cutscene.loadHandler, cutscene.loadBoxController, cutscene.getValue));
+            Assert.Equal("cutscenes/intro.playable", pick(cutscene, cutscene.loadButton, cutscene.loadBoxController, cutscene.getValue));
         }
 
         /// <summary>Opens the picker's file box, which must list one file, picks it and returns the stored value.</summary>
-        static string pick(BaseFormElement picker, System.Action loadHandler, LoadBoxController box, System.Func<string> value)
+        static string pick(BaseFormElement picker, Button load, LoadBoxController box, System.Func<string> value)
         {
             int changes = 0;
             picker.onValueChanged.AddListener(() => changes++);
-            loadHandler();
+            load.onClick.Invoke();
             Assert.True(box.gameObject.activeSelf);
             box.selectFile(Assert.Single(box.entries));
             box.submit();
@@ -280,8 +287,8 @@ namespace DFCore.Tests
         public void plainFieldsAndParametersAreWrittenBackAndShownAgainOnReopen()
         {
             MissionData mission = openMission();
-            parts.timersList.addTimerButtonClick();
-            parts.objectivesList.addObjectiveButtonClick();
+            click(parts.timersList, "AddTimer");
+            click(parts.objectivesList, "AddObjective");
             ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
             field(objective.textInputFields, "displayName").textField.text = "Hold out";
             field(objective.checkboxFields, "activeAtStart").toggleField.isOn = true;
@@ -319,7 +326,7 @@ namespace DFCore.Tests
             Assert.Equal("Escort the freighter", escort.displayName);
             Assert.Equal("freighter", escort.parameterData.getValue("ship"));
 
-            objective.editEventsButtonClick();
+            click(objective, "EditEvents");
             CommandEditorController editor = Assert.Single(parts.eventGroupList.eventGroupList[0].commandEditors);
             Assert.Equal("Reinforce", editor.commandTypeName.text);
             field(editor.textInputFields, "delay").textField.text = "5";
@@ -330,22 +337,26 @@ namespace DFCore.Tests
         [Fact]
         public void aCommandAnotherEventStillTargetsIsKeptUntilItsLastLinkIsRemoved()
         {
-            MissionData mission = openMission();
-            parts.objectivesList.addObjectiveButtonClick();
-            ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
-            CommandData command = addCommand(objective, "SpawnItemGroup").commandData;
-            objective.objectiveData.onComplete.Add(new Output { targetRefName = command.refName, targetInputName = "execute" });
-            parts.eventGroupList.init(objective.objectiveData, mission, state);
+            MissionData mission = new MissionData();
+            CommandData command = new CommandData { command = "SpawnItemGroup" };
+            mission.commands.Add(command);
+            ObjectiveData objective = new ObjectiveData { conditionType = "Timer" };
+            objective.onActivate.Add(new Output { targetRefName = command.refName, targetInputName = "execute" });
+            objective.onComplete.Add(new Output { targetRefName = command.refName, targetInputName = "execute" });
+            mission.objectives.Add(objective);
+            open();
+            parts.objectivesList.init(mission, state);
+            click(parts.objectivesList.objectiveEditors[0], "EditEvents");
             CommandListController onActivate = parts.eventGroupList.eventGroupList[0];
             CommandListController onComplete = parts.eventGroupList.eventGroupList[1];
 
             Assert.Same(command, Assert.Single(onComplete.commandEditors).commandData);
-            Assert.Single(onActivate.commandEditors).removeSelf();
-            Assert.Empty(objective.objectiveData.onActivate);
+            click(Assert.Single(onActivate.commandEditors), "Remove");
+            Assert.Empty(objective.onActivate);
             Assert.Same(command, Assert.Single(mission.commands));
 
-            onComplete.commandEditors[0].removeSelf();
-            Assert.Empty(objective.objectiveData.onComplete);
+            click(onComplete.commandEditors[0], "Remove");
+            Assert.Empty(objective.onComplete);
             Assert.Empty(mission.commands);
         }
     }
