@@ -48,7 +48,7 @@ namespace TMPro
         }
     }
 
-    public class TMP_Dropdown : Selectable
+    public class TMP_Dropdown : DropdownBase<TMP_Dropdown.OptionData>
     {
         [Serializable]
         public class OptionData
@@ -61,40 +61,7 @@ namespace TMPro
             public OptionData(string text) { this.text = text; }
         }
 
-        [Serializable]
-        public class DropdownEvent : UnityEvent<int>
-        {
-        }
-
-        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
-        [SerializeField] private int m_Value;
-        public DropdownEvent onValueChanged = new DropdownEvent();
-
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
-
-        /// <summary>Clamped to the options; ignored while there are none. Fires onValueChanged when it changes.</summary>
-        public int value { get { return m_Value; } set { set(value, true); } }
-
-        public void SetValueWithoutNotify(int input) { set(input, false); }
-
-        private void set(int input, bool notify)
-        {
-            if (m_Options.Count == 0) return;
-            input = Math.Clamp(input, 0, m_Options.Count - 1);
-            if (m_Value == input) return;
-            m_Value = input;
-            if (notify) onValueChanged.Invoke(input);
-        }
-
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); }
-
-        public void AddOptions(List<string> options) { m_Options.AddRange(options.Select(o => new OptionData(o))); }
-
-        public void ClearOptions()
-        {
-            m_Options.Clear();
-            m_Value = 0;
-        }
+        protected override OptionData option(string text) { return new OptionData(text); }
 
         /// <summary>The full-screen object put under the canvas while the list is open.</summary>
         protected virtual GameObject CreateBlocker(Canvas rootCanvas)

@@ -168,29 +168,19 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Dropdown : Selectable
+    /// <summary>What Dropdown and TMP_Dropdown share: options and a value clamped to them.</summary>
+    public abstract class DropdownBase<TOption> : Selectable
     {
-        [Serializable]
-        public class OptionData
-        {
-            public string text;
-            public Sprite image;
-
-            public OptionData() { }
-
-            public OptionData(string text) { this.text = text; }
-        }
-
         [Serializable]
         public class DropdownEvent : UnityEvent<int>
         {
         }
 
-        [SerializeField] private List<OptionData> m_Options = new List<OptionData>();
+        [SerializeField] private List<TOption> m_Options = new List<TOption>();
         [SerializeField] private int m_Value;
         public DropdownEvent onValueChanged = new DropdownEvent();
 
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; } }
+        public List<TOption> options { get { return m_Options; } set { m_Options = value; } }
 
         /// <summary>Clamped to the options; ignored while there are none. Fires onValueChanged when it changes.</summary>
         public int value { get { return m_Value; } set { set(value, true); } }
@@ -206,15 +196,33 @@ namespace UnityEngine.UI
             if (notify) onValueChanged.Invoke(input);
         }
 
-        public void AddOptions(List<OptionData> options) { m_Options.AddRange(options); }
+        public void AddOptions(List<TOption> options) { m_Options.AddRange(options); }
 
-        public void AddOptions(List<string> options) { m_Options.AddRange(options.Select(o => new OptionData(o))); }
+        public void AddOptions(List<string> options) { m_Options.AddRange(options.Select(option)); }
 
         public void ClearOptions()
         {
             m_Options.Clear();
             m_Value = 0;
         }
+
+        protected abstract TOption option(string text);
+    }
+
+    public class Dropdown : DropdownBase<Dropdown.OptionData>
+    {
+        [Serializable]
+        public class OptionData
+        {
+            public string text;
+            public Sprite image;
+
+            public OptionData() { }
+
+            public OptionData(string text) { this.text = text; }
+        }
+
+        protected override OptionData option(string text) { return new OptionData(text); }
     }
 
     public class ScrollRect : UIBehaviour
