@@ -22,8 +22,9 @@ namespace EditorHost
             fleet.verticalList = SceneKit.createObject("verticalList", ui);
             fleet.gridList = SceneKit.createObject("gridList", ui);
             fleet.shipTemplate = shipTemplate(fleet.verticalList.transform);
-            fleet.addShipButton = SceneKit.create<Button>("addShipButton", fleet.verticalList.transform).gameObject;
-            fleet.addShipButtonGrid = SceneKit.create<Button>("addShipButtonGrid", fleet.gridList.transform).gameObject;
+            fleet.addShipButton = button("addShipButton", fleet.verticalList.transform, fleet, "addShipButtonClickHandler").gameObject;
+            fleet.addShipButtonGrid = button("addShipButtonGrid", fleet.gridList.transform, fleet, "addShipButtonClickHandler").gameObject;
+            button("Submit", ui, fleet, "submitFleet");
             root.SetActive(true);
             return fleet;
         }
@@ -34,10 +35,21 @@ namespace EditorHost
             Ship ship = row.AddComponent<Ship>();
             ship.slotsList = SceneKit.createObject("slotsList", row.transform);
             ship.slotTemplate = SceneKit.template<ShipSlot>("ShipSlot", ship.slotsList.transform);
+            ShipSlot slot = ship.slotTemplate.GetComponent<ShipSlot>();
+            slot.slotOptions.onValueChanged.addPersistentListener(slot, "dropDownChangeHandler");
             ship.countContainer = SceneKit.createObject("countContainer", row.transform);
             ship.countField = SceneKit.create<InputField>("countField", ship.countContainer.transform);
+            ship.countField.onValueChanged.addPersistentListener(ship, "countChangeHandler");
+            ship.deleteButton = button("deleteButton", row.transform, ship, "deleteButtonClickHandler").gameObject;
             SceneKit.wire(ship);
             return row;
+        }
+
+        static Button button(string name, Transform parent, Object target, string handler)
+        {
+            Button button = SceneKit.create<Button>(name, parent);
+            button.onClick.addPersistentListener(target, handler);
+            return button;
         }
     }
 }

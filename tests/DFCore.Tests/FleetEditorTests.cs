@@ -61,7 +61,7 @@ namespace DFCore.Tests
             Assert.Single(fleet.ships);
             Assert.Equal("2", fleet.ships[0].countField.text);
 
-            fleet.addShipButtonClickHandler();
+            fleet.addShipButton.GetComponent<Button>().onClick.Invoke();
             Ship row = fleet.ships[1];
             Assert.Equal(new List<string> { "Frigate", "Carrier", "Interceptor", "Outpost" }, options(row.shipDropDown));
             Assert.Equal("lightlaser", row.getShipPresetData().turrets.Single().turretPrefabName);
@@ -73,10 +73,10 @@ namespace DFCore.Tests
             Assert.Equal(new List<string> { "Default", "Light laser", "Railgun" }, options(slots[1].slotOptions));
             Assert.Equal(2, slots[1].slotOptions.value);
             Assert.Equal(new List<string> { "Default", "Shield booster", "Armour plating" }, options(slots[2].slotOptions));
-            slots[1].dropDownChangeHandler(1);
-            row.countChangeHandler("3");
+            slots[1].slotOptions.value = 1;
+            row.countField.text = "3";
             fleet.displayNameField.text = "Strike group";
-            fleet.submitFleet();
+            fleet.fleetEditorUI.GetComponentsInChildren<Button>().First(b => b.name == "Submit").onClick.Invoke();
             Service<EditorEvents>.GetInstance().MissionItemGroupDataChange -= handler;
 
             Assert.Same(group, received);

@@ -89,7 +89,7 @@ namespace DFCore.Tests
         }
 
         [Fact]
-        public void FaultyMissionShowsEachProblemOnceInTheList()
+        public void faultyMissionShowsEachProblemOnceInTheList()
         {
             ValidationMessageListController list = scene();
             MissionData m = mission(true);
@@ -106,13 +106,13 @@ namespace DFCore.Tests
         }
 
         [Fact]
-        public void CleanMissionGivesNoErrors()
+        public void cleanMissionGivesNoErrors()
         {
             Assert.Empty(new MissionValidator().validate(mission(false)));
         }
 
         [Fact]
-        public void UnknownCommandGivesOneUncategorisedRowAndTheOtherSectionsAreStillChecked()
+        public void unknownCommandGivesOneUncategorisedRowAndTheOtherSectionsAreStillChecked()
         {
             MissionData m = mission(true);
             m.commands.Add(new CommandData { command = "NoSuchCommand" });
@@ -127,7 +127,7 @@ namespace DFCore.Tests
         }
 
         [Fact]
-        public void ListKeepsExceptionRowsWhenFilledAgainAndARowClickRestoresItsWindow()
+        public void listKeepsExceptionRowsWhenFilledAgainAndARowClickRestoresItsWindow()
         {
             ValidationMessageListController list = scene();
             Service<EditorEvents>.GetInstance().FireEditorException("Cannot load mission.json", new InvalidOperationException("bad json"));
