@@ -124,7 +124,11 @@ namespace DFCore.Tests
             MissionData mission = openMission();
             click(parts.objectivesList, "AddObjective");
             ObjectiveEditorController objective = parts.objectivesList.objectiveEditors[0];
+            List<JALNERO.Data.DFScript.DFScriptController> changed = new List<JALNERO.Data.DFScript.DFScriptController>();
+            System.EventHandler<JALNERO.Core.Events.Args.EditorEventArgsScriptControllerData> record = (s, e) => changed.Add(e.scriptController);
+            JALNERO.Service<JALNERO.Editors.Events.EditorEvents>.GetInstance().ScriptControllerDataChange += record;
             CommandEditorController editor = addCommand(objective, "SpawnItemGroupAtPosition");
+            Assert.Contains(mission, changed);
 
             Assert.Equal(new[] { "onActivate", "onComplete" }, parts.eventGroupList.eventGroupList.Select(x => x.eventTitle.text));
             Assert.Equal(new[] { "SpawnItemGroup", "SpawnItemGroupAtPosition" }, parts.eventGroupList.eventGroupList[0].addCommandDropDownOptionValue.OrderBy(x => x));
@@ -145,7 +149,10 @@ namespace DFCore.Tests
             Assert.True(editor.descriptionContainer.activeSelf);
             Assert.Equal("(4,0,0)", editor.description.text);
 
+            changed.Clear();
             click(editor, "Remove");
+            JALNERO.Service<JALNERO.Editors.Events.EditorEvents>.GetInstance().ScriptControllerDataChange -= record;
+            Assert.Contains(mission, changed);
             Assert.Empty(mission.commands);
             Assert.Empty(objective.objectiveData.onActivate);
             Assert.Empty(parts.eventGroupList.eventGroupList[0].commandEditors);

@@ -97,6 +97,7 @@ namespace JALNERO.Editors.UI.Mission
             // is announced.
             timersListController.removeActuator(this);
             Service<EditorEvents>.GetInstance().FireMissionTimerDataChange(missionTimerData);
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(scriptController);
         }
     }
 }

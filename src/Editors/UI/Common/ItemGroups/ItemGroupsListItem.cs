@@ -78,6 +78,7 @@ namespace JALNERO.Editors.UI.Common.ItemGroups
             this.itemGroupsListController.removeItemGroup(this);
             // Fired with null because the group no longer exists.
             Service<EditorEvents>.GetInstance().FireMissionItemGroupDataChange(null);
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(itemGroupsListController.dfScriptController);
         }
     }
 }

@@ -5,6 +5,7 @@ using JALNERO.Core.DFScript.Common;
 using JALNERO.Core.GameState;
 using JALNERO.Data;
 using JALNERO.Data.DFScript;
+using JALNERO.Editors.Events;
 using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -79,6 +80,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             CommandInfo.fillUnspecifiedFields(data, scriptController.getCommandPool());
             addCommandToData(data);
             addCommandEditor(data);
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(scriptController);
         }
 
         /// <summary>
@@ -131,6 +133,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             }
             commandEditors.Remove(cec);
             Destroy(cec.gameObject);
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(scriptController);
         }
 
         /// <summary>

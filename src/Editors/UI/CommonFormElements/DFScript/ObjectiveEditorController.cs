@@ -107,6 +107,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 		{
 			objectivesList.removeActuator(this);
 			EditorEvents.GetInstance().FireEditorObjectiveDataChange(objectiveData);
+			EditorEvents.GetInstance().FireScriptControllerDataChange(scriptController);
 		}
 
 		/// <summary>

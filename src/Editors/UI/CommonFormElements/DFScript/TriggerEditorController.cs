@@ -127,6 +127,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             triggersList.removeActuator(this);
             Service<EditorEvents>.GetInstance().FireEditorTriggerDataChange(triggerData);
+            Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(scriptController);
         }
 
 
