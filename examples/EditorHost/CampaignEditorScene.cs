@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using JALNERO.Editors.UI.Campaign;
 using JALNERO.Editors.UI.Campaign.Starmap;
@@ -28,11 +27,11 @@ namespace EditorHost
             {
                 field.transform.SetParent(form.formContainer.transform, false);
             }
-            button("SelectStartButton", form.transform, form.selectStartingSystemClick);
-            button("SelectArrivingButton", form.transform, form.selectArrivingSystemClick);
-            button("ShowStarmapButton", form.transform, form.showStarmapClick);
-            button("StartingFleetButton", form.transform, form.fleetEditorButtonClickHandler);
-            button("StartingTechButton", form.transform, form.techEditorButtonClickHandler);
+            SceneKit.button("SelectStartButton", form.transform, form.selectStartingSystemClick);
+            SceneKit.button("SelectArrivingButton", form.transform, form.selectArrivingSystemClick);
+            SceneKit.button("ShowStarmapButton", form.transform, form.showStarmapClick);
+            SceneKit.button("StartingFleetButton", form.transform, form.fleetEditorButtonClickHandler);
+            SceneKit.button("StartingTechButton", form.transform, form.techEditorButtonClickHandler);
 
             FleetEditorController fleetEditor = FleetEditorScene.build(root.transform);
             form.fleetEditorController = fleetEditor;
@@ -47,13 +46,13 @@ namespace EditorHost
             starmapUI.hubDataDisplayer = form;
             starmapUI.hubTemplate = SceneKit.template<HubUI>("Hub", starmapUI.transform).GetComponent<HubUI>();
             starmapModal.starmapUI = SceneKit.wire(starmapUI);
-            button("CloseButton", starmapModal.transform, () => starmapModal.gameObject.SetActive(false));
+            SceneKit.button("CloseButton", starmapModal.transform, () => starmapModal.gameObject.SetActive(false));
 
             ValidationMessageListController factionList = ValidationListScene.build(root.transform);
             factionList.validationMessageControllerTemplate.nodeEditorWindow = SceneKit.createObject("CampaignWindow", root.transform).AddComponent<WindowController>();
 
             FileManagerController fileManager = SceneKit.create<FileManagerController>("FileManagerController", root.transform);
-            button("SaveButton", fileManager.transform, fileManager.saveHandler);
+            SceneKit.button("SaveButton", fileManager.transform, fileManager.saveHandler);
 
             CampaignEditorManager manager = SceneKit.create<CampaignEditorManager>("CampaignEditorManager", root.transform);
             manager.editorLauncherManager = launcher;
@@ -65,11 +64,6 @@ namespace EditorHost
             fileManager.campaignEditorManager = manager;
             starmapModal.campaignEditorManager = manager;
             return root;
-        }
-
-        static void button(string name, Transform parent, UnityAction onClick)
-        {
-            SceneKit.create<Button>(name, parent).onClick.AddListener(onClick);
         }
     }
 }

@@ -22,9 +22,9 @@ namespace EditorHost
             fleet.verticalList = SceneKit.createObject("verticalList", ui);
             fleet.gridList = SceneKit.createObject("gridList", ui);
             fleet.shipTemplate = shipTemplate(fleet.verticalList.transform);
-            fleet.addShipButton = button("addShipButton", fleet.verticalList.transform, fleet, "addShipButtonClickHandler").gameObject;
-            fleet.addShipButtonGrid = button("addShipButtonGrid", fleet.gridList.transform, fleet, "addShipButtonClickHandler").gameObject;
-            button("Submit", ui, fleet, "submitFleet");
+            fleet.addShipButton = SceneKit.button("addShipButton", fleet.verticalList.transform, fleet, "addShipButtonClickHandler").gameObject;
+            fleet.addShipButtonGrid = SceneKit.button("addShipButtonGrid", fleet.gridList.transform, fleet, "addShipButtonClickHandler").gameObject;
+            SceneKit.button("Submit", ui, fleet, "submitFleet");
             root.SetActive(true);
             return fleet;
         }
@@ -40,16 +40,9 @@ namespace EditorHost
             ship.countContainer = SceneKit.createObject("countContainer", row.transform);
             ship.countField = SceneKit.create<InputField>("countField", ship.countContainer.transform);
             ship.countField.onValueChanged.addPersistentListener(ship, "countChangeHandler");
-            ship.deleteButton = button("deleteButton", row.transform, ship, "deleteButtonClickHandler").gameObject;
+            ship.deleteButton = SceneKit.button("deleteButton", row.transform, ship, "deleteButtonClickHandler").gameObject;
             SceneKit.wire(ship);
             return row;
-        }
-
-        static Button button(string name, Transform parent, Object target, string handler)
-        {
-            Button button = SceneKit.create<Button>(name, parent);
-            button.onClick.addPersistentListener(target, handler);
-            return button;
         }
     }
 }

@@ -91,8 +91,8 @@ namespace EditorHost
             fileManager.missionEditorManager = manager;
             fileManager.loadBoxController = loadBox;
             manager.fileManagerController = fileManager;
-            button("NewButton", fileManager.transform, fileManager.newHandler);
-            button("LoadButton", fileManager.transform, fileManager.loadHandler);
+            SceneKit.button("NewButton", fileManager.transform, fileManager.newHandler);
+            SceneKit.button("LoadButton", fileManager.transform, fileManager.loadHandler);
             fileManager.saveButton.onClick.AddListener(fileManager.saveHandler);
             fileManager.saveAsButton.onClick.AddListener(fileManager.saveAsHandler);
             fileManager.playSettingsButton.onClick.AddListener(fileManager.showPlaySettings);
@@ -202,8 +202,8 @@ namespace EditorHost
             panel.starmapUI = starmap(panel.transform, panel);
             panel.playerStartingFleetField = SceneKit.create<TextPrinter>("playerStartingFleetField", panel.transform);
             button(panel.playerStartingFleetField.gameObject, panel.playerFleetEditorButtonClickHandler);
-            button("StartingTechButton", panel.transform, panel.techEditorButtonClickHandler);
-            button("ApplyButton", panel.transform, panel.applyButtonHandler);
+            SceneKit.button("StartingTechButton", panel.transform, panel.techEditorButtonClickHandler);
+            SceneKit.button("ApplyButton", panel.transform, panel.applyButtonHandler);
             panel.applyAndLaunchButton.onClick.AddListener(panel.applyAndPlayButtonHandler);
             panel.locationDropdownField.onValueChanged.AddListener(value => panel.locationChangeHandler());
             panel.arriveViaDropdownField.onValueChanged.AddListener(value => panel.arriveViaChangeHandler());
@@ -228,11 +228,6 @@ namespace EditorHost
             map.threeDEditorController = SceneKit.create<ThreeDEditorController>("ThreeDEditorController", map.transform);
             map.mapLabelTemplate = SceneKit.template<MapLabel>("MapLabel", map.transform).GetComponent<MapLabel>();
             return map;
-        }
-
-        static void button(string name, Transform parent, UnityAction onClick)
-        {
-            SceneKit.create<Button>(name, parent).onClick.AddListener(onClick);
         }
 
         static void button(GameObject holder, UnityAction onClick)

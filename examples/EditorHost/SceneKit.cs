@@ -2,6 +2,8 @@ using System;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 
 namespace EditorHost
 {
@@ -46,6 +48,22 @@ namespace EditorHost
                 else GameObject.DestroyImmediate(child);
             }
             return component;
+        }
+
+        /// <summary>A button whose click runs onClick (a listener the scene adds at start).</summary>
+        public static Button button(string name, Transform parent, UnityAction onClick)
+        {
+            Button button = create<Button>(name, parent);
+            button.onClick.AddListener(onClick);
+            return button;
+        }
+
+        /// <summary>A button wired in the inspector to target's handler, so clones keep it.</summary>
+        public static Button button(string name, Transform parent, UnityEngine.Object target, string handler)
+        {
+            Button button = create<Button>(name, parent);
+            button.onClick.addPersistentListener(target, handler);
+            return button;
         }
 
         /// <summary>A hidden row template holding T, for lists that clone their rows from it.</summary>

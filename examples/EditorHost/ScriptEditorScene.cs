@@ -175,9 +175,7 @@ namespace EditorHost
         /// </summary>
         static GameObject button(string name, Component target, string method)
         {
-            Button button = SceneKit.create<Button>(name, target.transform);
-            button.onClick.addPersistentListener(target, method);
-            return button.gameObject;
+            return SceneKit.button(name, target.transform, target, method).gameObject;
         }
     }
 }

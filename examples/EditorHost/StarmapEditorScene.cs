@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 using TMPro;
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
@@ -42,13 +41,13 @@ namespace EditorHost
             SceneKit.create<TextMeshProUGUI>("Label", hubEditor.loadBoxController.fileItemTemplate.transform);
             hubEditor.formContainer = SceneKit.createObject("formContainer", hubEditor.transform);
             Transform form = hubEditor.formContainer.transform;
-            hubEditor.setStartButton = button("SetStartButton", form, hubEditor.setStart);
-            button("LoadMissionButton", form, hubEditor.loadHandler);
-            button("ClearMissionButton", form, hubEditor.clearMission);
-            button("PopulateItemsButton", form, hubEditor.fleetEditorButtonClickHandler);
-            hubEditor.deleteButton = button("DeleteButton", form, hubEditor.CheckDeleteIsSafe).gameObject;
-            hubEditor.deleteButtonConfirm = button("DeleteConfirmButton", form, hubEditor.deleteSelectedHub).gameObject;
-            hubEditor.deleteButtonCancel = button("DeleteCancelButton", form, hubEditor.resetDeleteButtons).gameObject;
+            hubEditor.setStartButton = SceneKit.button("SetStartButton", form, hubEditor.setStart);
+            SceneKit.button("LoadMissionButton", form, hubEditor.loadHandler);
+            SceneKit.button("ClearMissionButton", form, hubEditor.clearMission);
+            SceneKit.button("PopulateItemsButton", form, hubEditor.fleetEditorButtonClickHandler);
+            hubEditor.deleteButton = SceneKit.button("DeleteButton", form, hubEditor.CheckDeleteIsSafe).gameObject;
+            hubEditor.deleteButtonConfirm = SceneKit.button("DeleteConfirmButton", form, hubEditor.deleteSelectedHub).gameObject;
+            hubEditor.deleteButtonCancel = SceneKit.button("DeleteCancelButton", form, hubEditor.resetDeleteButtons).gameObject;
             SceneKit.wire(hubEditor);
             // The form's controls sit in formContainer, where the hub editor looks for them.
             foreach (Selectable field in hubEditor.GetComponentsInChildren<Selectable>(true))
@@ -58,15 +57,8 @@ namespace EditorHost
             hubEditor.spaceField = SceneKit.create<GBDropdown>("spaceField", form);
             hubEditor.itemOwnerField = SceneKit.create<GBDropdown>("itemOwnerField", form);
             hubEditor.locationEffectFormItemTemplate = SceneKit.template<LocationEffectFormItem>("LocationEffectFormItem", form).GetComponent<LocationEffectFormItem>();
-            button("SaveButton", root.transform, manager.save);
+            SceneKit.button("SaveButton", root.transform, manager.save);
             return root;
-        }
-
-        static Button button(string name, Transform parent, UnityAction onClick)
-        {
-            Button button = SceneKit.create<Button>(name, parent);
-            button.onClick.AddListener(onClick);
-            return button;
         }
     }
 }
