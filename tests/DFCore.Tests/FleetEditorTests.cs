@@ -116,8 +116,11 @@ namespace DFCore.Tests
             fleet.ships[0].deleteButtonClickHandler();
             fleet.addShipButtonClickHandler();
             Assert.Contains("Outpost", options(fleet.ships[2].shipDropDown));
+            fleet.ships[2].shipDropDown.value = options(fleet.ships[2].shipDropDown).IndexOf("Outpost");
+            fleet.ships[0].shipDropDown.value = options(fleet.ships[0].shipDropDown).IndexOf("Outpost");
+            Assert.Equal("Frigate", options(fleet.ships[0].shipDropDown)[fleet.ships[0].shipDropDown.value]);
             fleet.submitFleet();
-            Assert.Equal(new[] { "frigate", "frigate", "frigate" }, received.items.Select(i => i.shipPresetData.shipPrefabName));
+            Assert.Equal(new[] { "frigate", "frigate", "outpost" }, received.items.Select(i => i.shipPresetData.shipPrefabName));
 
             fleet.init("Edit starting fleet", this, new List<ShipPresetData> { outpost }, true, false, false, true, false, true);
             Assert.Single(fleet.ships);

@@ -162,8 +162,8 @@ namespace JALNERO.Editors.UI.Fleet
                     {
                         ship.transform.SetParent(gridList.transform);
                     }
-                    // Existing rows always allow stations, so a loaded fleet may hold more than
-                    // one station regardless of allowMultipleStations.
+                    // Existing rows always offer stations, so a loaded fleet keeps the stations it
+                    // holds; a later hull change is held to allowsStation.
                     ship.init(this, existingShips.items[i], useCounters, singleMode, allowLoadoutEdit, includeFighters, true);
                     ships.Add(ship);
                 }
@@ -201,17 +201,25 @@ namespace JALNERO.Editors.UI.Fleet
         /// <summary>
         /// A row counts as a station only once it has a selected ship type.
         /// </summary>
-        public bool StationIsPresent()
+        public bool StationIsPresent(Ship except = null)
         {
             for (int i = 0; i < ships.Count; i++)
             {
                 //Can't add station when one already exists
-                if (ships[i].getSelectedShipData() != null && ships[i].getSelectedShipData().isStation)
+                if (ships[i] != except && ships[i].getSelectedShipData() != null && ships[i].getSelectedShipData().isStation)
                 {
                     return true;
                 }
             }
             return false;
+        }
+
+        /// <summary>
+        /// Whether ship may be made a station: multiple stations are allowed, or no other row holds one.
+        /// </summary>
+        public bool allowsStation(Ship ship)
+        {
+            return allowMultipleStations || !StationIsPresent(ship);
         }
 
         public void addShipButtonClickHandler()
@@ -225,8 +233,8 @@ namespace JALNERO.Editors.UI.Fleet
             {
                 newShip.transform.SetParent(gridList.transform);
             }
-            // New rows offer stations only if multiples are allowed or none is present yet; this
-            // is checked once at creation, not when rows change later.
+            // New rows offer stations only if multiples are allowed or none is present yet; a
+            // row's later hull change is held to the same rule (allowsStation).
             newShip.init(this, null, useCounters, false, allowLoadoutEdit, includeFighters, allowMultipleStations || !StationIsPresent());
             ships.Add(newShip);
             addShipButton.transform.SetAsLastSibling();

@@ -106,6 +106,12 @@ namespace JALNERO.Editors.UI.Fleet
 
 		public void shipDropDownChangeHandler()
 		{
+			// A row is made a station only where the fleet allows it; otherwise it keeps its hull.
+			if (optionNameMapping[shipDropDown.value].isStation && !fleetEditorController.allowsStation(this))
+			{
+				shipDropDown.SetValueWithoutNotify(optionNameMapping.IndexOf(getSelectedShipData()));
+				return;
+			}
 			configureForm(optionNameMapping[shipDropDown.value]);
 		}
 
