@@ -300,9 +300,9 @@ namespace DFCore.Tests
             Assert.Equal("SpawnMission", spawnMission.command);
             Assert.Equal(manager.missionData.refName, spawnMission.parameterData.getValue("mission"));
             Assert.Equal("rigel", spawnMission.parameterData.getValue("starSystem"));
-            // Rigel is an enemy system: its ships are cleared; Vega, linked, takes its override (none).
+            // Rigel's owner is not among the Enemy faction's enemies: it keeps its ships; Vega, linked, takes its override (none).
             StarmapData starmap = campaign.getCampaignPackage().starmapData;
-            Assert.Empty(starmap.findStarSystem("rigel").populateItems);
+            Assert.Equal("carrier", starmap.findStarSystem("rigel").populateItems.Single().shipPrefabName);
             Assert.Empty(starmap.findStarSystem("vega").populateItems);
             Assert.Equal(file("run.json"), SupervisorService.recoverToMission);
 

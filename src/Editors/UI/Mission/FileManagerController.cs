@@ -249,12 +249,11 @@ namespace JALNERO.Editors.UI.Mission
 				this.missionEditorManager.editorLauncherManager.campaignPackage.starmapData
 				.findStarSystem(this.missionEditorManager.missionData.testOverrides.startLocationSystem);
 
-			// if its an enemy system (its owner is not fought by the Enemy faction), clear out
-			// populateItems so nothing else will be there
+			// if its an enemy system, clear out populateItems so nothing else will be there
 			if(
 				this.missionEditorManager.editorLauncherManager.campaignPackage.factionData.getActiveFactions()
 				.Where(x=> x.uniqueType == FactionUniqueType.Enemy).First()
-				.hasEnemy(startStarSystemData.populateItemsOwnerId) == false
+				.hasEnemy(startStarSystemData.populateItemsOwnerId)
 			)
             {
 				startStarSystemData.populateItems = new List<ShipPresetData>();

@@ -327,7 +327,8 @@ namespace JALNERO.Editors.UI.Mission
 				// generate ships
 				this.missionEditorManager.missionData.generateShipsActive = this.gsActiveField.isOn;
 				this.missionEditorManager.missionData.generateShipsOnlyIfVisible = this.gsActiveVisibleField.isOn;
-				this.missionEditorManager.missionData.generateShipsFleetFactionId = this.gsFactionField.getValue<Faction>().factionId;
+				// "<none selected>" stores -1, which no faction has.
+				this.missionEditorManager.missionData.generateShipsFleetFactionId = this.gsFactionField.getValue<Faction>()?.factionId ?? -1;
 
 				Int32 turns = 0;
 				// An empty or non-numeric turns field stores 0.
@@ -373,7 +374,7 @@ namespace JALNERO.Editors.UI.Mission
 
 				// item group previews
 				this.missionEditorManager.missionData.itemGroupsInPreview = this.itemGroupsInPreview.getValue();
-				this.missionEditorManager.missionData.itemGroupsFactionInPreview = this.itemGroupsFactionPreview.getValue<Faction>().factionId;
+				this.missionEditorManager.missionData.itemGroupsFactionInPreview = this.itemGroupsFactionPreview.getValue<Faction>()?.factionId ?? -1;
 				this.missionEditorManager.missionData.techInPreview = this.techInPreview.getValue();
 
 				// fire an event so the UI can change as necessary
