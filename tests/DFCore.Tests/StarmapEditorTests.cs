@@ -73,9 +73,7 @@ namespace DFCore.Tests
             File.WriteAllText(Path.Combine(package, "factions.json"), "{\"FactionData\":[{\"factions\":["
                 + "{\"factionId\":3,\"name\":\"Old guard\",\"active\":false},{\"factionId\":0,\"name\":\"Player fleet\"},"
                 + "{\"factionId\":1,\"name\":\"Raiders\"},{\"factionId\":2,\"name\":\"Traders\"}]}]}");
-            string missions = Path.Combine(Application.persistentDataPath, "Missions");
-            Directory.CreateDirectory(missions);
-            File.WriteAllText(Path.Combine(missions, "raid.json"), "{\"MissionData\":[{\"refName\":\"raid\",\"displayName\":\"Raid\"}]}");
+            File.WriteAllText(Path.Combine(package, "missions", "raid.json"), "{\"MissionData\":[{\"refName\":\"raid\",\"displayName\":\"Raid\"}]}");
             this.open(package);
             Assert.Equal(4, this.manager.starmapUI.GetComponentsInChildren<HubUI>().Length);
             Assert.False(this.hub.formContainer.activeSelf);

@@ -318,8 +318,8 @@ namespace JALNERO.UI.Editors.Starmap
         {
             Dictionary<string, string> times = paths.getMissionPaths(true);
             System.IO.Directory.CreateDirectory(times["Custom missions"]);
-            // Makes sure the custom missions folder exists before the load dialog is opened on it.
-            loadBoxController.init("Load mission", times["Custom missions"], (IFileRequester)this, "*." + MissionData.extension, times, LoadBoxController.FileboxMode.Open, loadCustomPreview: true);
+            // Makes sure the custom missions folder, one of the dialog's shortcuts, exists; the dialog opens on the package's missions.
+            loadBoxController.init("Load mission", starmapEditorManager.editorLauncherManager.campaignPackage.missionPath, (IFileRequester)this, "*." + MissionData.extension, times, LoadBoxController.FileboxMode.Open, loadCustomPreview: true);
         }
 
         /// <summary>
