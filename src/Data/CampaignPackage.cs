@@ -51,19 +51,26 @@ namespace JALNERO.Data
         }
 
         /// <summary>
-        /// Rereads every mission file in missionPath.
+        /// Rereads every mission file in missionPath; an unreadable file is reported and left out.
         /// </summary>
         public void refreshMissions()
         {
             missionData.Clear();
             foreach (string file in Directory.GetFiles(missionPath, "*." + GameData.extension))
             {
-                foreach (JSONObject json in GameData.load<MissionData>(new FileInfo(file)))
+                try
                 {
-                    MissionData mission = new MissionData();
-                    mission.parse(json);
-                    mission.setCampaignPackage(this);
-                    missionData[mission.refName] = mission;
+                    foreach (JSONObject json in GameData.load<MissionData>(new FileInfo(file)))
+                    {
+                        MissionData mission = new MissionData();
+                        mission.parse(json);
+                        mission.setCampaignPackage(this);
+                        missionData[mission.refName] = mission;
+                    }
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError("Cannot load " + file + ": " + e.Message);
                 }
             }
         }

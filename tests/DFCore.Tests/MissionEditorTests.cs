@@ -138,6 +138,7 @@ namespace DFCore.Tests
             box.submit();
             Assert.False(files.dirtyIcon.activeSelf);
             Assert.Equal(file("convoy.json"), files.loadedFile.FullName);
+            Assert.Equal("Convoy", manager.editorLauncherManager.campaignPackage.findMission(manager.missionData.refName).displayName);
 
             // New leaves no save target: the next Save asks for a name instead of overwriting convoy.
             files.newHandler();

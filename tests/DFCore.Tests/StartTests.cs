@@ -18,6 +18,8 @@ namespace DFCore.Tests
         public void launcherOpensPackageRecordsItAndReopensItWithoutArgument()
         {
             string package = TestScene.copySamplePackage();
+            File.WriteAllText(Path.Combine(package, "missions", "broken.json"), "{\"MissionData\":[{");
+            File.WriteAllText(Path.Combine(package, "missions", "raid.json"), "{\"MissionData\":[{\"refName\":\"raid\"}]}");
             EditorLauncherManager launcher = EditorScene.build();
             EngineHost.step();
             Assert.NotEmpty(ShipData.list);
@@ -25,6 +27,7 @@ namespace DFCore.Tests
             launcher.openCampaignPackage(package);
 
             Assert.Equal("Sample campaign", launcher.campaignPackage.campaignData.displayName);
+            Assert.Equal(new[] { "raid" }, launcher.campaignPackage.missionData.Keys);
             Assert.Equal(4, launcher.campaignPackage.starmapData.starSystems.Count);
             Assert.True(launcher.launcher.activeSelf);
             Assert.False(launcher.missionEditor.activeSelf);

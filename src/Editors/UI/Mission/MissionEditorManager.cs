@@ -96,6 +96,7 @@ namespace JALNERO.Editors.UI.Mission
         public void save(string path)
         {
             File.WriteAllText(path, this.missionData.getJSONObject(false).ToString());
+            this.editorLauncherManager.campaignPackage.refreshMissions();
             this.setFileDirty(false);
         }
 
