@@ -48,6 +48,8 @@ namespace EditorHost
             TechEditorController techEditor = TechEditorScene.build(root.transform);
             LoadBoxController loadBox = SceneKit.create<LoadBoxController>("LoadBoxController", root.transform, false);
             SceneKit.create<TextMeshProUGUI>("Label", loadBox.fileItemTemplate.transform);
+            SceneKit.button("Submit", loadBox.transform, loadBox.submit);
+            SceneKit.button("Cancel", loadBox.transform, loadBox.cancel);
 
             MissionDataEditorController form = details(root.transform, fleetEditor, techEditor);
             form.missionEditorManager = manager;

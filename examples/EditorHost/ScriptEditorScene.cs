@@ -42,6 +42,8 @@ namespace EditorHost
             Transform lists = sliding.rootPanel.transform;
             LoadBoxController loadBox = SceneKit.create<LoadBoxController>("LoadBox", sliding.transform, false);
             SceneKit.createObject("Label", loadBox.fileItemTemplate.transform).AddComponent<TextMeshProUGUI>();
+            SceneKit.button("Submit", loadBox.transform, loadBox.submit);
+            SceneKit.button("Cancel", loadBox.transform, loadBox.cancel);
             System.Func<Transform, BaseEditorFormReferences> forms = contents => formReferences(contents, fleetEditor, launcher, loadBox);
 
             EventGroupListController events = component<EventGroupListController>("EventGroupList", sliding.subPanel.transform);

@@ -39,6 +39,8 @@ namespace EditorHost
             hubEditor.fleetEditorController = FleetEditorScene.build(root.transform);
             hubEditor.loadBoxController = SceneKit.create<LoadBoxController>("LoadBoxController", root.transform, false);
             SceneKit.create<TextMeshProUGUI>("Label", hubEditor.loadBoxController.fileItemTemplate.transform);
+            SceneKit.button("Submit", hubEditor.loadBoxController.transform, hubEditor.loadBoxController.submit);
+            SceneKit.button("Cancel", hubEditor.loadBoxController.transform, hubEditor.loadBoxController.cancel);
             hubEditor.formContainer = SceneKit.createObject("formContainer", hubEditor.transform);
             Transform form = hubEditor.formContainer.transform;
             hubEditor.setStartButton = SceneKit.button("SetStartButton", form, hubEditor.setStart);

@@ -29,6 +29,8 @@ namespace EditorHost
             files.techTreeEditorManager = manager;
             files.loadBoxController = SceneKit.create<LoadBoxController>("LoadBoxController", root.transform, false);
             files.loadBoxController.fileItemTemplate.gameObject.AddComponent<TextMeshProUGUI>();
+            SceneKit.button("Submit", files.loadBoxController.transform, files.loadBoxController.submit);
+            SceneKit.button("Cancel", files.loadBoxController.transform, files.loadBoxController.cancel);
             files.saveButton.onClick.AddListener(files.saveHandler);
             files.saveAsButton.onClick.AddListener(files.saveAsHandler);
             manager.fileManagerController = files;

@@ -60,8 +60,14 @@ namespace DFCore.Tests
         void pick(string name)
         {
             box.selectFile(name);
-            box.submit();
+            submit();
             EngineHost.step();
+        }
+
+        /// <summary>Clicks the file box's Submit button.</summary>
+        void submit()
+        {
+            box.GetComponentsInChildren<Button>().First(b => b.name == "Submit").onClick.Invoke();
         }
 
         string file(string name)
@@ -135,7 +141,7 @@ namespace DFCore.Tests
             files.saveButton.onClick.Invoke();
             Assert.Equal(LoadBoxController.FileboxMode.Save, box.mode);
             box.fileNameField.text = "convoy";
-            box.submit();
+            submit();
             Assert.False(files.dirtyIcon.activeSelf);
             Assert.Equal(file("convoy.json"), files.loadedFile.FullName);
 
@@ -278,7 +284,7 @@ namespace DFCore.Tests
             Assert.False(panel.gameObject.activeSelf);
             Assert.Equal(before, requests.Count);
             box.fileNameField.text = "run";
-            box.submit();
+            submit();
             Assert.Equal(before + 1, requests.Count);
             files.saveHandler();
             Assert.Equal(before + 1, requests.Count);

@@ -284,7 +284,7 @@ namespace DFCore.Tests
             load.onClick.Invoke();
             Assert.True(box.gameObject.activeSelf);
             box.selectFile(Assert.Single(box.entries));
-            box.submit();
+            box.GetComponentsInChildren<Button>().First(b => b.name == "Submit").onClick.Invoke();
             Assert.False(box.gameObject.activeSelf);
             Assert.Equal(1, changes);
             return value();

@@ -107,12 +107,12 @@ namespace DFCore.Tests
 
             this.press("LoadMissionButton");
             this.hub.loadBoxController.selectFile("raid.json");
-            this.hub.loadBoxController.submit();
+            this.press("Submit");
             Assert.Equal("raid", this.hub.missionField.text);
             this.click("altair");
             this.press("LoadMissionButton");
             this.hub.loadBoxController.selectFile("raid.json");
-            this.hub.loadBoxController.submit();
+            this.press("Submit");
             this.manager.setFileDirty(false);
             this.press("ClearMissionButton");
             Assert.Equal("[none]", this.hub.missionField.text);

@@ -225,14 +225,20 @@ namespace DFCore.Tests
         {
             manager.fileManagerController.loadHandler();
             manager.fileManagerController.loadBoxController.selectFile(file);
-            manager.fileManagerController.loadBoxController.submit();
+            press(manager, "Submit");
             EngineHost.step();
         }
 
         static void submitName(TechTreeEditorManager manager, string name)
         {
             manager.fileManagerController.loadBoxController.selectFile(name);
-            manager.fileManagerController.loadBoxController.submit();
+            press(manager, "Submit");
+        }
+
+        /// <summary>Clicks the tech tree editor's button of that name.</summary>
+        static void press(TechTreeEditorManager manager, string name)
+        {
+            manager.editorLauncherManager.techTreeEditor.GetComponentsInChildren<Button>().First(b => b.name == name).onClick.Invoke();
         }
 
         static TechTreeData readTree(string file)
