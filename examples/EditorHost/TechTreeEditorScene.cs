@@ -12,9 +12,10 @@ using JALNERO.UI.WindowTools.ModalDialog;
 namespace EditorHost
 {
     /// <summary>
-    /// The tech tree editor's scene objects, hidden until the launcher opens it: the manager, the
-    /// file menu and its file box, the tree's name and order form, the drawn tree, the item form
-    /// template with its field templates, the tech picker and the unsaved-changes modal.
+    /// The tech tree editor's scene objects, hidden until the launcher opens it: the manager and its
+    /// Back button, the file menu and its file box, the tree's name and order form, the drawn tree,
+    /// the item panel's move and delete buttons, the item form template with its field templates,
+    /// the tech picker and the unsaved-changes modal.
     /// </summary>
     public static class TechTreeEditorScene
     {
@@ -31,6 +32,8 @@ namespace EditorHost
             files.loadBoxController.fileItemTemplate.gameObject.AddComponent<TextMeshProUGUI>();
             SceneKit.button("Submit", files.loadBoxController.transform, files.loadBoxController.submit);
             SceneKit.button("Cancel", files.loadBoxController.transform, files.loadBoxController.cancel);
+            SceneKit.button("NewButton", files.transform, files.newHandler);
+            SceneKit.button("LoadButton", files.transform, files.loadHandler);
             files.saveButton.onClick.AddListener(files.saveHandler);
             files.saveAsButton.onClick.AddListener(files.saveAsHandler);
             manager.fileManagerController = files;
@@ -50,10 +53,16 @@ namespace EditorHost
             formPanel.techTreeEditorTemplate = SceneKit.create<TechTreeEditorController>("techTreeEditorTemplate", formPanel.transform, false);
             formPanel.techTreeEditorTemplate.techTreeEditorManager = manager;
             formPanel.techTreeEditorTemplate.formRefs = formReferences(formPanel.techTreeEditorTemplate.contents, picker);
+            SceneKit.button("MoveUpButton", formPanel.transform, () => formPanel.reorder(-1));
+            SceneKit.button("MoveDownButton", formPanel.transform, () => formPanel.reorder(1));
+            SceneKit.button("DeleteButton", formPanel.transform, formPanel.deleteClick);
             manager.formPanelController = formPanel;
 
             manager.backConfirmModal = SceneKit.create<BackConfirmModal>("BackConfirmModal", root.transform, false);
             manager.backConfirmModal.onConfirm.AddListener(manager.backToHomeConfirmed);
+            SceneKit.button("ConfirmButton", manager.backConfirmModal.transform, manager.backConfirmModal.confirm);
+            SceneKit.button("CancelButton", manager.backConfirmModal.transform, manager.backConfirmModal.cancel);
+            SceneKit.button("BackButton", manager.transform, manager.backToHome);
             return root;
         }
 
@@ -70,6 +79,7 @@ namespace EditorHost
                 field.SetValue(refs, field.FieldType == typeof(GameObject) ? template : SceneKit.wire(template.AddComponent(field.FieldType)));
             }
             refs.techTreeItemFieldTemplate.techEditorController = picker;
+            SceneKit.button("SelectTech", refs.techTreeItemFieldTemplate.transform, refs.techTreeItemFieldTemplate, "selectTechButtonHandler");
             return refs;
         }
     }

@@ -39,7 +39,7 @@ namespace DFCore.Tests
             TechTreeItemSelectFormController techField = manager.formPanelController.currentTechTreeItemEditor.techTreeItemFields.Values.Single();
             Assert.Equal("Railgun", techField.requestButtonLabel.text);
             Assert.False(manager.formPanelController.currentTechTreeItemEditor.allFieldGameObjects.Single(x => x.Key.Name == "displayName").Value.activeSelf);
-            techField.selectTechButtonHandler();
+            techField.GetComponentInChildren<Button>().onClick.Invoke();
             TechEditorController picker = techField.techEditorController;
             Assert.True(picker.gameObject.activeSelf);
             Assert.True(tile(picker, "Carrier").lockedIcon.activeSelf);
@@ -86,7 +86,7 @@ namespace DFCore.Tests
             Assert.Equal(original, File.ReadAllText(Path.Combine(techtrees, "sample.json")));
             Assert.Equal("Renamed", readTree(Path.Combine(techtrees, "copy.json")).displayName);
 
-            manager.fileManagerController.newHandler();
+            press(manager, "NewButton");
             Assert.True(manager.getDirtyState());
             Assert.Empty(manager.techTreeData.techTreeItems);
             manager.techTreeDataEditorController.orderField.text = "4";
@@ -112,7 +112,7 @@ namespace DFCore.Tests
             click(manager, "");
             Assert.Equal("", manager.formPanelController.currentTechTreeItemEditor.techTreeItemFields.Values.Single().requestButtonLabel.text);
             Assert.False(manager.fileManagerController.dirtyIcon.activeSelf);
-            manager.backToHome();
+            press(manager, "BackButton");
             Assert.True(launcher.launcher.activeSelf);
 
             // Unlinking by right-click is an edit: Back asks, and confirming leaves.
@@ -122,10 +122,10 @@ namespace DFCore.Tests
             click(manager, "lightlaser", true);
             Assert.Empty(item(manager, "railgun").parentItems);
             Assert.True(manager.fileManagerController.dirtyIcon.activeSelf);
-            manager.backToHome();
+            press(manager, "BackButton");
             Assert.True(manager.backConfirmModal.gameObject.activeSelf);
             Assert.True(launcher.techTreeEditor.activeSelf);
-            manager.backConfirmModal.confirm();
+            press(manager, "ConfirmButton");
             Assert.True(launcher.launcher.activeSelf);
             Assert.False(launcher.techTreeEditor.activeSelf);
         }
@@ -135,18 +135,18 @@ namespace DFCore.Tests
         {
             TechTreeEditorManager manager = openEditor(TestScene.copySamplePackage());
             load(manager, "sample.json");
-            manager.formPanelController.reorder(1);
+            press(manager, "MoveDownButton");
 
             click(manager, "shieldbooster");
-            manager.formPanelController.reorder(-1);
-            manager.formPanelController.reorder(-1);
+            press(manager, "MoveUpButton");
+            press(manager, "MoveUpButton");
             Assert.Equal(new[] { "frigate", "lightlaser", "shieldbooster", "railgun", "", "carrier", "heavycannon" },
                 manager.techTreeData.techTreeItems.Select(x => x.techReference.gameDataPrefabName));
-            manager.formPanelController.reorder(-1);
+            press(manager, "MoveUpButton");
             Assert.Equal("shieldbooster", manager.techTreeData.techTreeItems[2].techReference.gameDataPrefabName);
 
             click(manager, "railgun");
-            manager.formPanelController.deleteClick();
+            press(manager, "DeleteButton");
             EngineHost.step();
             Assert.Null(manager.formPanelController.currentTechTreeItemEditor);
             Assert.Null(manager.techTreeUiEditor.getUiItemForTech("railgun"));
@@ -223,7 +223,7 @@ namespace DFCore.Tests
 
         static void load(TechTreeEditorManager manager, string file)
         {
-            manager.fileManagerController.loadHandler();
+            press(manager, "LoadButton");
             manager.fileManagerController.loadBoxController.selectFile(file);
             press(manager, "Submit");
             EngineHost.step();
