@@ -11,6 +11,7 @@ using JALNERO.Editors.UI.Common.Validation;
 using JALNERO.Editors.UI.Mission.NodeEditor;
 using JALNERO.UI.WindowTools.Window;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using static JALNERO.Data.DFScript.DFScriptController;
 
@@ -146,7 +147,7 @@ namespace DFCore.Tests
             Transform rewardsWindow = reward.rewardsWindow.transform;
             Assert.NotEqual(rewardsWindow.parent.childCount - 1, rewardsWindow.GetSiblingIndex());
 
-            reward.OnClick();
+            reward.GetComponent<Button>().onClick.Invoke();
 
             Assert.Equal(rewardsWindow.parent.childCount - 1, rewardsWindow.GetSiblingIndex());
             Assert.True(rewardsWindow.gameObject.activeSelf);
