@@ -124,6 +124,7 @@ namespace EditorHost
             form.itemGroupsInPreview.itemGroupsDropDown = SceneKit.create<GBDropdown>("itemGroupsDropDown", form.itemGroupsInPreview.transform);
             form.itemGroupsInPreview.itemGroupsDropDown.onValueChanged.AddListener(value => form.itemGroupsInPreview.itemGroupOnSelect());
             form.itemGroupsInPreview.itemGroupListItemTemplate = SceneKit.template<ItemGroupListItem>("ItemGroupListItem", form.itemGroupsInPreview.transform).GetComponent<ItemGroupListItem>();
+            SceneKit.button("Remove", form.itemGroupsInPreview.itemGroupListItemTemplate.transform, form.itemGroupsInPreview.itemGroupListItemTemplate, "remove");
             form.itemGroupsFactionPreview = selector<FactionSelectorController>("itemGroupsFactionPreview", fields);
             form.techInPreview = SceneKit.create<TechTreeMultipleItemSelectFormController>("techInPreview", fields);
             form.techInPreview.techEditorController = techEditor;
