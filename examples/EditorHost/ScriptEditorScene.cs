@@ -42,6 +42,8 @@ namespace EditorHost
             Transform lists = sliding.rootPanel.transform;
             LoadBoxController loadBox = SceneKit.create<LoadBoxController>("LoadBox", sliding.transform, false);
             SceneKit.createObject("Label", loadBox.fileItemTemplate.transform).AddComponent<TextMeshProUGUI>();
+            SceneKit.button("Submit", loadBox.transform, loadBox.submit);
+            SceneKit.button("Cancel", loadBox.transform, loadBox.cancel);
             System.Func<Transform, BaseEditorFormReferences> forms = contents => formReferences(contents, fleetEditor, launcher, loadBox);
 
             EventGroupListController events = component<EventGroupListController>("EventGroupList", sliding.subPanel.transform);
@@ -149,8 +151,8 @@ namespace EditorHost
         }
 
         /// <summary>
-        /// A hidden item editor template whose contents area (with its layout group, collapsed as
-        /// a whole) holds the form templates.
+        /// A hidden item editor template: its header toggle expands and collapses it, and its
+        /// contents area (with its layout group, collapsed as a whole) holds the form templates.
         /// </summary>
         static T editor<T>(string name, Transform parent, System.Func<Transform, BaseEditorFormReferences> forms) where T : BaseEditor
         {
@@ -160,6 +162,9 @@ namespace EditorHost
             editor.contents = editor.collapsibleArea = (RectTransform)contents.transform;
             editor.formRefs = forms(contents.transform);
             button("Remove", editor, "removeSelf");
+            // The header toggle's value goes to toggleExpand as its instant flag: the stand-in's
+            // inspector listeners pass no fixed argument, so a button could not call it.
+            SceneKit.create<Toggle>("Header", editor.transform).onValueChanged.addPersistentListener(editor, "toggleExpand");
             return SceneKit.wire(editor);
         }
 
