@@ -151,7 +151,7 @@ namespace EditorHost
         }
 
         /// <summary>
-        /// A hidden item editor template: its header toggle expands and collapses it, and its
+        /// A hidden item editor template: its header button expands and collapses it, and its
         /// contents area (with its layout group, collapsed as a whole) holds the form templates.
         /// </summary>
         static T editor<T>(string name, Transform parent, System.Func<Transform, BaseEditorFormReferences> forms) where T : BaseEditor
@@ -162,9 +162,7 @@ namespace EditorHost
             editor.contents = editor.collapsibleArea = (RectTransform)contents.transform;
             editor.formRefs = forms(contents.transform);
             button("Remove", editor, "removeSelf");
-            // The header toggle's value goes to toggleExpand as its instant flag: the stand-in's
-            // inspector listeners pass no fixed argument, so a button could not call it.
-            SceneKit.create<Toggle>("Header", editor.transform).onValueChanged.addPersistentListener(editor, "toggleExpand");
+            button("Header", editor, "toggleExpand");
             return SceneKit.wire(editor);
         }
 

@@ -25,7 +25,8 @@ namespace UnityEngine.Events
 
         /// <summary>
         /// Stand-in only: a listener set in the inspector (the target's public method by name, taking the
-        /// event's argument or none). It is serialized, so Instantiate copies it, retargeted to the clone.
+        /// event's argument or none; optional parameters keep their defaults). It is serialized, so
+        /// Instantiate copies it, retargeted to the clone.
         /// </summary>
         public void addPersistentListener(Object target, string methodName)
         {
@@ -37,8 +38,8 @@ namespace UnityEngine.Events
             foreach (KeyValuePair<Object, string> call in persistentCalls.ToList())
             {
                 if (!call.Key) continue;
-                System.Reflection.MethodInfo method = call.Key.GetType().GetMethods().First(m => m.Name == call.Value && m.GetParameters().Length <= args.Length);
-                method.Invoke(call.Key, args.Take(method.GetParameters().Length).ToArray());
+                System.Reflection.MethodInfo method = call.Key.GetType().GetMethods().First(m => m.Name == call.Value && m.GetParameters().Count(p => !p.IsOptional) <= args.Length);
+                method.Invoke(call.Key, method.GetParameters().Select((p, i) => i < args.Length ? args[i] : Type.Missing).ToArray());
             }
         }
     }

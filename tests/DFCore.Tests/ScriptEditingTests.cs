@@ -148,6 +148,9 @@ namespace DFCore.Tests
             Assert.Equal("2.5", editor.delayText.text);
             Assert.True(editor.descriptionContainer.activeSelf);
             Assert.Equal("(4,0,0)", editor.description.text);
+            click(editor, "Header");
+            EngineHost.step();
+            Assert.True(editor.isOpen() && editor.contents.gameObject.activeSelf);
 
             changed.Clear();
             click(editor, "Remove");
