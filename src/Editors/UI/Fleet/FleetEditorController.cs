@@ -234,8 +234,8 @@ namespace JALNERO.Editors.UI.Fleet
                 newShip.transform.SetParent(gridList.transform);
             }
             // New rows offer stations only if multiples are allowed or none is present yet; a
-            // row's later hull change is held to the same rule (allowsStation).
-            newShip.init(this, null, useCounters, false, allowLoadoutEdit, includeFighters, allowMultipleStations || !StationIsPresent());
+            // row's later hull change is held to the same rule.
+            newShip.init(this, null, useCounters, false, allowLoadoutEdit, includeFighters, allowsStation(null));
             ships.Add(newShip);
             addShipButton.transform.SetAsLastSibling();
             addShipButtonGrid.transform.SetAsLastSibling();
