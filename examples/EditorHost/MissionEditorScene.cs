@@ -46,10 +46,7 @@ namespace EditorHost
 
             FleetEditorController fleetEditor = FleetEditorScene.build(root.transform);
             TechEditorController techEditor = TechEditorScene.build(root.transform);
-            LoadBoxController loadBox = SceneKit.create<LoadBoxController>("LoadBoxController", root.transform, false);
-            SceneKit.create<TextMeshProUGUI>("Label", loadBox.fileItemTemplate.transform);
-            SceneKit.button("Submit", loadBox.transform, loadBox.submit);
-            SceneKit.button("Cancel", loadBox.transform, loadBox.cancel);
+            LoadBoxController loadBox = SceneKit.loadBox(root.transform);
 
             MissionDataEditorController form = details(root.transform, fleetEditor, techEditor);
             form.missionEditorManager = manager;

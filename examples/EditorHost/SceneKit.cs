@@ -4,6 +4,8 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
+using TMPro;
+using JALNERO.Editors.UI.Files;
 
 namespace EditorHost
 {
@@ -64,6 +66,16 @@ namespace EditorHost
             Button button = create<Button>(name, parent);
             button.onClick.addPersistentListener(target, handler);
             return button;
+        }
+
+        /// <summary>A hidden file box: its row template's label, and its Submit and Cancel buttons.</summary>
+        public static LoadBoxController loadBox(Transform parent)
+        {
+            LoadBoxController box = create<LoadBoxController>("LoadBoxController", parent, false);
+            create<TextMeshProUGUI>("Label", box.fileItemTemplate.transform);
+            button("Submit", box.transform, box.submit);
+            button("Cancel", box.transform, box.cancel);
+            return box;
         }
 
         /// <summary>A hidden row template holding T, for lists that clone their rows from it.</summary>

@@ -40,10 +40,7 @@ namespace EditorHost
             sliding.rootPanel = SceneKit.createObject("Lists", sliding.transform);
             sliding.subPanel = SceneKit.createObject("Events", sliding.transform);
             Transform lists = sliding.rootPanel.transform;
-            LoadBoxController loadBox = SceneKit.create<LoadBoxController>("LoadBox", sliding.transform, false);
-            SceneKit.createObject("Label", loadBox.fileItemTemplate.transform).AddComponent<TextMeshProUGUI>();
-            SceneKit.button("Submit", loadBox.transform, loadBox.submit);
-            SceneKit.button("Cancel", loadBox.transform, loadBox.cancel);
+            LoadBoxController loadBox = SceneKit.loadBox(sliding.transform);
             System.Func<Transform, BaseEditorFormReferences> forms = contents => formReferences(contents, fleetEditor, launcher, loadBox);
 
             EventGroupListController events = component<EventGroupListController>("EventGroupList", sliding.subPanel.transform);

@@ -1,8 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TMPro;
 using JALNERO.Editors.UI.CommonFormElements.Replacements;
-using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Launcher;
 using JALNERO.UI.CampaignManager.Starmap;
 using JALNERO.UI.Common.Hubs;
@@ -37,10 +35,7 @@ namespace EditorHost
             hubEditor.starmapEditorManager = manager;
             hubEditor.starMapUI = starmapUI;
             hubEditor.fleetEditorController = FleetEditorScene.build(root.transform);
-            hubEditor.loadBoxController = SceneKit.create<LoadBoxController>("LoadBoxController", root.transform, false);
-            SceneKit.create<TextMeshProUGUI>("Label", hubEditor.loadBoxController.fileItemTemplate.transform);
-            SceneKit.button("Submit", hubEditor.loadBoxController.transform, hubEditor.loadBoxController.submit);
-            SceneKit.button("Cancel", hubEditor.loadBoxController.transform, hubEditor.loadBoxController.cancel);
+            hubEditor.loadBoxController = SceneKit.loadBox(root.transform);
             hubEditor.formContainer = SceneKit.createObject("formContainer", hubEditor.transform);
             Transform form = hubEditor.formContainer.transform;
             hubEditor.setStartButton = SceneKit.button("SetStartButton", form, hubEditor.setStart);

@@ -1,8 +1,6 @@
 using System.Reflection;
-using TMPro;
 using UnityEngine;
 using JALNERO.Editors.UI.CommonFormElements.DFScript;
-using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Launcher;
 using JALNERO.Editors.UI.Tech;
 using JALNERO.Editors.UI.TechTree;
@@ -28,10 +26,7 @@ namespace EditorHost
 
             FileManagerController files = SceneKit.create<FileManagerController>("FileManagerController", root.transform);
             files.techTreeEditorManager = manager;
-            files.loadBoxController = SceneKit.create<LoadBoxController>("LoadBoxController", root.transform, false);
-            files.loadBoxController.fileItemTemplate.gameObject.AddComponent<TextMeshProUGUI>();
-            SceneKit.button("Submit", files.loadBoxController.transform, files.loadBoxController.submit);
-            SceneKit.button("Cancel", files.loadBoxController.transform, files.loadBoxController.cancel);
+            files.loadBoxController = SceneKit.loadBox(root.transform);
             SceneKit.button("NewButton", files.transform, files.newHandler);
             SceneKit.button("LoadButton", files.transform, files.loadHandler);
             files.saveButton.onClick.AddListener(files.saveHandler);
