@@ -120,12 +120,11 @@ namespace JALNERO.Editors.UI.Fleet
 			int i = 0;
             if (int.TryParse(value, out i))
             {
-                // Zero becomes 1, and stations are always held to a count of 1.
-                if (i == 0 || (getSelectedShipData()!=null && getSelectedShipData().isStation))
+                // Zero and negative numbers become 1, and stations are always held to a count of 1.
+                if (i < 1 || (getSelectedShipData()!=null && getSelectedShipData().isStation))
                 {
                     i = 1;
                 }
-                // Negative numbers pass through unchanged.
                 missionItemData.count = i;
                 countField.text = i.ToString();
                 Debug.Log("New count: " + missionItemData.count.ToString());
