@@ -90,6 +90,7 @@ namespace DFCore.Tests
             Assert.True(this.manager.dirtyIcon.activeSelf);
             this.hub.xPosField.text = "5";
             this.hub.sizeField.text = "2";
+            this.hub.xPosField.text = "-";
             this.hub.usableField.isOn = false;
             this.hub.spaceField.value = row(this.hub.spaceField, "asteroidfield");
             this.hub.itemOwnerField.value = row(this.hub.itemOwnerField, "Raiders");
@@ -171,6 +172,7 @@ namespace DFCore.Tests
             Assert.Equal(new[] { "sol", "altair" }, this.system("vega").links.Select(s => s.refName));
             Assert.Equal(3, this.manager.starmapUI.GetComponentsInChildren<HubUI>().Length);
             Assert.False(this.hub.formContainer.activeSelf);
+            Assert.Null(this.hub.getSelectedStarSystem());
             this.press("SaveButton");
             Assert.Null(new CampaignPackage(package).starmapData.findStarSystem("rigel"));
         }

@@ -161,10 +161,10 @@ namespace JALNERO.UI.Editors.Starmap
             {
                 // Record the new data
                 starSystem.name = nameField.text;
-                // float.Parse throws on empty or half-typed text such as "-" or "". That aborts
-                // the rest of the update, including the dirty flag and the map refresh.
-                starSystem.coords = new Vector2(float.Parse(xPosField.text), float.Parse(yPosField.text));
-                starSystem.mapSize = float.Parse(sizeField.text);
+                // Empty or half-typed text such as "-" or "" keeps the stored number.
+                float x, y, size;
+                starSystem.coords = new Vector2(float.TryParse(xPosField.text, out x) ? x : starSystem.coords.x, float.TryParse(yPosField.text, out y) ? y : starSystem.coords.y);
+                starSystem.mapSize = float.TryParse(sizeField.text, out size) ? size : starSystem.mapSize;
                 starSystem.isVisibleOnStarmap = visibleField.isOn;
                 starSystem.isUsable = usableField.isOn;
                 starSystem.shipsCanSpawnHere = spawnField.isOn;
