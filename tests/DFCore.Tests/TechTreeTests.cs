@@ -186,6 +186,14 @@ namespace DFCore.Tests
             Assert.False(picker.gameObject.activeSelf);
             Assert.Same(tech, requester.received);
             Assert.Equal(new[] { "carrier" }, tech.Single(x => x.factionId == 2).levelData.Select(x => x.techPrefabName));
+
+            // Opening on a local faction that is not the first option shows its option; picking the first switches.
+            state.factionStates.localPlayerFaction = state.factionStates.factionDataCollection.factions[2];
+            picker.init(requester, tech, state, "Set starting tech");
+            Assert.Equal(1, picker.factionSelector.value);
+            Assert.False(tile(picker, "Carrier").lockedIcon.activeSelf);
+            picker.factionSelector.value = 0;
+            Assert.False(tile(picker, "Railgun").lockedIcon.activeSelf);
         }
 
         class Requester : ITechRequester

@@ -85,8 +85,8 @@ namespace JALNERO.Editors.UI.Tech
                 }
                 factionSelector.gameObject.SetActive(true);
                 factionSelector.AddOptions(names);
-                // Opens on the local player's faction, though the dropdown's visible selection is
-                // not changed to match it.
+                // Opens on the local player's faction, with the dropdown showing its option.
+                factionSelector.SetValueWithoutNotify(indexToFactionId.FirstOrDefault(x => x.Value == state.factionStates.localPlayerFaction.factionId).Key);
                 initForFaction(state.factionStates.localPlayerFaction.factionId);
             }
             else
