@@ -85,6 +85,12 @@ namespace DFCore.Tests
             manager.fileManagerController.saveHandler();
             Assert.Equal(original, File.ReadAllText(Path.Combine(techtrees, "sample.json")));
             Assert.Equal("Renamed", readTree(Path.Combine(techtrees, "copy.json")).displayName);
+            // A file with no tree keeps the open tree and its file.
+            string mission = "{\"MissionData\":[{\"refName\":\"raid\"}]}";
+            File.WriteAllText(Path.Combine(techtrees, "raid.json"), mission);
+            load(manager, "raid.json");
+            manager.fileManagerController.saveHandler();
+            Assert.Equal(mission, File.ReadAllText(Path.Combine(techtrees, "raid.json")));
 
             press(manager, "NewButton");
             Assert.True(manager.getDirtyState());

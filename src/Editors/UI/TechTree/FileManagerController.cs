@@ -64,7 +64,6 @@ namespace JALNERO.Editors.UI.TechTree
 
         public void receiveLoadedFile(FileInfo file)
         {
-            this.loadedFile = file;
             techTreeEditorManager.loadFile(file);
             this.updateButtonStates();
         }

@@ -118,6 +118,8 @@ namespace JALNERO.Editors.UI.TechTree
             // The campaign package is set before the editors see the tree.
             techTreeData.setCampaignPackage(editorLauncherManager.campaignPackage);
             this.techTreeData = techTreeData;
+            // Only a file that held a tree becomes the save target.
+            fileManagerController.loadedFile = newFile;
 
             this.techTreeDataEditorController.init(this.techTreeData);
             formPanelController.init(this);
