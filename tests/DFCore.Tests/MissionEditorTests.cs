@@ -185,6 +185,14 @@ namespace DFCore.Tests
             Assert.Equal("Vega", form.starSystemField.buttonText.text);
             Assert.DoesNotContain(noSystem, messages());
             Assert.Equal(new[] { "Sol", "Rigel", "Altair" }, manager.mapEditorController.spawnedWormholes.Select(w => w.name));
+
+            // A system the starmap lacks shows as missing and stays in the mission when another field is edited.
+            File.WriteAllText(file("lost.json"), new MissionData { starSystem = "deneb" }.getJSONObject(false).ToString());
+            files.loadHandler();
+            pick("lost.json");
+            Assert.Equal("[missing]", form.starSystemField.buttonText.text);
+            form.nameField.text = "Lost";
+            Assert.Equal(("Lost", "deneb"), (manager.missionData.displayName, manager.missionData.starSystem));
         }
 
         [Fact]

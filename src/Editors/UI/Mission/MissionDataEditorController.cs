@@ -437,7 +437,8 @@ namespace JALNERO.Editors.UI.Mission
 				}
 				else
 				{
-					this.starSystemField.setValue("[missing]", null);
+					// The button keeps the reference the starmap lacks, so later edits save it unchanged.
+					this.starSystemField.setValue("[missing]", new StarmapData.StarSystemData { refName = md.starSystem });
 				}
 
 				// finally set the missionData value
