@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using EditorHost;
@@ -8,6 +9,7 @@ using JALNERO.Core.Common.DropAwards;
 using JALNERO.Core.DFScript.Missions.Commands;
 using JALNERO.Core.Supervisor;
 using JALNERO.Data;
+using JALNERO.Editors.UI.CommonFormElements.DFScript;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Fleet;
 using JALNERO.Editors.UI.Launcher;
@@ -17,6 +19,7 @@ using JALNERO.Editors.UI.Mission.Play;
 using JALNERO.Editors.UI.Mission.RewardsList;
 using JALNERO.Editors.Unity.Mission;
 using JALNERO.Export.UnitPrefab;
+using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -329,6 +332,32 @@ namespace DFCore.Tests
             Assert.Equal(file("run.json"), files.loadedFile.FullName);
             Assert.Equal("", SupervisorService.recoverToMission);
             Assert.Equal("rigel", manager.missionData.testOverrides.startLocationSystem);
+        }
+
+        [Fact]
+        public void dotDecimalPositionsAndColoursReadTheSameUnderACommaLocale()
+        {
+            writeAmbush();
+            open();
+            files.loadHandler();
+            pick("ambush.json");
+            CommandData spawn = manager.missionData.commands.Single();
+            spawn.parameterData.setValue("position", "1.5,0,-50.25");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                form.triggersListController.openEventEditor(spawn);
+                CommandEditorController editor = Object.FindObjectsOfType<CommandEditorController>().Single(e => e.commandData == spawn);
+                Assert.Equal(new Vector3(1.5f, 0, -50.25f), editor.vector3Fields.Single(f => f.Key.Name == "position").Value.getValue());
+                ColorPickerFormController colour = UIController.createFromTemplate<ColorPickerFormController>(editor.formRefs.colorPickerFieldTemplate.gameObject);
+                colour.setValue("RGBA(0.250, 0.500, 0.750, 1.000)");
+                Assert.Equal(new Color(0.25f, 0.5f, 0.75f, 1f), colour.getValue());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]

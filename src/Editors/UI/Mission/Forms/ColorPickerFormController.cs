@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
@@ -47,17 +48,17 @@ namespace JALNERO.Editors.UI.Mission.Forms {
 			float r, g, b, a;
 			string[] parts = stringVersion.Replace("RGBA(", "").Replace(")", "").Split(',');
 
-			if (!float.TryParse(parts[0], out r)) {
+			if (!float.TryParse(parts[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r)) {
 				r = 0.5f;
 			}
-			if (!float.TryParse(parts[1], out g)) {
+			if (!float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g)) {
 				g = 0.5f;
 			}
-			if (!float.TryParse(parts[2], out b)) {
+			if (!float.TryParse(parts[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b)) {
 				b = 0.5f;
 			}
 
-			if (!float.TryParse(parts[3], out a)) {
+			if (!float.TryParse(parts[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a)) {
 				a = 0.5f;
 			}
 

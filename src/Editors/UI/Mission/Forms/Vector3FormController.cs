@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 
@@ -42,16 +43,16 @@ namespace JALNERO.Editors.UI.Mission.Forms
                 inputZ.SetTextWithoutNotify("0");
             }
 
-            // Text that fails to parse counts as 0; parsing uses the current culture.
-            if (!float.TryParse(inputX.text, out float x))
+            // Text that fails to parse counts as 0; the numbers use dot decimals whatever the culture.
+            if (!float.TryParse(inputX.text, NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
             {
                 x       = 0;
             }
-            if (!float.TryParse(inputY.text, out float y))
+            if (!float.TryParse(inputY.text, NumberStyles.Float, CultureInfo.InvariantCulture, out float y))
             {
                 y       = 0;
             }
-            if (!float.TryParse(inputZ.text, out float z))
+            if (!float.TryParse(inputZ.text, NumberStyles.Float, CultureInfo.InvariantCulture, out float z))
             {
                 z       = 0;
             }
