@@ -150,7 +150,7 @@ namespace JALNERO.Editors.UI.Mission.Forms
                 }
             }
 
-            // A removed group with no row passes null to the overload that takes a row.
+            // A group selected twice has one row; its second removal finds none and is skipped.
             for (int i = 0; i < removeSelectedMssionItemGroups.Count; i++)
             {
                 removeMissionItemGroupFromList(removeSelectedMssionItemGroups[i]);
@@ -205,7 +205,10 @@ namespace JALNERO.Editors.UI.Mission.Forms
                     missionItemGroupItem = itemGroupList[i];
                 }
             }
-            removeMissionItemGroupFromList(missionItemGroupItem);
+            if (missionItemGroupItem != null)
+            {
+                removeMissionItemGroupFromList(missionItemGroupItem);
+            }
         }
 
     }
