@@ -60,16 +60,18 @@ namespace JALNERO.Editors.UI.Mission.Forms
         
         public override void setValue(string stringVersion)
         {
+            int index = 0;
             for (int i = 0; i < objectsFromOptions.Count; i++)
             {
-                // When no timer matches, the current selection is kept.
+                // When no timer matches, such as for "", "none selected" is shown.
                 if (objectsFromOptions[i] is MissionData.MissionTimerData mTD && mTD.refName == stringVersion)
                 {
-                    if (dropDownField.value != i)
-                    {
-                        dropDownField.value = i;
-                    }
+                    index = i;
                 }
+            }
+            if (dropDownField.value != index)
+            {
+                dropDownField.value = index;
             }
         }
     }
