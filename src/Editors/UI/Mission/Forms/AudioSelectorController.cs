@@ -49,6 +49,7 @@ namespace JALNERO.Editors.UI.Mission.Forms {
 		public void setValue(string stringVersion) {
 			filename.text = stringVersion;
 			audioFileName = stringVersion;
+			audioClip = null;
 
 			if (stringVersion != "") {
 				loadAsset(stringVersion);
@@ -78,7 +79,7 @@ namespace JALNERO.Editors.UI.Mission.Forms {
 		/// clip.
 		/// </summary>
 		public void playSample() {
-			if (audioClip == null) {
+			if (audioClip == null && audioFileName != "") {
 				loadAsset(audioFileName);
 			}
 			if (audioClip != null) {
