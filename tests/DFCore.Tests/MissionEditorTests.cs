@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using EditorHost;
@@ -8,6 +9,7 @@ using JALNERO.Core.Common.DropAwards;
 using JALNERO.Core.DFScript.Missions.Commands;
 using JALNERO.Core.Supervisor;
 using JALNERO.Data;
+using JALNERO.Editors.UI.CommonFormElements.DFScript;
 using JALNERO.Editors.UI.Files;
 using JALNERO.Editors.UI.Fleet;
 using JALNERO.Editors.UI.Launcher;
@@ -357,6 +359,30 @@ namespace DFCore.Tests
             EngineHost.step();
             Assert.Equal(new[] { new Vector3(10, 5, 20), new Vector3(10, 5, 20) },
                 Object.FindObjectsOfType<UnitPrefabInfo>().Select(u => u.transform.position));
+
+            // Under a comma-decimal locale a fractional drag is still stored as three invariant numbers.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                map.positionerHandle.transform.position = new Vector3(10.5f, 5, -2.25f);
+                EngineHost.step();
+                Assert.Equal("10.5,5,-2.25", spawn.parameterData.getValue("position"));
+                Assert.Equal(new Vector3(10.5f, 5, -2.25f), map.spawnedItemGroups[spawn].transform.position);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            // Removing the selected command in its editor drops the selection: a drag no longer writes to it or respawns it.
+            CommandEditorController editor = Object.FindObjectsOfType<CommandEditorController>().Single(c => c.commandData == spawn);
+            editor.GetComponentsInChildren<Button>().Single(b => b.name == "Remove" && b.transform.parent == editor.transform).onClick.Invoke();
+            Assert.Null(map.selectedSpawn);
+            map.positionerHandle.transform.position = new Vector3(1, 1, 1);
+            EngineHost.step();
+            Assert.Equal("10.5,5,-2.25", spawn.parameterData.getValue("position"));
+            Assert.Empty(Object.FindObjectsOfType<UnitPrefabInfo>());
         }
     }
 }

@@ -22,6 +22,7 @@ using JALNERO.Editors.UI.ThreeD;
 using JALNERO.Core;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 #pragma warning disable CS0108, CS0114 // field hides inherited member (missing new keyword)
 
@@ -148,10 +149,11 @@ namespace JALNERO.Editors.Unity.Mission
 			checkInputs();
 			if (selectedSpawn != null && handleHasMoved())
 			{
-				// Stored as "x,y,z" text; rotation is Euler angles in degrees, e.g. (0, 90, 0)
-				// becomes "0,90,0".
-				selectedSpawn.parameterData.setValue("position", lastHandlePosition.x + "," + lastHandlePosition.y + "," + lastHandlePosition.z);
-				selectedSpawn.parameterData.setValue("rotation", lastHandleRotation.x + "," + lastHandleRotation.y + "," + lastHandleRotation.z);
+				// Stored as "x,y,z" text with invariant numbers; rotation is Euler angles in degrees,
+				// e.g. (0, 90, 0) becomes "0,90,0".
+				CultureInfo ic = CultureInfo.InvariantCulture;
+				selectedSpawn.parameterData.setValue("position", lastHandlePosition.x.ToString(ic) + "," + lastHandlePosition.y.ToString(ic) + "," + lastHandlePosition.z.ToString(ic));
+				selectedSpawn.parameterData.setValue("rotation", lastHandleRotation.x.ToString(ic) + "," + lastHandleRotation.y.ToString(ic) + "," + lastHandleRotation.z.ToString(ic));
 
 				// Respawns the group at the new pose, which also resets the last handle pose so
 				// the same move is not seen again next frame.
@@ -217,7 +219,11 @@ namespace JALNERO.Editors.Unity.Mission
 				for (int i = 0; i < commandsDeleted.Count; i++)
 				{
 					deleteSpawnedItem(commandsDeleted[i]);
-
+					// A deleted command cannot stay selected, or a drag would write to it and respawn it.
+					if (commandsDeleted[i] == selectedSpawn)
+					{
+						deselectItemGroup();
+					}
 				}
 			}
 		}

@@ -1,3 +1,4 @@
+using System.Globalization;
 using JALNERO.Core.DFScript.Missions.Items;
 using UnityEngine;
 using static JALNERO.Data.DFScript.DFScriptController;
@@ -38,7 +39,7 @@ namespace JALNERO.Core.DFScript.Missions.Commands
         }
 
         /// <summary>
-        /// Reads "x,y,z" as the editors write it; no value is zero.
+        /// Reads "x,y,z" with invariant numbers, as the editors write it; no value is zero.
         /// </summary>
         public static Vector3 paramToVector3(string param)
         {
@@ -47,7 +48,8 @@ namespace JALNERO.Core.DFScript.Missions.Commands
                 return Vector3.zero;
             }
             string[] parts = param.Split(',');
-            return new Vector3(float.Parse(parts[0]), float.Parse(parts[1]), float.Parse(parts[2]));
+            CultureInfo ic = CultureInfo.InvariantCulture;
+            return new Vector3(float.Parse(parts[0], ic), float.Parse(parts[1], ic), float.Parse(parts[2], ic));
         }
     }
 }
