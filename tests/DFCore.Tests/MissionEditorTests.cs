@@ -236,8 +236,10 @@ namespace DFCore.Tests
 
             BlueprintRewardListItem ship = (BlueprintRewardListItem)rewards.rewardListItems[1];
             ship.blueprintDropDown.value = 1;
+            ship.showRewardBefore.isOn = true;
             ResourceRewardListItem resource = (ResourceRewardListItem)rewards.rewardListItems[3];
             resource.resourceAmount.text = "250";
+            resource.showRewardBefore.isOn = true;
             resource.objectiveSelectorController.setValue(manager.missionData.objectives[0].refName);
             ShipRewardListItem specific = (ShipRewardListItem)rewards.rewardListItems[6];
             Assert.Equal("frigate", specific.missionRewardData.shipPresetData.shipPrefabName);
@@ -256,6 +258,7 @@ namespace DFCore.Tests
             Assert.Equal(250, saved[2].value);
             Assert.Equal(manager.missionData.objectives[0].refName, saved[2].objectiveLink);
             Assert.Equal(1, ((ResourceRewardListItem)rewards.rewardListItems[2]).objectiveSelectorController.dropDownField.value);
+            Assert.Equal(new[] { true, false, true, false, false, false }, rewards.rewardListItems.Select(r => r.showRewardBefore.isOn));
         }
 
         [Fact]

@@ -28,8 +28,7 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
 
         public virtual void configure()
         {
-            // Overrides that skip base.configure leave the toggle unsynced; of those shown only
-            // the ship row calls it.
+            // Each row's configure calls this first, so the toggle shows the saved flag.
             showRewardBefore.isOn = missionRewardData.showRewardBefore;
         }
         

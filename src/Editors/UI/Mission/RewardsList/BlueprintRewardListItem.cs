@@ -26,6 +26,8 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
 
         public override void configure()
         {
+            base.configure();
+
             // An empty prefab name means nothing chosen: no thumbnail and the dropdown on the
             // placeholder.
             if (missionRewardData.rewardPrefabName == "")

@@ -21,6 +21,7 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
 
         public override void configure()
         {
+            base.configure();
             researchAmount.text = missionRewardData.value.ToString();
             Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(rewardsListController.missionData);
         }
