@@ -51,9 +51,8 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
 
         private ItemGroupsListItem addSpawnEditor(ItemGroupData mi)
         {
-            // Rows here are only created from the template and registered; nothing passes them
-            // their group data.
             ItemGroupsListItem e = UIController.createFromTemplate(spawnTemplate).GetComponent<ItemGroupsListItem>();
+            e.configure(mi);
             itemGroupListItems.Add(e);
 
             addItemGroupButton.transform.SetAsLastSibling();
