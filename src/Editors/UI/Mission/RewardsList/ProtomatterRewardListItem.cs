@@ -28,9 +28,13 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
 
         public void onChange()
         {
-            // int.Parse throws on empty or non-numeric text, such as a cleared field, and leaves
-            // the value unchanged.
-            missionRewardData.value = int.Parse(protomatterAmount.text);
+            // Text that is not yet a number, such as a cleared field or a lone minus sign, is
+            // left as typed and the value kept.
+            if (!int.TryParse(protomatterAmount.text, out int value))
+            {
+                return;
+            }
+            missionRewardData.value = value;
             // Writing the text back inside configure raises onValueChanged again; it stops once
             // the text matches.
             configure();

@@ -28,8 +28,13 @@ namespace JALNERO.Editors.UI.Mission.RewardsList
 
         public void onChange()
         {
-            // int.Parse throws on empty or non-numeric text and leaves the value unchanged.
-            missionRewardData.value = int.Parse(researchAmount.text);
+            // Text that is not yet a number, such as a cleared field or a lone minus sign, is
+            // left as typed and the value kept.
+            if (!int.TryParse(researchAmount.text, out int value))
+            {
+                return;
+            }
+            missionRewardData.value = value;
             // Writing the text back in configure raises onValueChanged again until the text
             // matches.
             configure();
