@@ -245,8 +245,10 @@ namespace DFCore.Tests
 
             BlueprintRewardListItem ship = (BlueprintRewardListItem)rewards.rewardListItems[1];
             ship.blueprintDropDown.value = 1;
+            ship.showRewardBefore.isOn = true;
             ResourceRewardListItem resource = (ResourceRewardListItem)rewards.rewardListItems[3];
             resource.resourceAmount.text = "250";
+            resource.showRewardBefore.isOn = true;
             resource.objectiveSelectorController.setValue(manager.missionData.objectives[0].refName);
             ShipRewardListItem specific = (ShipRewardListItem)rewards.rewardListItems[6];
             Assert.Equal("frigate", specific.missionRewardData.shipPresetData.shipPrefabName);
@@ -265,6 +267,7 @@ namespace DFCore.Tests
             Assert.Equal(250, saved[2].value);
             Assert.Equal(manager.missionData.objectives[0].refName, saved[2].objectiveLink);
             Assert.Equal(1, ((ResourceRewardListItem)rewards.rewardListItems[2]).objectiveSelectorController.dropDownField.value);
+            Assert.Equal(new[] { true, false, true, false, false, false }, rewards.rewardListItems.Select(r => r.showRewardBefore.isOn));
         }
 
         [Fact]
@@ -394,6 +397,30 @@ namespace DFCore.Tests
             EngineHost.step();
             Assert.Equal(new[] { new Vector3(10, 5, 20), new Vector3(10, 5, 20) },
                 Object.FindObjectsOfType<UnitPrefabInfo>().Select(u => u.transform.position));
+
+            // Under a comma-decimal locale a fractional drag is still stored as three invariant numbers.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                map.positionerHandle.transform.position = new Vector3(10.5f, 5, -2.25f);
+                EngineHost.step();
+                Assert.Equal("10.5,5,-2.25", spawn.parameterData.getValue("position"));
+                Assert.Equal(new Vector3(10.5f, 5, -2.25f), map.spawnedItemGroups[spawn].transform.position);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+
+            // Removing the selected command in its editor drops the selection: a drag no longer writes to it or respawns it.
+            CommandEditorController editor = Object.FindObjectsOfType<CommandEditorController>().Single(c => c.commandData == spawn);
+            editor.GetComponentsInChildren<Button>().Single(b => b.name == "Remove" && b.transform.parent == editor.transform).onClick.Invoke();
+            Assert.Null(map.selectedSpawn);
+            map.positionerHandle.transform.position = new Vector3(1, 1, 1);
+            EngineHost.step();
+            Assert.Equal("10.5,5,-2.25", spawn.parameterData.getValue("position"));
+            Assert.Empty(Object.FindObjectsOfType<UnitPrefabInfo>());
         }
     }
 }
