@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using EditorHost;
+using JALNERO.Core.Attributes;
 using JALNERO.Core.GameState;
 using JALNERO.Data;
 using JALNERO.Editors.UI.Common.ItemGroups;
@@ -12,6 +13,7 @@ using JALNERO.Editors.UI.Fleet;
 using JALNERO.Editors.UI.Launcher;
 using JALNERO.Editors.UI.Mission;
 using JALNERO.Editors.UI.Mission.Forms;
+using JALNERO.Editors.UI.TechTree;
 using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -313,6 +315,61 @@ namespace DFCore.Tests
             Assert.Equal("Hold out", field(objective.textInputFields, "displayName").textField.text);
             Assert.True(field(objective.checkboxFields, "activeAtStart").toggleField.isOn);
             Assert.Same(mission.missionTimers[0], field(objective.dropDownFields, "timer").getValue<MissionData.MissionTimerData>());
+
+            // Fields exposed by the class's name list, with two attributes or none, on a timer
+            // whose named note starts empty.
+            NotedTimer noted = new NotedTimer();
+            mission.missionTimers.Add(noted);
+            parts.timersList.init(mission, state);
+            TimerEditorController notedEditor = parts.timersList.timerEditors[1];
+            field(notedEditor.textInputFields, "note").textField.text = "Hold the gate";
+            field(notedEditor.textInputFields, "code").textField.text = "X7";
+            Assert.Equal(("Hold the gate", "X7"), (noted.note, noted.code));
+            parts.timersList.init(mission, state);
+            Assert.Equal("Hold the gate", parts.timersList.timerEditors[1].description.text);
+            Assert.Equal("X7", field(parts.timersList.timerEditors[1].textInputFields, "code").textField.text);
+        }
+
+        [Fact]
+        public void techTreeItemFieldsListedByTheClassAreWrittenBack()
+        {
+            string folder = TestScene.copySamplePackage();
+            EditorLauncherManager launcher = EditorScene.build();
+            EngineHost.step();
+            launcher.openCampaignPackage(folder);
+            launcher.launchTechTreeEditor();
+            EngineHost.step();
+            TechTreeEditorManager manager = launcher.techTreeEditor.GetComponentInChildren<TechTreeEditorManager>();
+            System.Action<string> press = name => launcher.techTreeEditor.GetComponentsInChildren<Button>().First(b => b.name == name).onClick.Invoke();
+            press("LoadButton");
+            manager.fileManagerController.loadBoxController.selectFile("sample.json");
+            press("Submit");
+            EngineHost.step();
+
+            NotedTechItem noted = new NotedTechItem();
+            manager.formPanelController.showTechTreeEditor(noted);
+            TechTreeEditorController form = manager.formPanelController.currentTechTreeItemEditor;
+            field(form.textInputFields, "note").textField.text = "Hold the gate";
+            field(form.textInputFields, "code").textField.text = "X7";
+            Assert.Equal(("Hold the gate", "X7"), (noted.note, noted.code));
+        }
+
+        /// <summary>A tech tree item whose class lists a field with two attributes and one with none.</summary>
+        [ExposeInEditor("note", "code")]
+        public class NotedTechItem : TechTreeItemData
+        {
+            [EditorFieldName("Note"), EditorFieldOptions(EditorFieldOptions.EditorFieldOption.MultiLine)]
+            public string note = "";
+            public string code = "";
+        }
+
+        /// <summary>A timer whose class lists a named field with two attributes and one with none.</summary>
+        [ExposeInEditor("note", "code")]
+        public class NotedTimer : MissionData.MissionTimerData
+        {
+            [EditorFieldName("Note"), EditorFieldOptions(EditorFieldOptions.EditorFieldOption.MultiLine)]
+            public string note;
+            public string code = "";
         }
 
         [Fact]

@@ -1032,10 +1032,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 if (fieldInfo != null)
                 {
                     Attribute[] fieldAttributes = (Attribute[])fieldInfo.GetCustomAttributes(typeof(Attribute), true);
-                    bool allow = false;
+                    bool allow = exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(fieldInfo.Name);
                     for (int j = 0; j < fieldAttributes.Length; j++)
                     {
-                        if (fieldAttributes[j] is ExposeInEditorAttribute || (exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(fieldInfo.Name)))
+                        if (fieldAttributes[j] is ExposeInEditorAttribute)
                         {
                             allow = true;
                         }
@@ -1135,16 +1135,19 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             for (int i = 0; i < mi.Length; i++)
             {
                 Attribute[] fieldAttributes = (Attribute[])mi[i].GetCustomAttributes(typeof(Attribute), true);
+                bool exposed = exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(mi[i].Name);
 
                 for (int j = 0; j < fieldAttributes.Length; j++)
                 {
-                    // The type-level check sits inside the per-attribute loop, so a listed member
-                    // with no attributes is missed, and one with several attributes is added more
-                    // than once, which throws in Add.
-                    if (fieldAttributes[j] is ExposeInEditorAttribute || (exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(mi[i].Name)))
+                    if (fieldAttributes[j] is ExposeInEditorAttribute)
                     {
-                        data.Add(mi[i].Name, getFormElementValue(mi[i]));
+                        exposed = true;
                     }
+                }
+
+                if (exposed)
+                {
+                    data.Add(mi[i].Name, getFormElementValue(mi[i]));
                 }
             }
             return data;
@@ -1599,9 +1602,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         }
                         else
                         {
-                            // A direct field that holds null throws here, because ToString is
-                            // called on the value.
-                            fieldData = dataSource.GetType().GetField(mms[i].Name).GetValue(dataSource).ToString();
+                            fieldData = dataSource.GetType().GetField(mms[i].Name).GetValue(dataSource)?.ToString();
                         }
                         
                         // The cast needs a parameter value that is a string; other parameter data

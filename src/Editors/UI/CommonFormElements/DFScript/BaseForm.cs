@@ -1174,33 +1174,26 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 {
                     // Only apply the data if the field has the ExposeInEditor Attribute - to avoid overwriting data we don't intend to modif
                     object[] attributes = entityFieldInfo.GetCustomAttributes(true);
-                    bool found = false;
+                    bool found = attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(entityFieldInfo.Name);
                     foreach (object attr in attributes)
                     {
-                        // The field-level and class-level tests are both inside the loop over the
-                        // field's own attributes, so a field with no attributes at all is never
-                        // written here, even when the class lists its name.
-                        if (attr is ExposeInEditorAttribute || (attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(entityFieldInfo.Name)))
+                        if (attr is ExposeInEditorAttribute)
                         {
                             found = true;
                         }
+                    }
 
-                        // The break ends the attribute loop after the first match, so each
-                        // dictionary entry is written at most once.
-                        if (found)
+                    if (found)
+                    {
+                        Debug.Log(entityFieldInfo.Name);
+                        // do any initial conversion needed from a string
+                        if (kvp.Value != null && kvp.Value.GetType() == typeof(string))
                         {
-                            Debug.Log(entityFieldInfo.Name);
-                            // do any initial conversion needed from a string
-                            if (kvp.Value != null && kvp.Value.GetType() == typeof(string))
-                            {
-                                entityFieldInfo.SetValue(gd, parseStringToGameDataType(entityFieldInfo, kvp.Value));
-                            }
-                            else
-                            {
-                                entityFieldInfo.SetValue(gd, kvp.Value);
-                            }
-
-                            break;
+                            entityFieldInfo.SetValue(gd, parseStringToGameDataType(entityFieldInfo, kvp.Value));
+                        }
+                        else
+                        {
+                            entityFieldInfo.SetValue(gd, kvp.Value);
                         }
                     }
                 }
@@ -1305,19 +1298,21 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             for (int i = 0; i < objMembers.Length; i++)
             {
                 object[] attributes = objMembers[i].GetCustomAttributes(true);
+                bool exposed = attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(objMembers[i].Name);
 
                 foreach (object attr in attributes)
                 {
-                    // This test sits inside the loop over the member's attributes, so a member
-                    // with two qualifying attributes is added twice and Dictionary.Add throws on
-                    // the duplicate key.
-                    if (attr is ExposeInEditorAttribute || (attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(objMembers[i].Name)))
+                    if (attr is ExposeInEditorAttribute)
                     {
-                        
-                        // Keys are member names, which is what updateShowIf matches against the
-                        // field named by each EditorShowIfAttribute.
-                        results.Add(objMembers[i].Name, getFormElementValue(objMembers[i]));
+                        exposed = true;
                     }
+                }
+
+                if (exposed)
+                {
+                    // Keys are member names, which is what updateShowIf matches against the
+                    // field named by each EditorShowIfAttribute.
+                    results.Add(objMembers[i].Name, getFormElementValue(objMembers[i]));
                 }
             }
 
