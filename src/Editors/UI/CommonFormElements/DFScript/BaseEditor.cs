@@ -1660,9 +1660,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             {
                 if (state.starMap != null)
                 {
-                    // findByRefName must return a match; an unknown ref name gives a null and
-                    // throws when .name is read.
-                    return state.starMap.findByRefName(data).name;
+                    // A star system no longer in the map leaves the field out of the summary.
+                    return state.starMap.findByRefName(data)?.name ?? "";
                 }
             }
             else if (fieldInfo.FieldType == typeof(MissionTimerData))

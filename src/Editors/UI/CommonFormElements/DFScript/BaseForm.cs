@@ -1611,6 +1611,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 return string.Join(",", shipDataids);
             }
+            else if (fieldInfo.FieldType == typeof(GameDataTechUnlockReference))
+            {
+                return ((GameDataTechUnlockReference)data).gameDataPrefabName;
+            }
             else if (fieldInfo.FieldType == typeof(List<GameDataTechUnlockReference>))
             {
                 var techUnlockReferences = (List<GameDataTechUnlockReference>)data;
@@ -1693,9 +1697,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         }
 
                         
-                        // Each described value must be stored as a string or null; a value of any
-                        // other type makes this cast throw.
-                        string toAdd = getDescriptionString(fieldInfo, (string)data);
+                        string toAdd = getDescriptionString(fieldInfo, data?.ToString());
                         // Fields that produce an empty description are skipped so that no stray ",
                         // " separators appear.
                         if (toAdd != "")
@@ -1750,8 +1752,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 if (state.starMap != null)
                 {
                     StarSystem starSystem = state.starMap.findByRefName(data);
-                    // findByRefName may return null, in which case reading .name throws.
-                    return starSystem.name;
+                    // A star system no longer in the map leaves the field out of the summary.
+                    return starSystem?.name ?? "";
                 }
             }
             else if (fieldInfo.FieldType == typeof(MissionTimerData))
