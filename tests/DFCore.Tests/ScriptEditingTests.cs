@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -153,6 +154,21 @@ namespace DFCore.Tests
             click(editor, "Header");
             EngineHost.step();
             Assert.True(editor.isOpen() && editor.contents.gameObject.activeSelf);
+
+            // Under a comma-decimal culture the stored text still reads back as the shown vector.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Vector3FormController position = field(editor.vector3Fields, "position");
+                position.inputX.text = "4,5";
+                Vector3 shown = position.getValue();
+                Assert.Equal(new[] { shown.x, shown.y, shown.z }, command.parameterData.getValue("position").Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             changed.Clear();
             click(editor, "Remove");

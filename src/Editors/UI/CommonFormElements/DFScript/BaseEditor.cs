@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using JALNERO.Core;
@@ -1346,9 +1347,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             else if (fieldInfo.FieldType == typeof(Vector3))
             {
                 Vector3 vector = (Vector3)data;
-                // Stored as "x,y,z" using the current culture's float formatting, e.g. (1, 2.5, 0)
-                // becomes "1,2.5,0".
-                ret = vector.x + "," + vector.y + "," + vector.z;
+                // Stored as "x,y,z" in the invariant culture, e.g. (1, 2.5, 0) becomes "1,2.5,0".
+                ret = vector.x.ToString(CultureInfo.InvariantCulture) + "," + vector.y.ToString(CultureInfo.InvariantCulture) + "," + vector.z.ToString(CultureInfo.InvariantCulture);
             }
             else if (fieldInfo.FieldType == typeof(List<ItemGroupData>))
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using JALNERO;
 using JALNERO.Core;
@@ -1530,9 +1531,9 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             else if (fieldInfo.FieldType == typeof(UnityEngine.Vector3))
             {
                 UnityEngine.Vector3 v = (UnityEngine.Vector3)data;
-                // Components are joined with commas using the current culture, for example
+                // Components are joined with commas in the invariant culture, for example
                 // (1,2.5,0) gives "1,2.5,0".
-                return v.x + "," + v.y + "," + v.z;
+                return v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture) + "," + v.z.ToString(CultureInfo.InvariantCulture);
             }
             else if (fieldInfo.FieldType == typeof(List<ItemGroupData>))
             {
