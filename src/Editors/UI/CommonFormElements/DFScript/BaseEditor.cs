@@ -676,8 +676,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 else if (fieldData is string)
                 {
                     // A saved value is a comma-joined list of ref names, e.g. "a,b" becomes
-                    // ["a","b"]. An empty string gives one empty entry.
-                    objectNames = new List<string>(fieldData.ToString().Split(','));
+                    // ["a","b"]. An empty string gives an empty list.
+                    objectNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 ssc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -698,7 +698,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    fieldList = new List<string>(fieldData.ToString().Split(','));
+                    fieldList = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 msc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -719,7 +719,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    fieldList = new List<string>(fieldData.ToString().Split(','));
+                    fieldList = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 msc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -770,7 +770,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    fieldList = new List<string>(fieldData.ToString().Split(','));
+                    fieldList = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 msc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -1076,9 +1076,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                     return enumVal;
                 }
 
-                // An unparsable enum gives an empty string instead of an enum value, and SetValue
-                // then throws on an enum field.
-                return "";
+                // An unparsable name gives the enum's default value.
+                return Activator.CreateInstance(fieldInfo.FieldType);
             }
             else if (fieldInfo.FieldType == typeof(bool))
             {

@@ -821,9 +821,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 else
                 {
                     // A stored list is a comma-joined string of names, which is the form
-                    // getAsString writes; Split with None keeps empty entries, so an empty string
-                    // becomes one empty name.
-                    objectiveNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.None));
+                    // getAsString writes; an empty string becomes an empty list.
+                    objectiveNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 objectiveMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -852,7 +851,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    triggersNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.None));
+                    triggersNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 triggerMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -921,7 +920,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    missionNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.None));
+                    missionNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 missionMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -1214,15 +1213,14 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             if (fieldInfo.FieldType.IsEnum)
             {
                 object converted;
-                // A name that does not match any enum member returns an empty string rather than a
-                // default enum value.
+                // A name that does not match any enum member returns the enum's default value.
                 if (Enum.TryParse(fieldInfo.FieldType, (string)value, out converted))
                 {
                     return converted;
                 }
                 else
                 {
-                    return "";
+                    return Activator.CreateInstance(fieldInfo.FieldType);
                 }
             }
             else if (fieldInfo.FieldType == typeof(System.Boolean))
