@@ -1629,8 +1629,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 description.text = "";
             }
 
-            // the contents is closed and we have a description -> turn on description container
-            if (description.text != "" && !contents.gameObject.activeSelf)
+            // the collapsible area is closed and we have a description -> turn on description container
+            if (description.text != "" && !collapsibleArea.gameObject.activeSelf)
             {
                 descriptionContainer.SetActive(true);
             }
