@@ -333,11 +333,15 @@ namespace DFCore.Tests
             Assert.Same(mission.missionTimers[0], field(objective.dropDownFields, "timer").getValue<MissionData.MissionTimerData>());
 
             // Fields exposed by the class's name list, with two attributes or none, on a timer
-            // whose named note starts empty.
+            // whose named note starts empty and whose group list is read from the field.
+            ItemGroupData raiders = new ItemGroupData { displayName = "Raiders" };
+            mission.itemGroups.Add(raiders);
             NotedTimer noted = new NotedTimer();
+            noted.groups.Add(raiders);
             mission.missionTimers.Add(noted);
             parts.timersList.init(mission, state);
             TimerEditorController notedEditor = parts.timersList.timerEditors[1];
+            Assert.Same(raiders, Assert.Single(field(notedEditor.itemGroupFields, "groups").getValue()));
             field(notedEditor.textInputFields, "note").textField.text = "Hold the gate";
             field(notedEditor.textInputFields, "code").textField.text = "X7";
             Assert.Equal(("Hold the gate", "X7"), (noted.note, noted.code));
@@ -370,22 +374,24 @@ namespace DFCore.Tests
             Assert.Equal(("Hold the gate", "X7"), (noted.note, noted.code));
         }
 
-        /// <summary>A tech tree item whose class lists a field with two attributes and one with none.</summary>
-        [ExposeInEditor("note", "code")]
+        /// <summary>A tech tree item whose class lists a field with two attributes and ones with none.</summary>
+        [ExposeInEditor("note", "code", "groups")]
         public class NotedTechItem : TechTreeItemData
         {
             [EditorFieldName("Note"), EditorFieldOptions(EditorFieldOptions.EditorFieldOption.MultiLine)]
             public string note = "";
             public string code = "";
+            public List<ItemGroupData> groups = new List<ItemGroupData>();
         }
 
-        /// <summary>A timer whose class lists a named field with two attributes and one with none.</summary>
-        [ExposeInEditor("note", "code")]
+        /// <summary>A timer whose class lists a named field with two attributes and ones with none.</summary>
+        [ExposeInEditor("note", "code", "groups")]
         public class NotedTimer : MissionData.MissionTimerData
         {
             [EditorFieldName("Note"), EditorFieldOptions(EditorFieldOptions.EditorFieldOption.MultiLine)]
             public string note;
             public string code = "";
+            public List<ItemGroupData> groups = new List<ItemGroupData>();
         }
 
         [Fact]

@@ -673,6 +673,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 {
                     objectNames = (List<string>)fieldData;
                 }
+                else if (fieldData is List<ItemGroupData>)
+                {
+                    objectNames = getItemGroupNames((List<ItemGroupData>)fieldData);
+                }
                 else if (fieldData is string)
                 {
                     // A saved value is a comma-joined list of ref names, e.g. "a,b" becomes

@@ -793,7 +793,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    itemGroupNames = (List<string>)fieldData;
+                    itemGroupNames = getItemGroupNames((List<ItemGroupData>)fieldData);
                 }
 
                 itemGroupSelector.onValueChanged.RemoveListener(formUpdateHandler);
