@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using EditorHost;
+using JALNERO.Core.Attributes;
 using JALNERO.Core.GameState;
 using JALNERO.Data;
 using JALNERO.Editors.UI.Common.ItemGroups;
@@ -12,6 +14,7 @@ using JALNERO.Editors.UI.Fleet;
 using JALNERO.Editors.UI.Launcher;
 using JALNERO.Editors.UI.Mission;
 using JALNERO.Editors.UI.Mission.Forms;
+using JALNERO.Editors.UI.TechTree;
 using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -151,6 +154,21 @@ namespace DFCore.Tests
             click(editor, "Header");
             EngineHost.step();
             Assert.True(editor.isOpen() && editor.contents.gameObject.activeSelf);
+
+            // Under a comma-decimal culture the stored text still reads back as the shown vector.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+                Vector3FormController position = field(editor.vector3Fields, "position");
+                position.inputX.text = "4,5";
+                Vector3 shown = position.getValue();
+                Assert.Equal(new[] { shown.x, shown.y, shown.z }, command.parameterData.getValue("position").Split(',').Select(x => float.Parse(x, CultureInfo.InvariantCulture)));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
 
             changed.Clear();
             click(editor, "Remove");
@@ -313,6 +331,67 @@ namespace DFCore.Tests
             Assert.Equal("Hold out", field(objective.textInputFields, "displayName").textField.text);
             Assert.True(field(objective.checkboxFields, "activeAtStart").toggleField.isOn);
             Assert.Same(mission.missionTimers[0], field(objective.dropDownFields, "timer").getValue<MissionData.MissionTimerData>());
+
+            // Fields exposed by the class's name list, with two attributes or none, on a timer
+            // whose named note starts empty and whose group list is read from the field.
+            ItemGroupData raiders = new ItemGroupData { displayName = "Raiders" };
+            mission.itemGroups.Add(raiders);
+            NotedTimer noted = new NotedTimer();
+            noted.groups.Add(raiders);
+            mission.missionTimers.Add(noted);
+            parts.timersList.init(mission, state);
+            TimerEditorController notedEditor = parts.timersList.timerEditors[1];
+            Assert.Same(raiders, Assert.Single(field(notedEditor.itemGroupFields, "groups").getValue()));
+            field(notedEditor.textInputFields, "note").textField.text = "Hold the gate";
+            field(notedEditor.textInputFields, "code").textField.text = "X7";
+            Assert.Equal(("Hold the gate", "X7"), (noted.note, noted.code));
+            parts.timersList.init(mission, state);
+            Assert.Equal("Hold the gate", parts.timersList.timerEditors[1].description.text);
+            Assert.Equal("X7", field(parts.timersList.timerEditors[1].textInputFields, "code").textField.text);
+        }
+
+        [Fact]
+        public void techTreeItemFieldsListedByTheClassAreWrittenBack()
+        {
+            string folder = TestScene.copySamplePackage();
+            EditorLauncherManager launcher = EditorScene.build();
+            EngineHost.step();
+            launcher.openCampaignPackage(folder);
+            launcher.launchTechTreeEditor();
+            EngineHost.step();
+            TechTreeEditorManager manager = launcher.techTreeEditor.GetComponentInChildren<TechTreeEditorManager>();
+            System.Action<string> press = name => launcher.techTreeEditor.GetComponentsInChildren<Button>().First(b => b.name == name).onClick.Invoke();
+            press("LoadButton");
+            manager.fileManagerController.loadBoxController.selectFile("sample.json");
+            press("Submit");
+            EngineHost.step();
+
+            NotedTechItem noted = new NotedTechItem();
+            manager.formPanelController.showTechTreeEditor(noted);
+            TechTreeEditorController form = manager.formPanelController.currentTechTreeItemEditor;
+            field(form.textInputFields, "note").textField.text = "Hold the gate";
+            field(form.textInputFields, "code").textField.text = "X7";
+            Assert.Equal(("Hold the gate", "X7"), (noted.note, noted.code));
+        }
+
+        /// <summary>A tech tree item whose class lists a field with two attributes and ones with none.</summary>
+        [ExposeInEditor("note", "code", "groups")]
+        public class NotedTechItem : TechTreeItemData
+        {
+            [EditorFieldName("Note"), EditorFieldOptions(EditorFieldOptions.EditorFieldOption.MultiLine)]
+            public string note = "";
+            public string code = "";
+            public List<ItemGroupData> groups = new List<ItemGroupData>();
+        }
+
+        /// <summary>A timer whose class lists a named field with two attributes and ones with none.</summary>
+        [ExposeInEditor("note", "code", "groups")]
+        public class NotedTimer : MissionData.MissionTimerData
+        {
+            [EditorFieldName("Note"), EditorFieldOptions(EditorFieldOptions.EditorFieldOption.MultiLine)]
+            public string note;
+            public string code = "";
+            public List<ItemGroupData> groups = new List<ItemGroupData>();
         }
 
         [Fact]

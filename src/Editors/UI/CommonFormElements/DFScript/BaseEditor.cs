@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using JALNERO.Core;
@@ -672,11 +673,15 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 {
                     objectNames = (List<string>)fieldData;
                 }
+                else if (fieldData is List<ItemGroupData>)
+                {
+                    objectNames = getItemGroupNames((List<ItemGroupData>)fieldData);
+                }
                 else if (fieldData is string)
                 {
                     // A saved value is a comma-joined list of ref names, e.g. "a,b" becomes
-                    // ["a","b"]. An empty string gives one empty entry.
-                    objectNames = new List<string>(fieldData.ToString().Split(','));
+                    // ["a","b"]. An empty string gives an empty list.
+                    objectNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 ssc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -697,7 +702,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    fieldList = new List<string>(fieldData.ToString().Split(','));
+                    fieldList = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 msc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -718,7 +723,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    fieldList = new List<string>(fieldData.ToString().Split(','));
+                    fieldList = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 msc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -769,7 +774,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    fieldList = new List<string>(fieldData.ToString().Split(','));
+                    fieldList = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 msc.onValueChanged.RemoveListener(formUpdateHandler);
@@ -1032,10 +1037,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 if (fieldInfo != null)
                 {
                     Attribute[] fieldAttributes = (Attribute[])fieldInfo.GetCustomAttributes(typeof(Attribute), true);
-                    bool allow = false;
+                    bool allow = exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(fieldInfo.Name);
                     for (int j = 0; j < fieldAttributes.Length; j++)
                     {
-                        if (fieldAttributes[j] is ExposeInEditorAttribute || (exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(fieldInfo.Name)))
+                        if (fieldAttributes[j] is ExposeInEditorAttribute)
                         {
                             allow = true;
                         }
@@ -1075,9 +1080,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                     return enumVal;
                 }
 
-                // An unparsable enum gives an empty string instead of an enum value, and SetValue
-                // then throws on an enum field.
-                return "";
+                // An unparsable name gives the enum's default value.
+                return Activator.CreateInstance(fieldInfo.FieldType);
             }
             else if (fieldInfo.FieldType == typeof(bool))
             {
@@ -1135,16 +1139,19 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             for (int i = 0; i < mi.Length; i++)
             {
                 Attribute[] fieldAttributes = (Attribute[])mi[i].GetCustomAttributes(typeof(Attribute), true);
+                bool exposed = exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(mi[i].Name);
 
                 for (int j = 0; j < fieldAttributes.Length; j++)
                 {
-                    // The type-level check sits inside the per-attribute loop, so a listed member
-                    // with no attributes is missed, and one with several attributes is added more
-                    // than once, which throws in Add.
-                    if (fieldAttributes[j] is ExposeInEditorAttribute || (exposeInEditorType != null && exposeInEditorType.fieldNames.Contains(mi[i].Name)))
+                    if (fieldAttributes[j] is ExposeInEditorAttribute)
                     {
-                        data.Add(mi[i].Name, getFormElementValue(mi[i]));
+                        exposed = true;
                     }
+                }
+
+                if (exposed)
+                {
+                    data.Add(mi[i].Name, getFormElementValue(mi[i]));
                 }
             }
             return data;
@@ -1343,9 +1350,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             else if (fieldInfo.FieldType == typeof(Vector3))
             {
                 Vector3 vector = (Vector3)data;
-                // Stored as "x,y,z" using the current culture's float formatting, e.g. (1, 2.5, 0)
-                // becomes "1,2.5,0".
-                ret = vector.x + "," + vector.y + "," + vector.z;
+                // Stored as "x,y,z" in the invariant culture, e.g. (1, 2.5, 0) becomes "1,2.5,0".
+                ret = vector.x.ToString(CultureInfo.InvariantCulture) + "," + vector.y.ToString(CultureInfo.InvariantCulture) + "," + vector.z.ToString(CultureInfo.InvariantCulture);
             }
             else if (fieldInfo.FieldType == typeof(List<ItemGroupData>))
             {
@@ -1599,9 +1605,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         }
                         else
                         {
-                            // A direct field that holds null throws here, because ToString is
-                            // called on the value.
-                            fieldData = dataSource.GetType().GetField(mms[i].Name).GetValue(dataSource).ToString();
+                            fieldData = dataSource.GetType().GetField(mms[i].Name).GetValue(dataSource)?.ToString();
                         }
                         
                         // The cast needs a parameter value that is a string; other parameter data
@@ -1629,8 +1633,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 description.text = "";
             }
 
-            // the contents is closed and we have a description -> turn on description container
-            if (description.text != "" && !contents.gameObject.activeSelf)
+            // the collapsible area is closed and we have a description -> turn on description container
+            if (description.text != "" && !collapsibleArea.gameObject.activeSelf)
             {
                 descriptionContainer.SetActive(true);
             }
@@ -1659,9 +1663,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             {
                 if (state.starMap != null)
                 {
-                    // findByRefName must return a match; an unknown ref name gives a null and
-                    // throws when .name is read.
-                    return state.starMap.findByRefName(data).name;
+                    // A star system no longer in the map leaves the field out of the summary.
+                    return state.starMap.findByRefName(data)?.name ?? "";
                 }
             }
             else if (fieldInfo.FieldType == typeof(MissionTimerData))

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using JALNERO;
 using JALNERO.Core;
@@ -792,7 +793,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    itemGroupNames = (List<string>)fieldData;
+                    itemGroupNames = getItemGroupNames((List<ItemGroupData>)fieldData);
                 }
 
                 itemGroupSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -820,9 +821,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 else
                 {
                     // A stored list is a comma-joined string of names, which is the form
-                    // getAsString writes; Split with None keeps empty entries, so an empty string
-                    // becomes one empty name.
-                    objectiveNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.None));
+                    // getAsString writes; an empty string becomes an empty list.
+                    objectiveNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 objectiveMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -851,7 +851,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    triggersNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.None));
+                    triggersNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 triggerMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -920,7 +920,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 }
                 else
                 {
-                    missionNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.None));
+                    missionNames = new List<string>(fieldData.ToString().Split(',', StringSplitOptions.RemoveEmptyEntries));
                 }
 
                 missionMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -1174,33 +1174,26 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 {
                     // Only apply the data if the field has the ExposeInEditor Attribute - to avoid overwriting data we don't intend to modif
                     object[] attributes = entityFieldInfo.GetCustomAttributes(true);
-                    bool found = false;
+                    bool found = attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(entityFieldInfo.Name);
                     foreach (object attr in attributes)
                     {
-                        // The field-level and class-level tests are both inside the loop over the
-                        // field's own attributes, so a field with no attributes at all is never
-                        // written here, even when the class lists its name.
-                        if (attr is ExposeInEditorAttribute || (attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(entityFieldInfo.Name)))
+                        if (attr is ExposeInEditorAttribute)
                         {
                             found = true;
                         }
+                    }
 
-                        // The break ends the attribute loop after the first match, so each
-                        // dictionary entry is written at most once.
-                        if (found)
+                    if (found)
+                    {
+                        Debug.Log(entityFieldInfo.Name);
+                        // do any initial conversion needed from a string
+                        if (kvp.Value != null && kvp.Value.GetType() == typeof(string))
                         {
-                            Debug.Log(entityFieldInfo.Name);
-                            // do any initial conversion needed from a string
-                            if (kvp.Value != null && kvp.Value.GetType() == typeof(string))
-                            {
-                                entityFieldInfo.SetValue(gd, parseStringToGameDataType(entityFieldInfo, kvp.Value));
-                            }
-                            else
-                            {
-                                entityFieldInfo.SetValue(gd, kvp.Value);
-                            }
-
-                            break;
+                            entityFieldInfo.SetValue(gd, parseStringToGameDataType(entityFieldInfo, kvp.Value));
+                        }
+                        else
+                        {
+                            entityFieldInfo.SetValue(gd, kvp.Value);
                         }
                     }
                 }
@@ -1220,15 +1213,14 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             if (fieldInfo.FieldType.IsEnum)
             {
                 object converted;
-                // A name that does not match any enum member returns an empty string rather than a
-                // default enum value.
+                // A name that does not match any enum member returns the enum's default value.
                 if (Enum.TryParse(fieldInfo.FieldType, (string)value, out converted))
                 {
                     return converted;
                 }
                 else
                 {
-                    return "";
+                    return Activator.CreateInstance(fieldInfo.FieldType);
                 }
             }
             else if (fieldInfo.FieldType == typeof(System.Boolean))
@@ -1305,19 +1297,21 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             for (int i = 0; i < objMembers.Length; i++)
             {
                 object[] attributes = objMembers[i].GetCustomAttributes(true);
+                bool exposed = attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(objMembers[i].Name);
 
                 foreach (object attr in attributes)
                 {
-                    // This test sits inside the loop over the member's attributes, so a member
-                    // with two qualifying attributes is added twice and Dictionary.Add throws on
-                    // the duplicate key.
-                    if (attr is ExposeInEditorAttribute || (attrClassExposeAttribute != null && (attrClassExposeAttribute.fieldNames).Contains(objMembers[i].Name)))
+                    if (attr is ExposeInEditorAttribute)
                     {
-                        
-                        // Keys are member names, which is what updateShowIf matches against the
-                        // field named by each EditorShowIfAttribute.
-                        results.Add(objMembers[i].Name, getFormElementValue(objMembers[i]));
+                        exposed = true;
                     }
+                }
+
+                if (exposed)
+                {
+                    // Keys are member names, which is what updateShowIf matches against the
+                    // field named by each EditorShowIfAttribute.
+                    results.Add(objMembers[i].Name, getFormElementValue(objMembers[i]));
                 }
             }
 
@@ -1535,9 +1529,9 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             else if (fieldInfo.FieldType == typeof(UnityEngine.Vector3))
             {
                 UnityEngine.Vector3 v = (UnityEngine.Vector3)data;
-                // Components are joined with commas using the current culture, for example
+                // Components are joined with commas in the invariant culture, for example
                 // (1,2.5,0) gives "1,2.5,0".
-                return v.x + "," + v.y + "," + v.z;
+                return v.x.ToString(CultureInfo.InvariantCulture) + "," + v.y.ToString(CultureInfo.InvariantCulture) + "," + v.z.ToString(CultureInfo.InvariantCulture);
             }
             else if (fieldInfo.FieldType == typeof(List<ItemGroupData>))
             {
@@ -1615,6 +1609,10 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                     shipDataids.Add(shipDatas[i].shipDataPrefabName);
                 }
                 return string.Join(",", shipDataids);
+            }
+            else if (fieldInfo.FieldType == typeof(GameDataTechUnlockReference))
+            {
+                return ((GameDataTechUnlockReference)data).gameDataPrefabName;
             }
             else if (fieldInfo.FieldType == typeof(List<GameDataTechUnlockReference>))
             {
@@ -1698,9 +1696,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         }
 
                         
-                        // Each described value must be stored as a string or null; a value of any
-                        // other type makes this cast throw.
-                        string toAdd = getDescriptionString(fieldInfo, (string)data);
+                        string toAdd = getDescriptionString(fieldInfo, data?.ToString());
                         // Fields that produce an empty description are skipped so that no stray ",
                         // " separators appear.
                         if (toAdd != "")
@@ -1755,8 +1751,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 if (state.starMap != null)
                 {
                     StarSystem starSystem = state.starMap.findByRefName(data);
-                    // findByRefName may return null, in which case reading .name throws.
-                    return starSystem.name;
+                    // A star system no longer in the map leaves the field out of the summary.
+                    return starSystem?.name ?? "";
                 }
             }
             else if (fieldInfo.FieldType == typeof(MissionTimerData))
