@@ -35,7 +35,7 @@ namespace JALNERO.Core.Starmap
         }
 
         /// <summary>
-        /// Copies the stored system; links are joined by StarMap once every system exists.
+        /// Copies the stored system; links are joined by GameStarmap once every system exists.
         /// </summary>
         public StarSystem(StarSystemData data)
         {
