@@ -16,7 +16,7 @@ using Xunit;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 7: the campaign editor, opened by the launcher on a copy of the sample package.
+    /// The campaign editor, opened by the launcher on a copy of the sample package.
     /// </summary>
     public class CampaignEditorTests
     {

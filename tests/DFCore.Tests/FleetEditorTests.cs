@@ -13,7 +13,7 @@ using Xunit;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 5: the fleet editor modal, built as the host scene builds it, on the shipped game data
+    /// The fleet editor modal, built as the host scene builds it, on the shipped game data
     /// (hulls frigate, carrier, interceptor, outpost, jump gate).
     /// </summary>
     public class FleetEditorTests : IFleetRequester

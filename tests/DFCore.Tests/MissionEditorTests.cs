@@ -28,7 +28,7 @@ using static JALNERO.Data.DFScript.DFScriptController;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 6: the mission editor as the host scene builds it, on a copy of the sample campaign
+    /// The mission editor as the host scene builds it, on a copy of the sample campaign
     /// (Sol - Vega - Rigel/Altair; Rigel is held by the Raiders, the Enemy faction).
     /// </summary>
     public class MissionEditorTests

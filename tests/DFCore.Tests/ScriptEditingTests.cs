@@ -24,7 +24,7 @@ using static JALNERO.Data.DFScript.DFScriptController;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 4: the script lists, editors and form widgets of ScriptEditorScene, on a mission
+    /// The script lists, editors and form widgets of ScriptEditorScene, on a mission
     /// script and on the sample campaign's script.
     /// </summary>
     public class ScriptEditingTests

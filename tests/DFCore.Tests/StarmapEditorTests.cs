@@ -15,7 +15,7 @@ using Xunit;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 9: the starmap hub editor, opened by the launcher on a copy of the sample package.
+    /// The starmap hub editor, opened by the launcher on a copy of the sample package.
     /// </summary>
     public class StarmapEditorTests
     {

@@ -19,7 +19,7 @@ using Xunit;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 8: the tech tree editor (file, tree edits, item form) and the tech picker, through the
+    /// The tech tree editor (file, tree edits, item form) and the tech picker, through the
     /// host scene.
     /// </summary>
     public class TechTreeTests

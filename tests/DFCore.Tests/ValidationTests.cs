@@ -18,7 +18,7 @@ using static JALNERO.Data.DFScript.DFScriptController;
 namespace DFCore.Tests
 {
     /// <summary>
-    /// Issue 3: mission validation and the validation message list.
+    /// Mission validation and the validation message list.
     /// </summary>
     public class ValidationTests
     {
