@@ -156,17 +156,17 @@ namespace UnityEngine
 
     public static class Application
     {
-        private static string dataPath = Path.Combine(Path.GetTempPath(), "EditorPersistentData");
+        private static string persistentFolder = Path.Combine(Path.GetTempPath(), "EditorPersistentData");
 
         /// <summary>Settable by the host (tests point it at a temporary folder); the folder exists once read.</summary>
         public static string persistentDataPath
         {
             get
             {
-                Directory.CreateDirectory(dataPath);
-                return dataPath;
+                Directory.CreateDirectory(persistentFolder);
+                return persistentFolder;
             }
-            set { dataPath = value; }
+            set { persistentFolder = value; }
         }
 
         public static bool isPlaying { get { return true; } }
