@@ -316,10 +316,10 @@ namespace JALNERO.UI.Editors.Starmap
 
         public void loadHandler()
         {
-            Dictionary<string, string> times = paths.getMissionPaths(true);
-            System.IO.Directory.CreateDirectory(times["Custom missions"]);
+            Dictionary<string, string> quickPaths = paths.getMissionPaths(true);
+            System.IO.Directory.CreateDirectory(quickPaths["Custom missions"]);
             // Makes sure the custom missions folder, one of the dialog's shortcuts, exists; the dialog opens on the package's missions.
-            loadBoxController.init("Load mission", starmapEditorManager.editorLauncherManager.campaignPackage.missionPath, (IFileRequester)this, "*." + MissionData.extension, times, LoadBoxController.FileboxMode.Open, loadCustomPreview: true);
+            loadBoxController.init("Load mission", starmapEditorManager.editorLauncherManager.campaignPackage.missionPath, (IFileRequester)this, "*." + MissionData.extension, quickPaths, LoadBoxController.FileboxMode.Open, loadCustomPreview: true);
         }
 
         /// <summary>
@@ -327,9 +327,9 @@ namespace JALNERO.UI.Editors.Starmap
         /// </summary>
         public void receiveLoadedFile(System.IO.FileInfo file)
         {
-            List<Defective.JSON.JSONObject> missionDataes = GameData.load<MissionData>(file);
+            List<Defective.JSON.JSONObject> missionJsons = GameData.load<MissionData>(file);
             MissionData newMissionData = new MissionData();
-            newMissionData.parse(missionDataes[0]);
+            newMissionData.parse(missionJsons[0]);
             missionField.text = newMissionData.refName;
             starSystem.missionData = newMissionData;
             starmapEditorManager.setFileDirty(true);
