@@ -163,15 +163,15 @@ namespace JALNERO.Editors.UI.Tech
                     techUnlockItems.Add(newItem);
                     // Items that are neither turret, ship nor module stay parented where the
                     // template placed them.
-                    if (((GameDataGlobal)items[i]) is TurretData)
+                    if (items[i] is TurretData)
                     {
                         newItem.transform.SetParent(turretList.transform);
                     }
-                    else if (((GameDataGlobal)items[i]) is ShipData)
+                    else if (items[i] is ShipData)
                     {
                         newItem.transform.SetParent(shipList.transform);
                     }
-                    else if (((GameDataGlobal)items[i]) is ModuleData)
+                    else if (items[i] is ModuleData)
                     {
                         newItem.transform.SetParent(moduleList.transform);
                     }

@@ -319,7 +319,7 @@ namespace JALNERO.UI.Editors.Starmap
             Dictionary<string, string> quickPaths = paths.getMissionPaths(true);
             System.IO.Directory.CreateDirectory(quickPaths["Custom missions"]);
             // Makes sure the custom missions folder, one of the dialog's shortcuts, exists; the dialog opens on the package's missions.
-            loadBoxController.init("Load mission", starmapEditorManager.editorLauncherManager.campaignPackage.missionPath, (IFileRequester)this, "*." + MissionData.extension, quickPaths, LoadBoxController.FileboxMode.Open, loadCustomPreview: true);
+            loadBoxController.init("Load mission", starmapEditorManager.editorLauncherManager.campaignPackage.missionPath, this, "*." + MissionData.extension, quickPaths, LoadBoxController.FileboxMode.Open, loadCustomPreview: true);
         }
 
         /// <summary>
