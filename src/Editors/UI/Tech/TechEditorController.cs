@@ -69,7 +69,6 @@ namespace JALNERO.Editors.UI.Tech
 
             if (allowFactionSelect)
             {
-                Dropdown.OptionData data = new Dropdown.OptionData();
                 // Options and the index map are rebuilt together on every open so the map never
                 // holds stale or duplicate keys.
                 indexToFactionId.Clear();
