@@ -18,9 +18,9 @@ namespace JALNERO.Editors.UI.TechTree
         public TechTreeEditorManager techTreeEditorManager;
         public TechTreeItemData techTreeItemData;
 
-        public void init(TechTreeFormPanelController techTreeList, TechTreeItemData techTreeItemData)
+        public void init(TechTreeFormPanelController formPanelController, TechTreeItemData techTreeItemData)
         {
-            this.formPanelController = techTreeList;
+            this.formPanelController = formPanelController;
             this.techTreeItemData = techTreeItemData;
 
             // The form fields can read the whole tree through this context entry.

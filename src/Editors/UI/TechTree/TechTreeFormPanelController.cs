@@ -78,17 +78,17 @@ namespace JALNERO.Editors.UI.TechTree
             }
         }
 
-        public void showTechTreeEditor(TechTreeItemData mo)
+        public void showTechTreeEditor(TechTreeItemData item)
         {
             // Only one editor exists at a time; the old one is destroyed first.
             if (currentTechTreeItemEditor != null)
             {
                 removeEditor();
             }
-            if (!mo.isSpacer)
+            if (!item.isSpacer)
             {
                 TechTreeEditorController tf = JALNERO.UI.UIController.createFromTemplate(techTreeEditorTemplate.gameObject,true,true).GetComponent<TechTreeEditorController>();
-                tf.init(this, mo);
+                tf.init(this, item);
                 this.currentTechTreeItemEditor = tf;
             }
             else
@@ -99,7 +99,7 @@ namespace JALNERO.Editors.UI.TechTree
                 this.currentTechTreeItemEditor = tf;
             }
             // Set after removeEditor, which clears the selection.
-            selectedItem = mo;
+            selectedItem = item;
             this.techTreeEditorManager.techTreeUiEditor.updateSelectedStates();
         }
 
@@ -132,11 +132,11 @@ namespace JALNERO.Editors.UI.TechTree
 
         }
 
-        public void techTreeItemMouseEnter(TechTreeUIItem techTreeItemData)
+        public void techTreeItemMouseEnter(TechTreeUIItem techTreeUiItem)
         {
         }
 
-        public void techTreeItemMouseExit(TechTreeUIItem techTreeItemData)
+        public void techTreeItemMouseExit(TechTreeUIItem techTreeUiItem)
         {
         }
 
