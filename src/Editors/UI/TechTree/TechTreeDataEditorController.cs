@@ -146,15 +146,15 @@ namespace JALNERO.Editors.UI.TechTree {
 
 
 
-		public void init(TechTreeData cd)
+		public void init(TechTreeData newTechTreeData)
 		{
-			if(cd != null)
+			if(newTechTreeData != null)
 			{
-				techTreeData = cd;
+				techTreeData = newTechTreeData;
 				formContainer.SetActive(true);
 				_formIsBeingManaged = true;
-				nameField.text 			= cd.displayName;
-				orderField.text 		= cd.order.ToString();
+				nameField.text 			= newTechTreeData.displayName;
+				orderField.text 		= newTechTreeData.order.ToString();
 
 				_formIsBeingManaged = false;
 
