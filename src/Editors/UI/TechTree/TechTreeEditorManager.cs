@@ -156,7 +156,7 @@ namespace JALNERO.Editors.UI.TechTree
         /// Every non-spacer item becomes its own faction entry at faction 0 with one level.
         /// Example: items A, spacer, B give two entries, [A] and [B].
         /// </summary>
-        public static List<TechFactionData>convertFactionDataToTechFactionData(TechTreeData currentTechTree)
+        public static List<TechFactionData>convertTechTreeToTechFactionData(TechTreeData currentTechTree)
         {
             List<TechFactionData> techFactionDatas = new List<TechFactionData>();
             for(int i = 0; i < currentTechTree.techTreeItems.Count; i++)

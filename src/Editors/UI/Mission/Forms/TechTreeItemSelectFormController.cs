@@ -44,7 +44,7 @@ namespace JALNERO.Editors.UI.Mission.Forms
             techEditorController.init
             (
                 this, 
-                TechTreeEditorManager.convertFactionDataToTechFactionData(currentTechTree),
+                TechTreeEditorManager.convertTechTreeToTechFactionData(currentTechTree),
                 null,
                 "Select tech", 
                 false,
