@@ -183,8 +183,8 @@ namespace JALNERO.Editors.UI.Fleet
 
         void updateSlotList()
         {
-			ShipData playerShip = GameDataGlobal.find<ShipData>(missionItemData.shipPresetData.shipPrefabName);
-            int size = playerShip.slots.Count;
+			ShipData shipData = GameDataGlobal.find<ShipData>(missionItemData.shipPresetData.shipPrefabName);
+            int size = shipData.slots.Count;
 
             for (int i = 0; i < shipSlots.Count; i++)
             {
@@ -196,13 +196,13 @@ namespace JALNERO.Editors.UI.Fleet
             for (int i = 0; i < size; i++)
             {
                 slot = UIController.createFromTemplate(slotTemplate, true, true).GetComponent<ShipSlot>();
-                slot.init(playerShip.slots[i], this);
+                slot.init(shipData.slots[i], this);
                 shipSlots.Add(slot);
             }
 
             // Hangar slots are added after ship slots and numbered from 0, so fighter slot ids
             // repeat ship slot ids; fighters are matched by hangarSlot, not port.
-            for (int i = 0; i < playerShip.hangerCapacity; i++)
+            for (int i = 0; i < shipData.hangerCapacity; i++)
             {
                 slot = UIController.createFromTemplate(slotTemplate, true, true).GetComponent<ShipSlot>();
                 slot.init(new ShipData.Slot()
