@@ -117,16 +117,16 @@ namespace JALNERO.Editors.UI.Fleet
 
 		public void countChangeHandler(string value)
 		{
-			int i = 0;
-            if (int.TryParse(value, out i))
+			int count = 0;
+            if (int.TryParse(value, out count))
             {
                 // Zero and negative numbers become 1, and stations are always held to a count of 1.
-                if (i < 1 || (getSelectedShipData()!=null && getSelectedShipData().isStation))
+                if (count < 1 || (getSelectedShipData()!=null && getSelectedShipData().isStation))
                 {
-                    i = 1;
+                    count = 1;
                 }
-                missionItemData.count = i;
-                countField.text = i.ToString();
+                missionItemData.count = count;
+                countField.text = count.ToString();
                 Debug.Log("New count: " + missionItemData.count.ToString());
             }
             else
