@@ -1,5 +1,4 @@
 using JALNERO.UI;
-using JALNERO.UI;
 using UnityEngine;
 using UnityEngine.UI;
 
