@@ -181,7 +181,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             if (editorType != null)
             {
-                MemberInfo[] mi = editorType.GetMembers();
                 // The values are read back from the live controls, not from dataSource, so
                 // visibility follows unsaved edits.
                 Dictionary<string, object> memberValues = getValuesForType(editorType);

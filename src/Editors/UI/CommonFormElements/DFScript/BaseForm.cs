@@ -275,7 +275,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             // Until createFormForType has run, editorType is null and this does nothing.
             if (editorType != null)
             {
-                MemberInfo[] objMembers = editorType.GetMembers();
                 // This reads every exposed field's current value back out of its control, so each
                 // exposed field must already have a control registered by createFormForType.
                 Dictionary<string, object> valuesInPlay = getValuesForType(editorType);
@@ -595,10 +594,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
            
             FieldInfo fieldInfo = (FieldInfo)memberInfo;
-            if (fieldInfo.FieldType.IsGenericType)
-            {
-                Type genericType = fieldInfo.FieldType.GetGenericArguments()[0];
-            }
 
             GameObject go = null;
 
