@@ -366,7 +366,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 // Dropdown variants share one template and get the concrete controller added as a
                 // component. If the member was first built with another subtype, the cast on the
                 // return throws.
-                dropDownFields.Add(memberInfo, (DropDownController)UIController.createFromTemplate(formRefs.dropDownTemplate.gameObject, true,true).AddComponent<T>());
+                dropDownFields.Add(memberInfo, UIController.createFromTemplate(formRefs.dropDownTemplate.gameObject, true,true).AddComponent<T>());
             }
 
             return (T)dropDownFields[memberInfo];
@@ -376,7 +376,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             if(!multiFields.ContainsKey(memberInfo))
             {
-                multiFields.Add(memberInfo, (MultiSelectorController)UIController.createFromTemplate(formRefs.multiSelectorTemplate.gameObject, true,true).AddComponent<T>());
+                multiFields.Add(memberInfo, UIController.createFromTemplate(formRefs.multiSelectorTemplate.gameObject, true,true).AddComponent<T>());
             }
             
             return (T)multiFields[memberInfo];
