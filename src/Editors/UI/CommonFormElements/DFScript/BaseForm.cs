@@ -1768,7 +1768,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 // the end.
                 foreach (Faction faction in state.factionStates.factionDataCollection.factions)
                 {
-                    if (faction.factionId.ToString() == data.ToString())
+                    if (faction.factionId.ToString() == data)
                     {
                         return faction.name;
                     }
