@@ -1284,7 +1284,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 Attribute[] attrs = (Attribute[])mi[k].GetCustomAttributes(typeof(Attribute), true);
                 // Only members with their own ExposeInEditor attribute become parameters; the
                 // type-level name list is not used here.
-                MemberInfo memNameInfo = mi[k]; // store the original memberInfo for name
                 for (int j = 0; j < attrs.Length; j++)
                 {
                     if (attrs[j] is ExposeInEditorAttribute)
@@ -1292,7 +1291,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         FieldInfo fieldInfo = (FieldInfo)mi[k];
 
                         // data must hold an entry for every such member, or the indexer throws.
-                        string val = getAsString(fieldInfo, data[memNameInfo.Name]);
+                        string val = getAsString(fieldInfo, data[mi[k].Name]);
                         
                         
                         if (val != null)

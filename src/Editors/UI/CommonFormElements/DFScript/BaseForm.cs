@@ -1454,8 +1454,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             {
                 object[] attributes = objMembers[i].GetCustomAttributes(true);
 
-                MemberInfo memberInfo = objMembers[i];
-
                 foreach (object attr in attributes)
                 {
                     // Only members with their own ExposeInEditorAttribute become parameters, and
@@ -1464,7 +1462,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                     {
                         FieldInfo fieldInfo = (FieldInfo)objMembers[i];
 
-                        string asString = getAsString(fieldInfo, data[memberInfo.Name]);
+                        string asString = getAsString(fieldInfo, data[objMembers[i].Name]);
                         // A null result means the field is left out on purpose, as with
                         // List<ItemGroupData>, while an empty string still adds an entry.
                         if (asString != null)
