@@ -56,15 +56,15 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         /// </summary>
         public void createFields(List<string> fieldsToHide = null)
         {
-            Type condition = triggerData.GetType();
-            createFormForType(condition, triggerData, fieldsToHide);
+            Type triggerDataType = triggerData.GetType();
+            createFormForType(triggerDataType, triggerData, fieldsToHide);
 
             // conditionType is stored as text, so the condition class is resolved by name each
             // time the form is built or read.
-            Type data = Type.GetType(scriptController.getFullyQualifiedConditionName("" + triggerData.conditionType));
-            createFormForType(data, triggerData, fieldsToHide);
+            Type conditionType = Type.GetType(scriptController.getFullyQualifiedConditionName("" + triggerData.conditionType));
+            createFormForType(conditionType, triggerData, fieldsToHide);
 
-            updateDescription(data, triggerData);
+            updateDescription(conditionType, triggerData);
         }
 
         /// <summary>
@@ -76,17 +76,17 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             base.formUpdateHandler();
 
-            Type type = triggerData.GetType();
-            var data = getValuesForType(type);
+            Type triggerDataType = triggerData.GetType();
+            var data = getValuesForType(triggerDataType);
             applyToGameData(data, triggerData);
 
-            Type type2 = Type.GetType(scriptController.getFullyQualifiedConditionName("" + triggerData.conditionType));
-            if (type2 != null)
+            Type conditionType = Type.GetType(scriptController.getFullyQualifiedConditionName("" + triggerData.conditionType));
+            if (conditionType != null)
             {
-                applyToCondition(type2, getValuesForType(type2));
+                applyToCondition(conditionType, getValuesForType(conditionType));
             }
 
-            updateDescription(type2, triggerData);
+            updateDescription(conditionType, triggerData);
             Service<EditorEvents>.GetInstance().FireEditorTriggerDataChange(triggerData);
 
             Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(scriptController, null, true);
