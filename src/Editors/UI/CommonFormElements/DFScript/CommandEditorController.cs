@@ -127,12 +127,12 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             Type commandDataType = commandData.GetType();
             Dictionary<string, object> commandDataData = getValuesForType(commandDataType);
             applyToGameData(commandDataData, commandData);
-            Type conditionType = Type.GetType(scriptController.getFullyQualifiedCommandName(this.commandName));
-            if (conditionType != null)
+            Type commandClassType = Type.GetType(scriptController.getFullyQualifiedCommandName(this.commandName));
+            if (commandClassType != null)
             {
-                applyToCommand(conditionType, getValuesForType(conditionType), commandDataData);
+                applyToCommand(commandClassType, getValuesForType(commandClassType), commandDataData);
             }
-            updateDescription(conditionType, commandData);
+            updateDescription(commandClassType, commandData);
             updateDelay(commandData);
 
             EditorEvents.GetInstance().FireScriptControllerDataChange(scriptController, commandData, true);
@@ -147,9 +147,9 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         /// The delay is read from the CommandData form's values. Text that does not parse, such
         /// as "abc", resets the delay to 0.
         /// </summary>
-        private void applyToCommand(Type conditionType, Dictionary<string, object> data, Dictionary<string, object> commandDataData)
+        private void applyToCommand(Type commandClassType, Dictionary<string, object> data, Dictionary<string, object> commandDataData)
         {
-            this.commandData.parameterData = createParameters(conditionType, data);
+            this.commandData.parameterData = createParameters(commandClassType, data);
             float newWaitTime;
             if(float.TryParse((string) commandDataData["delay"], out newWaitTime))
             {
