@@ -32,12 +32,12 @@ namespace JALNERO.Editors.Mission.Validation
 		private List<ValidationError> wormHoleDestinationValidCheck(CommandData command)
 		{
 			List<ValidationError> errors = new List<ValidationError>();
-			string paramName = getParameterByName(command.command, "spawnMethod");
-			if (paramName != null) {
+			string spawnMethodParamName = getParameterByName(command.command, "spawnMethod");
+			if (spawnMethodParamName != null) {
 				// A source wormhole is required only when the spawn method is Wormhole.
-				if (command.parameterData.getValue(paramName) == CommandSpawnMethod.Wormhole.ToString()) {
-					string paramName1 = getParameterByName(command.command, "sourceWormhole");
-					if (paramName1 != null && command.parameterData.IsNullOrEmpty(paramName1))
+				if (command.parameterData.getValue(spawnMethodParamName) == CommandSpawnMethod.Wormhole.ToString()) {
+					string sourceWormholeParamName = getParameterByName(command.command, "sourceWormhole");
+					if (sourceWormholeParamName != null && command.parameterData.IsNullOrEmpty(sourceWormholeParamName))
 					{
 						errors.Add(new ValidationError(ValidationError.ErrorCodes.MissingInfo, command, "Unspecified source wormhole.", false));
 					}
