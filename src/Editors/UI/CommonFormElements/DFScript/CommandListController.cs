@@ -143,8 +143,8 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         public void addCommandToData(DFScriptController.CommandData mcd)
         {
             scriptController.commands.Add(mcd);
-            var owners = (List<DFScriptController.Output>) missionActuator.GetType().GetField(eventName).GetValue(missionActuator);
-            owners.Add(new DFScriptController.Output{targetRefName = mcd.refName, targetInputName = "execute"});
+            var outputs = (List<DFScriptController.Output>) missionActuator.GetType().GetField(eventName).GetValue(missionActuator);
+            outputs.Add(new DFScriptController.Output{targetRefName = mcd.refName, targetInputName = "execute"});
         }
     }
 }
