@@ -1608,17 +1608,17 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         
                         // The cast needs a parameter value that is a string; other parameter data
                         // types throw an InvalidCastException.
-                        string GDescription = getDescriptionString(fieldInfo, (string) fieldData);
-                        if (GDescription != "")
+                        string fieldDescription = getDescriptionString(fieldInfo, (string) fieldData);
+                        if (fieldDescription != "")
                         {
                             // Non-empty parts are joined with ", ", e.g. "True, Pirates, (1,2,3)".
                             if (myDesc == "")
                             {
-                                myDesc += GDescription;
+                                myDesc += fieldDescription;
                             }
                             else
                             {
-                                myDesc += ", " + GDescription;
+                                myDesc += ", " + fieldDescription;
                             }
                         }
                     }
