@@ -1052,16 +1052,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
                 go = shipDataMultiSelector.gameObject;
 
-
-                if (fieldData == null)
-                {
-                    new List<ShipDataReference>();
-                }
-                else
-                {
-                    var shipData = (List<ShipDataReference>)fieldData;
-                }
-
                 shipDataMultiSelector.formName.text = memberInfo.Name;
 
                 shipDataMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
