@@ -181,7 +181,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             if (editorType != null)
             {
-                MemberInfo[] mi = editorType.GetMembers();
                 // The values are read back from the live controls, not from dataSource, so
                 // visibility follows unsaved edits.
                 Dictionary<string, object> memberValues = getValuesForType(editorType);
@@ -367,7 +366,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 // Dropdown variants share one template and get the concrete controller added as a
                 // component. If the member was first built with another subtype, the cast on the
                 // return throws.
-                dropDownFields.Add(memberInfo, (DropDownController)UIController.createFromTemplate(formRefs.dropDownTemplate.gameObject, true,true).AddComponent<T>());
+                dropDownFields.Add(memberInfo, UIController.createFromTemplate(formRefs.dropDownTemplate.gameObject, true,true).AddComponent<T>());
             }
 
             return (T)dropDownFields[memberInfo];
@@ -377,7 +376,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
             if(!multiFields.ContainsKey(memberInfo))
             {
-                multiFields.Add(memberInfo, (MultiSelectorController)UIController.createFromTemplate(formRefs.multiSelectorTemplate.gameObject, true,true).AddComponent<T>());
+                multiFields.Add(memberInfo, UIController.createFromTemplate(formRefs.multiSelectorTemplate.gameObject, true,true).AddComponent<T>());
             }
             
             return (T)multiFields[memberInfo];
@@ -1285,7 +1284,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 Attribute[] attrs = (Attribute[])mi[k].GetCustomAttributes(typeof(Attribute), true);
                 // Only members with their own ExposeInEditor attribute become parameters; the
                 // type-level name list is not used here.
-                MemberInfo memNameInfo = mi[k]; // store the original memberInfo for name
                 for (int j = 0; j < attrs.Length; j++)
                 {
                     if (attrs[j] is ExposeInEditorAttribute)
@@ -1293,7 +1291,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         FieldInfo fieldInfo = (FieldInfo)mi[k];
 
                         // data must hold an entry for every such member, or the indexer throws.
-                        string val = getAsString(fieldInfo, data[memNameInfo.Name]);
+                        string val = getAsString(fieldInfo, data[mi[k].Name]);
                         
                         
                         if (val != null)
@@ -1610,17 +1608,17 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                         
                         // The cast needs a parameter value that is a string; other parameter data
                         // types throw an InvalidCastException.
-                        string GDescription = getDescriptionString(fieldInfo, (string) fieldData);
-                        if (GDescription != "")
+                        string fieldDescription = getDescriptionString(fieldInfo, (string) fieldData);
+                        if (fieldDescription != "")
                         {
                             // Non-empty parts are joined with ", ", e.g. "True, Pirates, (1,2,3)".
                             if (myDesc == "")
                             {
-                                myDesc += GDescription;
+                                myDesc += fieldDescription;
                             }
                             else
                             {
-                                myDesc += ", " + GDescription;
+                                myDesc += ", " + fieldDescription;
                             }
                         }
                     }

@@ -275,7 +275,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             // Until createFormForType has run, editorType is null and this does nothing.
             if (editorType != null)
             {
-                MemberInfo[] objMembers = editorType.GetMembers();
                 // This reads every exposed field's current value back out of its control, so each
                 // exposed field must already have a control registered by createFormForType.
                 Dictionary<string, object> valuesInPlay = getValuesForType(editorType);
@@ -595,10 +594,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
         {
            
             FieldInfo fieldInfo = (FieldInfo)memberInfo;
-            if (fieldInfo.FieldType.IsGenericType)
-            {
-                Type genericType = fieldInfo.FieldType.GetGenericArguments()[0];
-            }
 
             GameObject go = null;
 
@@ -1057,16 +1052,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
 
                 go = shipDataMultiSelector.gameObject;
 
-
-                if (fieldData == null)
-                {
-                    new List<ShipDataReference>();
-                }
-                else
-                {
-                    var shipData = (List<ShipDataReference>)fieldData;
-                }
-
                 shipDataMultiSelector.formName.text = memberInfo.Name;
 
                 shipDataMultiSelector.onValueChanged.RemoveListener(formUpdateHandler);
@@ -1459,8 +1444,6 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
             {
                 object[] attributes = objMembers[i].GetCustomAttributes(true);
 
-                MemberInfo memberInfo = objMembers[i];
-
                 foreach (object attr in attributes)
                 {
                     // Only members with their own ExposeInEditorAttribute become parameters, and
@@ -1469,7 +1452,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                     {
                         FieldInfo fieldInfo = (FieldInfo)objMembers[i];
 
-                        string asString = getAsString(fieldInfo, data[memberInfo.Name]);
+                        string asString = getAsString(fieldInfo, data[objMembers[i].Name]);
                         // A null result means the field is left out on purpose, as with
                         // List<ItemGroupData>, while an empty string still adds an entry.
                         if (asString != null)
@@ -1773,7 +1756,7 @@ namespace JALNERO.Editors.UI.CommonFormElements.DFScript
                 // the end.
                 foreach (Faction faction in state.factionStates.factionDataCollection.factions)
                 {
-                    if (faction.factionId.ToString() == data.ToString())
+                    if (faction.factionId.ToString() == data)
                     {
                         return faction.name;
                     }
