@@ -226,7 +226,7 @@ namespace JALNERO.Editors.UI.Mission
 			if (!this._formEventsAdded)
 			{
 				// build a list of known dropdowns that have been setup to manage internal callbacks
-				List<GBDropdown> COMPARE_TMP = new List<GBDropdown>();
+				List<GBDropdown> itemGroupDropdowns = new List<GBDropdown>();
 
 				// inputs
 				InputField[] inputfields = this.formContainer.GetComponentsInChildren<InputField>(true);
@@ -248,7 +248,7 @@ namespace JALNERO.Editors.UI.Mission
 				foreach (ItemGroupSelectorController fe in itemGroupSelectors)
 				{
 					fe.onValueChanged.AddListener(delegate { this.formChangeDelegate(); });
-					COMPARE_TMP.Add(fe.itemGroupsDropDown);
+					itemGroupDropdowns.Add(fe.itemGroupsDropDown);
 				}
 
 				TechTreeMultipleItemSelectFormController[] techTreeMultipleItemSelectors = this.formContainer.GetComponentsInChildren<TechTreeMultipleItemSelectFormController>(true);
@@ -265,10 +265,10 @@ namespace JALNERO.Editors.UI.Mission
 				}
 
 				// TMPro dropdowns
-				TMPro.TMP_Dropdown[] dropdownStars = this.formContainer.GetComponentsInChildren<TMPro.TMP_Dropdown>(true);
-				foreach (TMPro.TMP_Dropdown fe in dropdownStars)
+				TMPro.TMP_Dropdown[] tmpDropdowns = this.formContainer.GetComponentsInChildren<TMPro.TMP_Dropdown>(true);
+				foreach (TMPro.TMP_Dropdown fe in tmpDropdowns)
 				{
-					if (!COMPARE_TMP.Contains(fe))
+					if (!itemGroupDropdowns.Contains(fe))
 					{
 						fe.onValueChanged.AddListener(delegate (int a) { this.formChangeDelegate(); });
 					}
