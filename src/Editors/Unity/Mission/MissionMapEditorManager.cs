@@ -108,7 +108,6 @@ namespace JALNERO.Editors.Unity.Mission
 			{
 				return;
 			}
-			MissionData missionData = (MissionData)this.missionData;
 
 			List<string> missionItemGroupsFromFirstSource = new List<string>();
 			for (int i = 0; i < missionData.itemGroups.Count; i++)
