@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using JALNERO.Data;
 
-#pragma warning disable 0108
-
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>
