@@ -44,8 +44,8 @@ namespace JALNERO.Editors.UI.Mission.Forms
         {
             for (int i = 0; i < objectsFromOptions.Count; i++)
             {
-                Faction objectList = (Faction)objectsFromOptions[i];
-                if ( objectList != null && objectList.factionId.ToString() == stringVersion)
+                Faction dataItem = (Faction)objectsFromOptions[i];
+                if ( dataItem != null && dataItem.factionId.ToString() == stringVersion)
                 {
                     // Assigning only on a real change avoids firing the drop-down's change
                     // callback when nothing moved.

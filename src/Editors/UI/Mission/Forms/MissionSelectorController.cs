@@ -73,8 +73,8 @@ namespace JALNERO.Editors.UI.Mission.Forms
         {
             for (int i = 0; i < objectsFromOptions.Count; i++)
             {
-                MissionData objectList = (MissionData)objectsFromOptions[i];
-                if ( objectList != null && objectList.refName == stringVersion)
+                MissionData dataItem = (MissionData)objectsFromOptions[i];
+                if ( dataItem != null && dataItem.refName == stringVersion)
                 {
                     if (dropDownField.value != i)
                     {

@@ -53,8 +53,8 @@ namespace JALNERO.Editors.UI.Mission.Forms
         {
             for (int i = 0; i < objectsFromOptions.Count; i++)
             {
-                ShipData objectList = (ShipData)objectsFromOptions[i];
-                if ( objectList != null && objectList.prefabName == stringVersion)
+                ShipData dataItem = (ShipData)objectsFromOptions[i];
+                if ( dataItem != null && dataItem.prefabName == stringVersion)
                 {
                     if (dropDownField.value != i)
                     {
