@@ -28,9 +28,9 @@ namespace JALNERO.Editors.UI.Mission
         /// The first argument is the list that owns this editor; removeSelf hands itself back to
         /// it.
         /// </summary>
-        public void init(IActuatorListController objectivesList, MissionData.MissionTimerData missionTimerData, DFScriptController scriptController, JALNERO.Core.GameState.State state)
+        public void init(IActuatorListController timersList, MissionData.MissionTimerData missionTimerData, DFScriptController scriptController, JALNERO.Core.GameState.State state)
         {
-            timersListController = objectivesList;
+            timersListController = timersList;
             this.missionTimerData = missionTimerData;
             this.scriptController = scriptController;
             this.state = state;
@@ -62,8 +62,8 @@ namespace JALNERO.Editors.UI.Mission
             base.formUpdateHandler();
 
             var dataType = missionTimerData.GetType();
-            var valuesInt = getValuesForType(dataType);
-            applyToGameData(valuesInt, missionTimerData);
+            var values = getValuesForType(dataType);
+            applyToGameData(values, missionTimerData);
 
             Service<EditorEvents>.GetInstance().FireMissionTimerDataChange(missionTimerData);
             Service<EditorEvents>.GetInstance().FireScriptControllerDataChange(this.scriptController);
