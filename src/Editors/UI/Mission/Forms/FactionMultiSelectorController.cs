@@ -53,16 +53,16 @@ namespace JALNERO.Editors.UI.Mission.Forms
         /// Each reference is resolved to the Faction object that has the same factionId. An id with
         /// no match is dropped silently. An id that matches twice adds that faction twice.
         /// </summary>
-        public void init(FactionData factionData, List<FactionReference> selectedFactionsInt, Faction myFaction)
+        public void init(FactionData factionData, List<FactionReference> selectedFactionReferences, Faction myFaction)
         {
             this.factionData = factionData;
             this.myFaction = myFaction;
             selectedFactions = new List<Faction>();
-            for (int i = 0; i < selectedFactionsInt.Count; i++)
+            for (int i = 0; i < selectedFactionReferences.Count; i++)
             {
                 for (int j = 0; j < factionData.factions.Count; j++)
                 {
-                    if (factionData.factions[j].factionId == selectedFactionsInt[i].factionId)
+                    if (factionData.factions[j].factionId == selectedFactionReferences[i].factionId)
                     {
                         selectedFactions.Add(factionData.factions[j]);
                     }
