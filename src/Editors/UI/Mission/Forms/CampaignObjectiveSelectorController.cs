@@ -13,11 +13,11 @@ namespace JALNERO.Editors.UI.Mission.Forms {
 		private void Awake() {
 			// Rebuilds the options whenever objective data changes in the editor. OnDestroy
 			// unsubscribes it.
-			EditorEvents.GetInstance().EditorObjectiveDataChange += new EventHandler<EditorEventArgsObjective>(changeHandler);
+			EditorEvents.GetInstance().EditorObjectiveDataChange += changeHandler;
 		}
 
 		private void OnDestroy() {
-			EditorEvents.GetInstance().EditorObjectiveDataChange -= new EventHandler<EditorEventArgsObjective>(changeHandler);
+			EditorEvents.GetInstance().EditorObjectiveDataChange -= changeHandler;
 		}
 
 		public void init(string labelText, CampaignData campaignData) {
