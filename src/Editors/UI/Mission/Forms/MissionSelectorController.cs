@@ -3,8 +3,6 @@ using TMPro;
 using JALNERO.Data;
 using JALNERO.Editors.Events;
 
-#pragma warning disable 0108
-
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>
@@ -75,8 +73,8 @@ namespace JALNERO.Editors.UI.Mission.Forms
         {
             for (int i = 0; i < objectsFromOptions.Count; i++)
             {
-                MissionData objectList = (MissionData)objectsFromOptions[i];
-                if ( objectList != null && objectList.refName == stringVersion)
+                MissionData dataItem = (MissionData)objectsFromOptions[i];
+                if ( dataItem != null && dataItem.refName == stringVersion)
                 {
                     if (dropDownField.value != i)
                     {

@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using TMPro;
 using JALNERO.Data;
 
-#pragma warning disable 0108
-
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>
@@ -55,8 +53,8 @@ namespace JALNERO.Editors.UI.Mission.Forms
         {
             for (int i = 0; i < objectsFromOptions.Count; i++)
             {
-                ShipData objectList = (ShipData)objectsFromOptions[i];
-                if ( objectList != null && objectList.prefabName == stringVersion)
+                ShipData dataItem = (ShipData)objectsFromOptions[i];
+                if ( dataItem != null && dataItem.prefabName == stringVersion)
                 {
                     if (dropDownField.value != i)
                     {
