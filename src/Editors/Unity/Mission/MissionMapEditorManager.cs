@@ -24,6 +24,8 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 
+#pragma warning disable CS0108, CS0114 // field hides inherited member (missing new keyword)
+
 namespace JALNERO.Editors.Unity.Mission
 {
 	/// <summary>

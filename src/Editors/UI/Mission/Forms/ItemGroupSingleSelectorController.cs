@@ -4,6 +4,8 @@ using JALNERO.Data;
 using JALNERO.Data.DFScript;
 using JALNERO.Editors.Events;
 
+#pragma warning disable 0108
+
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>

@@ -3,6 +3,8 @@ using TMPro;
 using JALNERO.Data;
 using JALNERO.Editors.Events;
 
+#pragma warning disable 0108
+
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>

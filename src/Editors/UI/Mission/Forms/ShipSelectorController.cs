@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using TMPro;
 using JALNERO.Data;
 
+#pragma warning disable 0108
+
 namespace JALNERO.Editors.UI.Mission.Forms
 {
     /// <summary>
